@@ -1,0 +1,6 @@
+namespace Shell.NET.Barcode {
+  /// <exclude/>
+  class NamespaceDoc {
+    // doc compiler
+  }
+}

@@ -1,0 +1,7 @@
+namespace Shell.NET.Base64 {
+	// NamespaceDoc
+	//
+	/// <exclude/>
+	internal class NamespaceDoc {
+	}
+}

@@ -1,0 +1,9 @@
+namespace Shell.NET.ConsoleW {
+
+	/// <summary>
+	/// ConsoleW
+	/// </summary>
+	internal class NamespaceDoc {
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace Shell.NET.CopyFiles
+{
+    /// <summary>
+    /// Declares no members; the type only marks this namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

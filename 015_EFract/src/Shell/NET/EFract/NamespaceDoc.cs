@@ -1,0 +1,9 @@
+namespace Shell.NET.EFract
+{
+  /// <summary>
+  /// Demonstration of various algorithms for Egyptian fraction decompostions.
+  /// </summary>
+  class NamespaceDoc
+  {
+  }
+}

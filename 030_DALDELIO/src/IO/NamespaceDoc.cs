@@ -1,0 +1,10 @@
+namespace DALDELIO.IO
+{
+	/// <summary>
+	/// Namespace documentation
+	/// </summary>
+	[CompilerServices.NamespaceDoc]
+	class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace DALDELIO.Mado.Config
+{
+	/// <summary>
+	/// Namespace documentation
+	/// </summary>
+	[CompilerServices.NamespaceDoc]
+	class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace DALDELIO
+{
+	/// <summary>
+	/// Holds the namespace-level documentation; it has no behaviour.
+	/// </summary>
+	class NamespaceDoc
+	{
+		public NamespaceDoc()
+		{
+		}
+	}
+}

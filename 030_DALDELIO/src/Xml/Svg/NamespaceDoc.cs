@@ -1,0 +1,9 @@
+namespace DALDELIO.Xml.Svg
+{
+	/// <summary>
+	/// Empty class for documentation
+	/// </summary>
+	class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace DALDELIO.Xml.Xaml
+{
+	/// <summary>
+	/// Empty class for documentation
+	/// </summary>
+	class NamespaceDoc
+	{
+	}
+}
