@@ -15,7 +15,7 @@ namespace DALDELIO
 	/// </para>	
 	/// </remarks>
 
-	class NamespaceDoc
+	partial class NamespaceDoc
 	{
 	}
 }

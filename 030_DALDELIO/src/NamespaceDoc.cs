@@ -3,7 +3,7 @@ namespace DALDELIO
 	/// <summary>
 	/// Holds the namespace-level documentation; it has no behaviour.
 	/// </summary>
-	class NamespaceDoc
+	partial class NamespaceDoc
 	{
 		public NamespaceDoc()
 		{

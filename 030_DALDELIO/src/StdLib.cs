@@ -109,7 +109,7 @@ namespace DALDELIO {
     /// <param name="s">string</param>
     /// <returns>Returns true if the string is either a null reference or
     /// empty.</returns>
-    public static bool IsNullOrEmpty(string s) {
+    public static bool IsNullOrEmpty(this string s) {
       return String.IsNullOrEmpty(s);
     }
     /// <summary>
@@ -214,6 +214,9 @@ namespace DALDELIO {
     #endregion
 
     #region Typed convertors
+    public static T ConvertTo<T>(object pval, T dval) {
+      return (T)ConvertTo(pval, (object)dval);
+    }
     public static object ConvertTo(object pval, Type type) {
       return Convert.ChangeType(pval,type,CultureInfo.InvariantCulture);
     }

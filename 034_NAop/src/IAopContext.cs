@@ -8,7 +8,7 @@ namespace NAop
     /// </summary>
     public enum InvokeTypes
     {
-        None,
+        Normal,
         Instead,
         Cancel
     }

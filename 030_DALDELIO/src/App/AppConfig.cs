@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 
 using DALDELIO.Drawing;
 using DALDELIO.Xml;
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.App {
 /// <summary>

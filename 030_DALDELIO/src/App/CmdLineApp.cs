@@ -175,6 +175,22 @@ namespace DALDELIO.App
 
         public readonly AppDefinitions Definitions;
 
+        /// <summary>
+        /// The program's name, from its assembly title.
+        /// </summary>
+        public string APP_NAME
+        {
+            get { return Definitions.Name; }
+        }
+
+        /// <summary>
+        /// The program's own configuration.
+        /// </summary>
+        protected AppConfig AppConfig
+        {
+            get { return m_config; }
+        }
+
         public ConsoleExt StdOut = new WinConsole(ConsoleType.StdOut);
         public ConsoleExt StdErr = new WinConsole(ConsoleType.StdErr, ConsoleColor.Black, ConsoleColor.Red);
         public TextReader StdIn = Console.In;

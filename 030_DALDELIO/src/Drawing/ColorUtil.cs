@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Drawing
 {

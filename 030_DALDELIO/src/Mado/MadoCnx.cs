@@ -2,8 +2,8 @@ using System;
 
 using System.Data;
 
-using DALDELIO.Shared;
-using DALDELIO.Shared.IO;
+using static DALDELIO.Shared;
+using DALDELIO.IO;
 
 using DALDELIO.Mado.Factory;
 using DALDELIO.Xml;

@@ -3,7 +3,7 @@ using System;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 
-using DALDELIO.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Mado.Factory;
 
 namespace DALDELIO.Mado

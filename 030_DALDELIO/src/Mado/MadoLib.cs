@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 
-using DALDELIO.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Mado;
 
 namespace DALDELIO.Mado

@@ -3,8 +3,8 @@ using System.Xml;
 
 using System.Data;
 
-using DALDELIO.Shared;
-using DALDELIO.Shared.IO;
+using static DALDELIO.Shared;
+using DALDELIO.IO;
 using DALDELIO.Tools;
 using DALDELIO.Xml;
 

@@ -3,7 +3,7 @@ using System.IO;
 using System.Data.OleDb;
 
 using DALDELIO.IO;
-using DALDELIO.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Tools;
 
 namespace DALDELIO.Mado

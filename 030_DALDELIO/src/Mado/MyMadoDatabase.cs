@@ -7,7 +7,7 @@ using System.Text;
 using System.Diagnostics;
 using System.Globalization;
 
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Mado
 {

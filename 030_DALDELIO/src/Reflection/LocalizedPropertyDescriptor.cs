@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.ComponentModel;
 
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Reflection {
 	/**

@@ -11,7 +11,7 @@ namespace DALDELIO.Reflection
 	/// </para>
 	/// </remarks>
 
-	class NamespaceDoc
+	partial class NamespaceDoc
 	{
 	}
 }

@@ -353,6 +353,6 @@ namespace DALDELIO.Reflection {
 		}
 	}
 
-	internal class NamespaceDoc {}
+	internal partial class NamespaceDoc {}
 
 }

@@ -3,7 +3,7 @@ using System.Xml;
 using System.Text;
 using System.Drawing;
 using System.Globalization;
-using Shared = DALDELIO.App.Shared;
+using Shared = DALDELIO.Shared;
 using DALDELIO.Drawing;
 
 namespace DALDELIO.Xml {

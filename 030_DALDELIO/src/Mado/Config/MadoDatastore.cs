@@ -7,7 +7,7 @@ using System.Data.OleDb;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-using Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Xml;
 
 namespace DALDELIO.Mado.Config

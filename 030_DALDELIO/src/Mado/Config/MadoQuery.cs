@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 
-using Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Xml;
 
 namespace DALDELIO.Mado.Config

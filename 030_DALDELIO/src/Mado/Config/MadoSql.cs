@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-using Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Xml;
 
 namespace DALDELIO.Mado.Config

@@ -4,8 +4,8 @@ using System.Data.OleDb;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 
-using DALDELIO.Shared;
-using DALDELIO.Shared.IO;
+using static DALDELIO.Shared;
+using DALDELIO.IO;
 
 namespace DALDELIO.Mado.Factory
 {

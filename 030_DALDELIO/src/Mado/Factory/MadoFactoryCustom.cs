@@ -3,7 +3,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Mado.Factory
 {

@@ -204,6 +204,14 @@ namespace DALDELIO.Tools.Tracing
 		}
 
 
+		/// <summary>
+		/// The calls traced by the AOP filters go out as trace messages.
+		/// </summary>
+		public virtual void AopLog(string format, params object[] args)
+		{
+			Write(format, args);
+		}
+
 		public virtual void Assert(bool condition, string message, string messageDetail)
 		{
 			// A disabled error level also silences failed asserts, because they are reported
