@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Xml;
 
-using Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Xml;
 using DALDELIO.Tools;
 

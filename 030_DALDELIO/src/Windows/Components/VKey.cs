@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Xml;
 using Tools = DALDELIO.Tools;
-using Shared = DALDELIO.App.Shared;
+using Shared = DALDELIO.Shared;
 using DALDELIO.Xml;
 using DALDELIO.Windows.Forms;
 

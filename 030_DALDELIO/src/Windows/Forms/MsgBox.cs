@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using DALDELIO.Log;
+using DALDELIO.Tools.Tracing;
 using System.Reflection;
 
 namespace DALDELIO.Windows.Forms {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Collections;
 using System.ComponentModel;
 
-using DALDELIO.Diag;
+using DALDELIO.Tools.Tracing;
 using DALDELIO.IO;
 using DALDELIO.Drawing;
 using DALDELIO.Windows.Components;

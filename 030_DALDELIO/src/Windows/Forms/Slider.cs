@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using DALDELIO.Windows.Forms.Widgets;
 
 namespace DALDELIO.Windows.Forms
 {

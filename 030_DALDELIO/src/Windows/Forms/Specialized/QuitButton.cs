@@ -7,7 +7,7 @@ namespace DALDELIO.Windows.Forms.Specialized
 	/// Common Quit button.
 	/// </summary>
 	[Description("Common Quit button")]
-    [Designer(typeof(DALDELIO.Windows.Forms.Specialized.SpecializedButtonDesigner))]
+    [Designer(typeof(DALDELIO.Windows.Forms.SpecializedButtonDesigner))]
     [ToolboxItem(true)]
     [System.Drawing.ToolboxBitmap(typeof(DALDELIO.Windows.Forms.Specialized.QuitButton), "DALDELIO.Windows.Forms.Specialized.CloseButton.bmp")]
     public class QuitButton : CloseButton

@@ -11,7 +11,7 @@ namespace DALDELIO.Windows.Forms.Widgets
 	[Description("Color intensity selection control"),
 	ToolboxBitmap(typeof(ColorIntensityInput), "DALDELIO.Windows.Forms.LRControl.bmp"),
 	ToolboxItem(true)]
-	public class ColorIntensityInput : DALDELIO.Windows.Forms.Widgets.BaseControl
+	public class ColorIntensityInput : DALDELIO.Windows.Forms.BaseControl
 	{
 		#region delegate
 		/// <summary>
@@ -23,10 +23,10 @@ namespace DALDELIO.Windows.Forms.Widgets
 		#region Data Members
 		private System.Windows.Forms.Label lblBlueColor1;
 		private System.Windows.Forms.Label lblGreenColor1;
-		private DALDELIO.Windows.Forms.Widgets.Slider hsBlue;
-		private DALDELIO.Windows.Forms.Widgets.Slider hsGreen;
+		private DALDELIO.Windows.Forms.Slider hsBlue;
+		private DALDELIO.Windows.Forms.Slider hsGreen;
 		private System.Windows.Forms.Label lblRedColor1;
-		private DALDELIO.Windows.Forms.Widgets.Slider hsRed;
+		private DALDELIO.Windows.Forms.Slider hsRed;
 		private System.Windows.Forms.Label lblBlue;
 		private System.Windows.Forms.Label lblGreen;
 		private System.Windows.Forms.Label lblRed;
@@ -100,10 +100,10 @@ namespace DALDELIO.Windows.Forms.Widgets
 		{
 			this.lblBlueColor1 = new System.Windows.Forms.Label();
 			this.lblGreenColor1 = new System.Windows.Forms.Label();
-			this.hsBlue = new DALDELIO.Windows.Forms.Widgets.Slider();
-			this.hsGreen = new DALDELIO.Windows.Forms.Widgets.Slider();
+			this.hsBlue = new DALDELIO.Windows.Forms.Slider();
+			this.hsGreen = new DALDELIO.Windows.Forms.Slider();
 			this.lblRedColor1 = new System.Windows.Forms.Label();
-			this.hsRed = new DALDELIO.Windows.Forms.Widgets.Slider();
+			this.hsRed = new DALDELIO.Windows.Forms.Slider();
 			this.lblBlue = new System.Windows.Forms.Label();
 			this.lblGreen = new System.Windows.Forms.Label();
 			this.lblRed = new System.Windows.Forms.Label();

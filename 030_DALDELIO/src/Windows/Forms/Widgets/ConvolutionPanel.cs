@@ -9,21 +9,21 @@ namespace DALDELIO.Windows.Forms.Widgets
 	[Description("Convolution input control"),
 	ToolboxBitmap(typeof(ConvolutionPanel), "DALDELIO.Windows.Forms.LRControl.bmp"),
 	ToolboxItem(true)]
-	public class ConvolutionPanel : DALDELIO.Windows.Forms.Widgets.BaseControl
+	public class ConvolutionPanel : DALDELIO.Windows.Forms.BaseControl
 	{
 		#region Data Members
 		private System.Windows.Forms.Label label1;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_convBiais;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_convDivider;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv3_3;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv3_2;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv3_1;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv2_3;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv2_2;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv2_1;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv1_3;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv1_2;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_conv1_1;
+		private DALDELIO.Windows.Forms.Int32UpDown m_convBiais;
+		private DALDELIO.Windows.Forms.Int32UpDown m_convDivider;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv3_3;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv3_2;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv3_1;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv2_3;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv2_2;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv2_1;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv1_3;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv1_2;
+		private DALDELIO.Windows.Forms.Int32UpDown m_conv1_1;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.PictureBox pictureBox1;
 		private System.Windows.Forms.Label label3;
@@ -97,17 +97,17 @@ namespace DALDELIO.Windows.Forms.Widgets
 		{
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(DALDELIO.Windows.Forms.Widgets.ConvolutionPanel));
 			this.label1 = new System.Windows.Forms.Label();
-			this.m_convBiais = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_convDivider = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv3_3 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv3_2 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv3_1 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv2_3 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv2_2 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv2_1 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv1_3 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv1_2 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
-			this.m_conv1_1 = new DALDELIO.Windows.Forms.Widgets.Int32UpDown();
+			this.m_convBiais = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_convDivider = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv3_3 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv3_2 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv3_1 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv2_3 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv2_2 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv2_1 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv1_3 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv1_2 = new DALDELIO.Windows.Forms.Int32UpDown();
+			this.m_conv1_1 = new DALDELIO.Windows.Forms.Int32UpDown();
 			this.label2 = new System.Windows.Forms.Label();
 			this.pictureBox1 = new System.Windows.Forms.PictureBox();
 			this.label3 = new System.Windows.Forms.Label();

@@ -30,11 +30,11 @@ namespace DALDELIO.Windows.Forms.Widgets
 		private System.Windows.Forms.Panel pnlPixelation;
 		private DALDELIO.Windows.Forms.Specialized.ActionButton cmdApplyPixelation;
 		private System.Windows.Forms.Label lblPercent;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_pixelPercent;
+		private DALDELIO.Windows.Forms.Int32UpDown m_pixelPercent;
 		private System.Windows.Forms.CheckBox chkShowGrid;
 		private System.Windows.Forms.Panel pnlSwirl;
 		private DALDELIO.Windows.Forms.Specialized.ActionButton cmdApplySwirl;
-		private DALDELIO.Windows.Forms.Widgets.Int32UpDown m_swirlFactor;
+		private DALDELIO.Windows.Forms.Int32UpDown m_swirlFactor;
 		private System.Windows.Forms.Label lblSwirlFactor;
 		private System.Windows.Forms.CheckBox chkMoire;
 		private System.Windows.Forms.ComboBox cboFilterType;

@@ -10,7 +10,7 @@ namespace DALDELIO.Windows.Forms.Widgets
 	[Description("XmlDocument viewer")]
 	[ToolboxBitmap(typeof(XmlTreeView), "DALDELIO.Windows.Forms.LRControl.bmp")]
 	[ToolboxItem(true)]
-    public class XmlTreeView : DALDELIO.Windows.Forms.Widgets.BaseControl
+    public class XmlTreeView : DALDELIO.Windows.Forms.BaseControl
     {
         private System.Windows.Forms.TreeView treeView;
 
