@@ -1003,4 +1003,81 @@ namespace DALDELIO.Mathematics {
     }
   }
   #endregion
+
+  /// <summary>
+  /// Common numeric helpers: comparisons within a tolerance, parity and clamping.
+  /// </summary>
+  public static class MathLib {
+    /// <summary>The tolerance of IsZero and AreEqual.</summary>
+    public const double EPSILON = 1e-10;
+
+    public static bool IsZero(double d) { return IsZero(d, EPSILON); }
+    public static bool IsZero(double d, double epsilon) { return Math.Abs(d) <= epsilon; }
+
+    /// <summary>Equal within EPSILON, taken relative to the larger magnitude above 1.</summary>
+    public static bool AreEqual(double a, double b) {
+      if (a == b) return true;
+      return IsZero((a - b) / Math.Max(1.0, Math.Max(Math.Abs(a), Math.Abs(b))));
+    }
+    public static bool AreEqual(Complex a, Complex b) { return AreEqual(a.Re, b.Re) && AreEqual(a.Im, b.Im); }
+
+    public static bool IsOdd(long n) { return (n & 1) != 0; }
+    public static bool IsEven(long n) { return (n & 1) == 0; }
+    public static bool IsInteger(double d) { return !double.IsInfinity(d) && Math.Floor(d) == d; }
+    public static bool FitsLong(double d) { return IsInteger(d) && d >= long.MinValue && d <= long.MaxValue; }
+
+    /// <summary>sqrt(a² + b²) without overflow of the squares.</summary>
+    public static double Hypot(double a, double b) {
+      a = Math.Abs(a); b = Math.Abs(b);
+      if (a < b) { double t = a; a = b; b = t; }
+      if (a == 0.0) return 0.0;
+      double r = b / a;
+      return a * Math.Sqrt(1 + r * r);
+    }
+
+    /// <summary>v clamped to [min, max].</summary>
+    public static int MinMax(int v, int min, int max) { return Math.Max(min, Math.Min(max, v)); }
+    public static double MinMax(double v, double min, double max) { return Math.Max(min, Math.Min(max, v)); }
+
+    /// <exception cref="ArgumentOutOfRangeException">v is outside [min, max].</exception>
+    public static void CheckRange(int v, int min, int max) {
+      if (v < min || v > max) throw new ArgumentOutOfRangeException("value", v, string.Format(CultureInfo.InvariantCulture, "[{0}, {1}]", min, max));
+    }
+  }
+
+  /// <summary>A closed interval [Min, Max].</summary>
+  public class Range<T> {
+    public T Min { get; private set; }
+    public T Max { get; private set; }
+    public Range(T min, T max) { Min = min; Max = max; }
+  }
+
+  /// <summary>
+  /// Watches the steps of an iteration: it throws once the step has failed to shrink
+  /// MaxFailures times or MaxSteps steps have passed.
+  /// </summary>
+  public class DivergenceTester {
+    public int MaxSteps = 1000;
+    public int MaxFailures = 10;
+    private int m_steps, m_failures;
+    private double m_last = double.PositiveInfinity;
+
+    /// <exception cref="DivergenceException">The iteration does not converge.</exception>
+    public void CheckDivergence(double delta) {
+      delta = Math.Abs(delta);
+      if (double.IsNaN(delta) || !(delta < m_last) && ++m_failures > MaxFailures || ++m_steps > MaxSteps)
+        throw new DivergenceException("The iteration does not converge.");
+      m_last = delta;
+    }
+  }
+
+  /// <summary>No interval around a zero could be found.</summary>
+  public class BracketingException : ArithmeticException {
+    public BracketingException(string message) : base(message) { }
+  }
+
+  /// <summary>An iteration does not converge.</summary>
+  public class DivergenceException : ArithmeticException {
+    public DivergenceException(string message) : base(message) { }
+  }
 }
