@@ -81,6 +81,10 @@ namespace Shell.NET.Banner
 			if (dot.Length > 0)
 				m_font.Dot = dot[0];
 
+			string unknown = GetOption('u');
+			if (unknown.Length > 0)
+				m_font.UnknownChar = unknown[0];
+
 			// A width that cannot be read makes option adjustment fail.
 			try
 			{

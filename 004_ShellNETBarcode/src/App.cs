@@ -68,6 +68,8 @@ namespace Shell.NET.Barcode {
         return false;
 
       m_odir = GetOption('o');
+      if (m_odir.Length > 0)
+        FileLib.CheckDir(m_odir);
       m_suff = GetOption('f');
 
       m_scale = GetOption('s', 1f);

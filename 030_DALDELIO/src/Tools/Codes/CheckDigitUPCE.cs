@@ -41,7 +41,9 @@ namespace DALDELIO.Tools.Codes
         /// </summary>
         public override string GetCheckDigited(string data)
         {
-            return base.GetCheckDigited(Expand(data));
+            // Expand already ends with the UPC-A check digit, which is the UPC-E one too.
+            string code = Expand(data);
+            return (data.Length < 7 ? "0" + data : data) + code[code.Length - 1];
         }
 
         /// <summary>

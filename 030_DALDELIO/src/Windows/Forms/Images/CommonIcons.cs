@@ -20,7 +20,13 @@ namespace DALDELIO.Windows.Forms.Images
 			ICON_EDIT,
 			ICON_SAVE_AS,
 			ICON_SCROLL_OFF,
-			ICON_SCROLL_ON
+			ICON_SCROLL_ON,
+			// The short names the programs' menus use.
+			Clear,
+			Copy,
+			Erase,
+			Save,
+			SaveAs
 		}
 
 		public Icon this[IconId id]
@@ -56,6 +62,11 @@ namespace DALDELIO.Windows.Forms.Images
 			LoadIcon( IconId.ICON_SAVE_AS, "icoSaveAs");
 			LoadIcon( IconId.ICON_SCROLL_OFF, "icoScrollOff");
 			LoadIcon( IconId.ICON_SCROLL_ON, "icoScrollOn");
+			LoadIcon( IconId.Clear, "icoClear");
+			LoadIcon( IconId.Copy, "icoCopy");
+			LoadIcon( IconId.Erase, "icoClear");
+			LoadIcon( IconId.Save, "icoSaveAs");
+			LoadIcon( IconId.SaveAs, "icoSaveAs");
 		}
 
 		private void LoadIcon( IconId id, string name)
