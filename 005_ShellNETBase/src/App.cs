@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using DALDELIO.App;
-using DALDELIO.Text.Formatting;
+using static DALDELIO.Text.Formatting;
 using DALDELIO.Mathematics;
 
 namespace Shell.NET.Base {

@@ -2,7 +2,7 @@ using System;
 
 using DALDELIO.Mathematics.NumberTheory;
 using DALDELIO.App;
-using LR.Lib;
+using DALDELIO;
 
 namespace Shell.NET.Fibonacci
 {

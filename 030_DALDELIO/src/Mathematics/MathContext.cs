@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using DALDELIO.Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Mathematics
 {

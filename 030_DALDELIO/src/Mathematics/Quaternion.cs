@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Mathematics {
   /// <summary>

@@ -209,7 +209,7 @@ namespace DALDELIO.Mathematics.NumberTheory
 			BigInteger n = r.Numerator;
 			BigInteger d = r.Denominator;
 
-			PracticalNumber p = 1;
+			PracticalNumber p = (PracticalNumber)1;
 			BigInteger n1 = n;
 			// Find the smallest power of two p with p >= d, scaling n by the same factor so that
 			// n1/p still equals n/d times p/p.

@@ -1,5 +1,5 @@
 using System;
-using Shared;
+using static DALDELIO.Shared;
 
 namespace DALDELIO.Mathematics.NumberTheory
 {
