@@ -15,7 +15,7 @@ namespace Shell.NET.BaseW
 			App theApp = new App();
 			// Set before Enter so message boxes shown later carry the app name.
 			DALDELIO.Windows.Forms.MsgBox.MSGBOX_TITLE = theApp.APP_NAME;
-			theApp.Enter(args);
+			Environment.Exit(theApp.Enter(args));
 		}
 		
 		#region Protected constructors

@@ -23,7 +23,7 @@ namespace Shell.NET.ConsoleW {
 			// already carries the application name.
 			CmdLineApp app = new App();
 			MsgBox.MSGBOX_TITLE = app.APP_NAME;
-			app.Enter(args);
+			Environment.Exit(app.Enter(args));
 		}
 		#endregion
 

@@ -137,12 +137,13 @@ namespace DALDELIO.Tools {
     }
 
     private void ProcessExited(object sender, EventArgs e) {
+      // The lock keeps the reader thread out of the stream (which is not thread-safe) until done.
+      lock (this) {
       if (m_process == null) return;
 
       if (StdOut != null) {
         int x;
-        // Whatever is still buffered is delivered before Exited fires. The reader thread may still
-        // be reading the same stream at this point.
+        // Whatever is still buffered is delivered before Exited fires.
         while ((x = m_process.StandardOutput.Read()) != -1)
           StdOut(this, (char)x);
       }
@@ -151,9 +152,10 @@ namespace DALDELIO.Tools {
       
       // Clearing the field ends ReadOutput's loop and makes IsRunning false.
       m_process = null;
+      }
     }
     private void ReadOutput() {
-      while (true) {
+      while (true) lock (this) {
         if (m_process == null || m_process.HasExited) break;
         // Read blocks until a character or end of stream arrives. The loop exits only once the
         // process has exited or the exit handler has cleared the field.

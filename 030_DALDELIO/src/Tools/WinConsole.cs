@@ -20,8 +20,9 @@ namespace DALDELIO.Tools
 		{			
 			SetConsoleType(type);
 
-			// Colours are read only for output consoles; a StdIn console keeps the base defaults.
-			if (type != ConsoleType.StdIn)
+			// Colours are read only for output consoles; a StdIn console keeps the base defaults, as
+			// does one without a terminal, which Mono reports as black on black.
+			if (type != ConsoleType.StdIn && Console.BackgroundColor != Console.ForegroundColor)
 			{
 				DefaultBackground = Console.BackgroundColor;
 				DefaultForeground = Console.ForegroundColor;

@@ -6,7 +6,8 @@ namespace DALDELIO.Windows.Forms
 {
 	/// <summary>
 	/// Header panel of the library's dialogs: a bold title with a message below it, and an image
-	/// (or else an icon) at the right. Derived headers paint their own background.
+	/// (or else an icon) at the right. It docks at the top of its form (its designer hides Dock);
+	/// derived headers paint their own background.
 	/// </summary>
 	[ToolboxItem(false)]
 	public class FormHeader : UserControl
@@ -21,6 +22,7 @@ namespace DALDELIO.Windows.Forms
 		public FormHeader()
 		{
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+			Dock = DockStyle.Top;
 		}
 
 		[Category("Appearance"), Description("Title of the header")]

@@ -1,0 +1,141 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DALDELIO.App;
+using DALDELIO.Windows.Components;
+using DALDELIO.Windows.Forms;
+using DALDELIO.Windows.Forms.Widgets;
+using Xunit;
+
+namespace ProofsAndAlgorithms.Tests
+{
+	/// <summary>
+	/// The windows of DALDELIO.Windows and the programs BaseW and ConsoleW, run in this process under Xvfb.
+	/// </summary>
+	[Collection("WinForms")]
+	public class FormsTests
+	{
+		/// <summary>
+		/// Starts the program's App as its Main does; every 100 ms each open form is handed to
+		/// <paramref name="close"/>, which returns true to close it. Returns Enter's exit code.
+		/// </summary>
+		private static int Enter(string program, Func<Form, bool> close, params string[] args)
+		{
+			Type app = Assembly.LoadFrom(Run.Bin(program)).GetTypes().First(t => t.Name == "App");
+			var theApp = (CmdLineApp)Activator.CreateInstance(app, true);
+			DateTime deadline = DateTime.Now.AddSeconds(30);
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) => {
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+					if (close(f) || DateTime.Now > deadline) f.Close();
+			};
+			timer.Start();
+			try { return theApp.Enter(args); }
+			finally { timer.Dispose(); }
+		}
+
+		private static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
+		}
+
+		[Fact]
+		public void BaseWConvertsDecimalToHexShowsAboutAndCloses()
+		{
+			string to = null, about = null;
+			int rc = Enter("BaseW", f => {
+				if (f is About) { about = ((About)f).Title; return true; }
+				if (to == null)
+				{
+					Find<TextBox>(f, "txtFromText").Text = "255";
+					to = Find<TextBox>(f, "txtToText").Text;
+					// About is modal: clicked after this tick, so that the timer ticks in its loop.
+					f.BeginInvoke((Action)(() => ((IButtonControl)Find<Control>(f, "cmdAbout")).PerformClick()));
+				}
+				else if (about != null)
+					((IButtonControl)Find<Control>(f, "cmdClose")).PerformClick();
+				return false;
+			});
+			Assert.Equal(0, rc);
+			Assert.Equal("FF", to);
+			Assert.Equal("BaseW", about);
+		}
+
+		[Fact]
+		public void BaseWShowsTheUsageOnABadOptionAndReturns2()
+		{
+			string[] lines = null;
+			Assert.Equal(2, Enter("BaseW", f => {
+				lines = Find<ResultList>(f, "lstText").Lines;
+				return f is Usage;
+			}, "-z"));
+			Assert.Contains(lines, l => l.Contains("usage: BaseW.exe"));
+		}
+
+		[Fact]
+		public void ConsoleWPipesTheProgramsAndShowsTheLastOutput()
+		{
+			string dir = Run.TempDir();
+			foreach (string n in new[] { "b", "c", "a" })
+				File.WriteAllText(Path.Combine(dir, n), "");
+			string[] lines = null;
+			string title = null;
+			int rc = Enter("ConsoleW", f => {
+				title = f.Text;
+				lines = Find<ResultList>(f, "lstOutput").Lines;
+				return lines.Length == 3;
+			}, "-a", "ls -1 " + dir, "-a", "sort -r", "-t", "pipe");
+			Assert.Equal(0, rc);
+			Assert.Equal(new[] { "c", "b", "a" }, lines);
+			Assert.Equal("pipe", title);
+			Assert.Equal(2, Enter("ConsoleW", f => f is Usage, "-?"));
+		}
+
+		[Fact]
+		public void LibraryDialogsAndButtonsOpen()
+		{
+			string file = Path.Combine(Run.TempDir(), "f.txt");
+			File.WriteAllText(file, "x");
+			var error = new ErrorForm { Description = "failed" };
+			error.SetDetails(new IOException("disk"));
+			var host = new Form();
+			host.Controls.Add(new IntlEFI());
+			foreach (Type t in typeof(BaseButton).Assembly.GetTypes().Where(t => t.Namespace == "DALDELIO.Windows.Forms.Specialized" && typeof(BaseButton).IsAssignableFrom(t)))
+				host.Controls.Add((Control)Activator.CreateInstance(t));
+			Form[] forms = { new About(this, "Tool", "http://x.example"), new Usage(null, new[] { "\u0000\u000Fline" }), error,
+				new ConfirmFileOp(file, "Overwrite {0}?"), new ShowFileInfo(new FileInfo(file)), new SendMail(), host };
+			foreach (Form f in forms)
+			{
+				f.Show();
+				Application.DoEvents();
+				Assert.True(f.Visible, f.GetType().Name);
+				f.Close();
+			}
+			Assert.Contains("disk", Find<RichTextBox>(error, "m_txtDetails").Text);
+		}
+
+		[Fact]
+		public void ConsoleModeLinesCarryTheirColoursAndTabsFollowTheLayout()
+		{
+			Brush bg = null, fg = null;
+			string text;
+			new ResultListData(null, "{0}", "\u0001\u000Ehello").ExtractParams(ItemModes.ItemModeConsole, out text, ref bg, ref fg);
+			Assert.Equal("hello", text);
+			Assert.Equal(Color.Navy, ((SolidBrush)bg).Color);
+			Assert.Equal(Color.Yellow, ((SolidBrush)fg).Color);
+			new ResultListData(null, "{0}", "\u0001\u000Ehello").ExtractParams(ItemModes.All, out text, ref bg, ref fg);
+			Assert.Equal("\u0001\u000Ehello", text);
+
+			var form = new Form();
+			Control a = new Button { Left = 100, Top = 0 }, b = new Button { Left = 0, Top = 50 }, c = new Button { Left = 0, Top = 0 };
+			form.Controls.AddRange(new[] { a, b, c });
+			new TabOrderManager(form).SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+			Assert.Equal(new[] { 1, 2, 0 }, new[] { a.TabIndex, b.TabIndex, c.TabIndex });
+			new TabOrderManager(form).SetTabOrder(TabOrderManager.TabScheme.DownFirst);
+			Assert.Equal(new[] { 2, 1, 0 }, new[] { a.TabIndex, b.TabIndex, c.TabIndex });
+		}
+	}
+}
