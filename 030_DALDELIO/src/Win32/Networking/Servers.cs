@@ -176,7 +176,7 @@ namespace DALDELIO.Win32.Networking
 					// they are read the same way; entries past entriesRead are not fetched.
 					case NetAPI.ERROR_MORE_DATA:
 						int i = 0;
-						int offset = buffer.ToInt32();
+						long offset = buffer.ToInt64();
 						while( i < entriesRead ) 
                         {
 							IntPtr ptr = new IntPtr( offset );
