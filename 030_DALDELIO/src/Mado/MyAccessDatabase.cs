@@ -193,7 +193,7 @@ namespace DALDELIO.Mado
         {
 			Close();
 			string cnf = GetConnectionString(fname, args);
-			Connection      = new OleDbConnection(cnf);
+			Connection      = JetEngine.CreateConnection(fname, cnf);
 			Connection.Open();
         }
 	} // class MyAccessDatabase

@@ -20,7 +20,7 @@ namespace DALDELIO.Mado
 		//
 		//	Database context
 		//
-		protected OleDbConnection Connection;
+		protected IDbConnection Connection;
 
 		public bool IsOpen
 		{
@@ -39,6 +39,16 @@ namespace DALDELIO.Mado
 		}
 
 		//
+		//	Command of the connection's own provider
+		//
+		protected IDbCommand CreateCommand(string sql)
+		{
+			IDbCommand cmd = Connection.CreateCommand();
+			cmd.CommandText = sql;
+			return cmd;
+		}
+
+		//
 		//	Format Sql without time conversion, use invariant culture
 		//
 		public virtual string FormatSQL(string sql, params object[] args)
@@ -53,7 +63,7 @@ namespace DALDELIO.Mado
 		public virtual IDataReader GetRow(string sql, params object[] args)
 		{
 			sql = FormatSQL(sql, args);
-			IDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			return GetRow(cmd);
 		}
 
@@ -76,7 +86,7 @@ namespace DALDELIO.Mado
 		public virtual object[] GetData(string sql, params object[] args)
 		{
 			sql = FormatSQL(sql, args);
-			IDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			return GetData(cmd);
 		}
 
@@ -104,7 +114,7 @@ namespace DALDELIO.Mado
 		public virtual Hashtable GetDataEx(string sql, params object[] args)
 		{
 			sql = FormatSQL(sql, args);
-			IDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			return GetDataEx(cmd);
 		}
 
@@ -139,7 +149,7 @@ namespace DALDELIO.Mado
 		public virtual IDataReader GetRows(string sql, params object[] args)
 		{
 			sql = FormatSQL(sql, args);
-			IDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			return GetRows(cmd);
 		}
 
@@ -163,7 +173,7 @@ namespace DALDELIO.Mado
 		public virtual object[] GetScalars(string sql, params object[] args)
 		{
 			sql = FormatSQL(sql, args);
-			IDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			return GetScalars(cmd);
 		}
 
@@ -191,7 +201,7 @@ namespace DALDELIO.Mado
 		public virtual int ExecuteNonQuery(string sql, params object[] args)
 		{
 			sql = string.Format(sql, args);
-			OleDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			int rv = cmd.ExecuteNonQuery();
 			return rv;
 		}
@@ -199,7 +209,7 @@ namespace DALDELIO.Mado
 		public virtual int ExecuteNonQuery(OleDbCommand cmd)
 		{
 			if (cmd.Connection == null) {
-				cmd.Connection = Connection;
+				cmd.Connection = (OleDbConnection)Connection;
 			}
 			int rv = cmd.ExecuteNonQuery();
 			return rv;
@@ -211,7 +221,7 @@ namespace DALDELIO.Mado
 		public virtual object ExecuteScalar(string sql, params object[] args)
 		{
 			sql = string.Format(sql, args);
-			OleDbCommand cmd = new OleDbCommand(sql, Connection);
+			IDbCommand cmd = CreateCommand(sql);
 			object rv = cmd.ExecuteScalar();
 			return rv;
 		}
@@ -285,7 +295,7 @@ namespace DALDELIO.Mado
 		//
 		public OleDbDataAdapter CreateDataAdapter(string sql, params object[] args)
 		{
-			return new OleDbDataAdapter(FormatSQL(sql, args), Connection);
+			return new OleDbDataAdapter(FormatSQL(sql, args), (OleDbConnection)Connection);
 		}
 
 		//
@@ -312,7 +322,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual string[] GetTableNames()
 		{
-			DataTable t = Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
+			DataTable t = ((OleDbConnection)Connection).GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
 			if (t == null) {
 				return null;
 			}
@@ -328,7 +338,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual string[] GetProcedureNames()
 		{
-			DataTable t = Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Procedures, null);
+			DataTable t = ((OleDbConnection)Connection).GetOleDbSchemaTable(OleDbSchemaGuid.Procedures, null);
 			if (t == null) {
 				return null;
 			}
