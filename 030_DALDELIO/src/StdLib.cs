@@ -163,9 +163,10 @@ namespace DALDELIO {
         string tname = name.Trim();
         object t = Enum.Parse(enumType, tname, ignoreCase);
         // Each parsed value is round-tripped through its invariant decimal text so that any
-        // underlying enum type can be OR-ed into one ulong.
-        result |= ulong.Parse(string.Format(CultureInfo.InvariantCulture,
-            "{0:d}", t), CultureInfo.InvariantCulture);
+        // underlying enum type can be OR-ed into one ulong; a negative value keeps its bits.
+        string v = string.Format(CultureInfo.InvariantCulture, "{0:d}", t);
+        result |= v.StartsWith("-") ? unchecked((ulong)long.Parse(v, CultureInfo.InvariantCulture))
+            : ulong.Parse(v, CultureInfo.InvariantCulture);
       }
       return Enum.ToObject(enumType, result);
     }
