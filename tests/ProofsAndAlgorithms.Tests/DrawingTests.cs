@@ -16,10 +16,10 @@ namespace ProofsAndAlgorithms.Tests
 		[Fact]
 		public void BannerDrawsLettersSideBySideRotatedAndUnknownOnesAsTheUnknownChar()
 		{
-			Assert.Equal("#   # ###\n#   #  # \n#####  # \n#   #  # \n#   # ###\n", Run.Program("Banner", "-d", "#", "HI"));
-			Assert.Equal("*****\n  *  \n  *  \n  *  \n*****\n     \n*   *\n*****\n*   *\n", Run.Program("Banner", "-v", "HI"));
-			Assert.Equal(Run.Program("Banner", "A~"), Run.Program("Banner", "-u", "~", "A§"));
-			Assert.Equal(Run.Program("Banner", "a?"), Run.Program("Banner", "A§"));
+			Assert.Equal("#   # ###\n#   #  # \n#####  # \n#   #  # \n#   # ###\n", Out("Banner", "-d", "#", "HI"));
+			Assert.Equal("*****\n  *  \n  *  \n  *  \n*****\n     \n*   *\n*****\n*   *\n", Out("Banner", "-v", "HI"));
+			Assert.Equal(Out("Banner", "A~"), Out("Banner", "-u", "~", "A§"));
+			Assert.Equal(Out("Banner", "a?"), Out("Banner", "A§"));
 		}
 
 		[Fact]
@@ -36,21 +36,20 @@ namespace ProofsAndAlgorithms.Tests
 				}
 				bmp.Save(file, ImageFormat.Png);
 			}
-			// Under Xvfb, X may add a locale warning on stderr after the picture.
-			Assert.StartsWith("#@o-. \n .-o@#\n\n", Run.Program("Banner", "-i", file));
-			Assert.StartsWith(" .o$@#\n#@$o. \n\n", Run.Program("Banner", "-i", "-r", file));
+			Assert.Equal("#@o-. \n .-o@#\n\n", Out("Banner", "-i", file));
+			Assert.Equal(" .o$@#\n#@$o. \n\n", Out("Banner", "-i", "-r", file));
 		}
 
 		[Fact]
 		public void BarcodeAddsCheckDigitsTellsTypesAndCompresses()
 		{
-			Assert.Equal("4006381333931\n", Run.Program("Barcode", "-c", "-P", "400638133393"));
-			Assert.Equal("EAN8\t96385074\n", Run.Program("Barcode", "-c", "-p", "9638507"));
-			Assert.Equal("ISBN\t0306406152\n", Run.Program("Barcode", "-c", "-p", "030640615"));
-			Assert.Equal("UPCA\t036000291452\n", Run.Program("Barcode", "-c", "-p", "03600029145"));
-			Assert.Equal("04252614\n", Run.Program("Barcode", "-C", "-P", "042100005264"));
-			Assert.Equal("04252614\n", Run.Program("Barcode", "-c", "-P", "425261"));
-			Assert.Equal("None\t4006381333932\n", Run.Program("Barcode", "-p", "4006381333932"));
+			Assert.Equal("4006381333931\n", Out("Barcode", "-c", "-P", "400638133393"));
+			Assert.Equal("EAN8\t96385074\n", Out("Barcode", "-c", "-p", "9638507"));
+			Assert.Equal("ISBN\t0306406152\n", Out("Barcode", "-c", "-p", "030640615"));
+			Assert.Equal("UPCA\t036000291452\n", Out("Barcode", "-c", "-p", "03600029145"));
+			Assert.Equal("04252614\n", Out("Barcode", "-C", "-P", "042100005264"));
+			Assert.Equal("04252614\n", Out("Barcode", "-c", "-P", "425261"));
+			Assert.Equal("None\t4006381333932\n", Out("Barcode", "-p", "4006381333932"));
 		}
 
 		[Fact]
@@ -70,6 +69,52 @@ namespace ProofsAndAlgorithms.Tests
 					bars.Append(bmp.GetPixel(x, y).R < 128 ? '1' : '0');
 				Assert.Equal("10100011010100111010111101111010001001011001101010100001010000101000010111010010000101100110101", bars.ToString());
 			}
+		}
+
+		[Fact]
+		public void ExtractIconImagesSavesTheSixteenPixelImage()
+		{
+			string dir = Run.TempDir();
+			File.WriteAllBytes(Path.Combine(dir, "x.ico"), Ico(16, 32, 48));
+			File.WriteAllBytes(Path.Combine(dir, "y.ico"), Ico(32));
+			Assert.EndsWith("x.ico...icon 16x16x256 extracted!\n", Out("ExtractIconImages", "-o", Path.Combine(dir, "out"), Path.Combine(dir, "x.ico")));
+			using (Bitmap bmp = new Bitmap(Path.Combine(dir, "out", "x.png")))
+				Assert.Equal(new Size(16, 16), bmp.Size);
+			Assert.EndsWith("y.ico...no matching icon found!\n", Out("ExtractIconImages", "-o", dir, Path.Combine(dir, "y.ico")));
+		}
+
+		/// <summary>
+		/// Runs a program; under Xvfb Mono's X11 driver may warn about the locale on stderr, which is
+		/// dropped.
+		/// </summary>
+		private static string Out(string name, params string[] args)
+		{
+			return Run.Program(name, args).Replace("Could not set X locale modifiers\n", "");
+		}
+
+		/// <summary>
+		/// An icon file with one 32 bits entry of each size.
+		/// </summary>
+		private static byte[] Ico(params int[] sizes)
+		{
+			MemoryStream ms = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(ms);
+			w.Write((short)0); w.Write((short)1); w.Write((short)sizes.Length);
+			int offset = 6 + 16 * sizes.Length;
+			foreach (int s in sizes)
+			{
+				int len = 40 + s * s * 4 + s * ((s + 31) / 32 * 4);
+				w.Write((byte)s); w.Write((byte)s); w.Write((short)0); w.Write((short)1); w.Write((short)32);
+				w.Write(len); w.Write(offset);
+				offset += len;
+			}
+			foreach (int s in sizes)
+			{
+				w.Write(40); w.Write(s); w.Write(2 * s); w.Write((short)1); w.Write((short)32); w.Write(new byte[24]);
+				for (int i = 0; i < s * s; i++) w.Write(unchecked((int)0xFF336699));
+				w.Write(new byte[s * ((s + 31) / 32 * 4)]);
+			}
+			return ms.ToArray();
 		}
 
 		[Fact]
