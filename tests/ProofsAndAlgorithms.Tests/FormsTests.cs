@@ -101,6 +101,7 @@ namespace ProofsAndAlgorithms.Tests
 			File.WriteAllText(file, "x");
 			var error = new ErrorForm { Description = "failed" };
 			error.SetDetails(new IOException("disk"));
+			Assert.Contains("disk", Find<RichTextBox>(error, "m_txtDetails").Text);
 			var host = new Form();
 			host.Controls.Add(new IntlEFI());
 			foreach (Type t in typeof(BaseButton).Assembly.GetTypes().Where(t => t.Namespace == "DALDELIO.Windows.Forms.Specialized" && typeof(BaseButton).IsAssignableFrom(t)))
@@ -114,7 +115,6 @@ namespace ProofsAndAlgorithms.Tests
 				Assert.True(f.Visible, f.GetType().Name);
 				f.Close();
 			}
-			Assert.Contains("disk", Find<RichTextBox>(error, "m_txtDetails").Text);
 		}
 
 		[Fact]

@@ -97,12 +97,15 @@ namespace DALDELIO.Tools {
     /// Start the process and records that events are accepted.
     /// </summary>
     public bool Start() {
+      // Locked so that the exit handler of a quick process waits until its streams are set up.
+      lock (this) {
       bool b = m_process.Start();
       if (!b) return false;
       // Stdout is drained on a separate thread so a child that fills its output pipe does not
       // block the caller.
       ThreadUtil.CreateAndStartThread(ReadOutput);
       return true;
+      }
     }
     /// <summary>
     /// Stop the process, kill it

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace DALDELIO.Win32.Shell
 {
 
-internal class ShellAPI
+internal partial class ShellAPI
 	{
 		private const int MAX_PATH = 260;
 
@@ -46,8 +46,7 @@ internal class ShellAPI
 			public string       lpszProgressTitle;
 		}
 
-		[DllImport ("shell32")]
-		public static extern int SHGetFileInfo ( string pszPath, int dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags );
+		// SHGetFileInfo comes from the stand-in in stubs/Win32/ShellAPI.SHGetFileInfo.cs.
 
 		/// <summary>
 		/// Neither this struct nor the SHGetFileInfo import sets CharSet, so both use the default
