@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DALDELIO.App;
 using DALDELIO.Windows.Components;
@@ -27,7 +28,7 @@ namespace ProofsAndAlgorithms.Tests
 			Type app = Assembly.LoadFrom(Run.Bin(program)).GetTypes().First(t => t.Name == "App");
 			var theApp = (CmdLineApp)Activator.CreateInstance(app, true);
 			DateTime deadline = DateTime.Now.AddSeconds(30);
-			var timer = new Timer { Interval = 100 };
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (s, e) => {
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 					if (close(f) || DateTime.Now > deadline) f.Close();
@@ -95,26 +96,29 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
-		public void LibraryDialogsAndButtonsOpen()
+		public void LibraryDialogsAndControlsOpen()
 		{
 			string file = Path.Combine(Run.TempDir(), "f.txt");
 			File.WriteAllText(file, "x");
 			var error = new ErrorForm { Description = "failed" };
 			error.SetDetails(new IOException("disk"));
 			Assert.Contains("disk", Find<RichTextBox>(error, "m_txtDetails").Text);
-			var host = new Form();
-			host.Controls.Add(new IntlEFI());
-			foreach (Type t in typeof(BaseButton).Assembly.GetTypes().Where(t => t.Namespace == "DALDELIO.Windows.Forms.Specialized" && typeof(BaseButton).IsAssignableFrom(t)))
-				host.Controls.Add((Control)Activator.CreateInstance(t));
-			Form[] forms = { new About(this, "Tool", "http://x.example"), new Usage(null, new[] { "\u0000\u000Fline" }), error,
-				new ConfirmFileOp(file, "Overwrite {0}?"), new ShowFileInfo(new FileInfo(file)), new SendMail(), host };
-			foreach (Form f in forms)
+			var windows = new Control[] { new About(this, "Tool", "http://x.example"), new Usage(null, new[] { "\u0000\u000Fline" }), error,
+				new ConfirmFileOp(file, "Overwrite {0}?"), new ShowFileInfo(new FileInfo(file)) }.Concat(
+				typeof(BaseForm).Assembly.GetTypes().Where(t => ("" + t.Namespace).StartsWith("DALDELIO.Windows") && typeof(Control).IsAssignableFrom(t)
+					&& !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).Select(t => (Control)Activator.CreateInstance(t)));
+			Exception failure = null;
+			ThreadExceptionEventHandler record = (s, e) => failure = e.Exception;
+			Application.ThreadException += record;
+			foreach (Control c in windows)
 			{
+				Form f = c as Form ?? new Form { Controls = { c } };
 				f.Show();
 				Application.DoEvents();
-				Assert.True(f.Visible, f.GetType().Name);
+				Assert.True(f.Visible && failure == null, c.GetType().Name + ": " + failure);
 				f.Close();
 			}
+			Application.ThreadException -= record;
 		}
 
 		[Fact]

@@ -30,9 +30,6 @@ namespace DALDELIO.Win32 {
 		[DllImport("user32.dll")]
 		public static extern int MsgWaitForMultipleObjects(int nCount, IntPtr pHandles, int bWaitAll, int dwMilliseconds, int dwWakeMask);
 
-		[DllImport("kernel32.dll")]
-		public static extern int GetDriveType(string lpRootPathName);
-
 		[DllImport("user32.dll")]
 		public static extern int GetGuiResources(IntPtr hProcess, int uiFlags);
 
