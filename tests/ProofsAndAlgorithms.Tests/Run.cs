@@ -28,7 +28,8 @@ namespace ProofsAndAlgorithms.Tests
 				p.StandardInput.Close();
 				output = p.StandardOutput.ReadToEnd();
 				if (!p.WaitForExit(60000)) { p.Kill(); throw new TimeoutException(name); }
-				output += err.Result;
+				// Mono's X11 driver, started by every program's WinForms hooks, may warn under Xvfb.
+				output = (output + err.Result).Replace("Could not set X locale modifiers\n", "");
 				return p.ExitCode;
 			}
 		}
