@@ -93,7 +93,7 @@ namespace DALDELIO.IO {
 				}
 			}
 
-			outputStream = new MemoryStream(outputStream.GetBuffer());
+			outputStream = new MemoryStream(outputStream.ToArray());
 			outputStream.Position = 0;
 
 			return outputStream;

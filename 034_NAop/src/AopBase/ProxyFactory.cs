@@ -23,28 +23,28 @@ namespace NAop.AopBase
 			opCodeTypeMapper.Add(typeof(sbyte), OpCodes.Ldind_I1);
 			opCodeTypeMapper.Add(typeof(short), OpCodes.Ldind_I2);
 			opCodeTypeMapper.Add(typeof(int), OpCodes.Ldind_I4);
-			opCodeTypeMapper.Add(typeof(IntPtr), OpCodes.Ldind_I4);
+			opCodeTypeMapper.Add(typeof(IntPtr), OpCodes.Ldind_I);
 			opCodeTypeMapper.Add(typeof(long), OpCodes.Ldind_I8);
 			opCodeTypeMapper.Add(typeof(double), OpCodes.Ldind_R8);
 			opCodeTypeMapper.Add(typeof(float), OpCodes.Ldind_R4);
 			opCodeTypeMapper.Add(typeof(byte), OpCodes.Ldind_U1);
 			opCodeTypeMapper.Add(typeof(UInt16), OpCodes.Ldind_U2);
 			opCodeTypeMapper.Add(typeof(UInt32), OpCodes.Ldind_U4);
-			opCodeTypeMapper.Add(typeof(UIntPtr), OpCodes.Ldind_U4);
+			opCodeTypeMapper.Add(typeof(UIntPtr), OpCodes.Ldind_I);
 			opCodeTypeMapper.Add(typeof(UInt64), OpCodes.Ldind_I8);
 
 			opCodeTypeSD.Add(typeof(bool), OpCodes.Stind_I1);
 			opCodeTypeSD.Add(typeof(sbyte), OpCodes.Stind_I1);
 			opCodeTypeSD.Add(typeof(short), OpCodes.Stind_I2);
 			opCodeTypeSD.Add(typeof(int), OpCodes.Stind_I4);
-			opCodeTypeSD.Add(typeof(IntPtr), OpCodes.Stind_I4);
+			opCodeTypeSD.Add(typeof(IntPtr), OpCodes.Stind_I);
 			opCodeTypeSD.Add(typeof(long), OpCodes.Stind_I8);
 			opCodeTypeSD.Add(typeof(double), OpCodes.Stind_R8);
 			opCodeTypeSD.Add(typeof(float), OpCodes.Stind_R4);
 			opCodeTypeSD.Add(typeof(byte), OpCodes.Stind_I1);
 			opCodeTypeSD.Add(typeof(ushort), OpCodes.Stind_I2);
 			opCodeTypeSD.Add(typeof(uint), OpCodes.Stind_I4);
-			opCodeTypeSD.Add(typeof(UIntPtr), OpCodes.Stind_I4);
+			opCodeTypeSD.Add(typeof(UIntPtr), OpCodes.Stind_I);
 			opCodeTypeSD.Add(typeof(ulong), OpCodes.Stind_I8);
 		}
 		

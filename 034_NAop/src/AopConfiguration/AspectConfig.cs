@@ -92,8 +92,8 @@ namespace NAop.AopConfiguration
         public void ProcessAspect ( string filepath , string classname )
         {
             // Upper-cased to match the key the watcher handler builds from e.FullPath.
-            filepath = filepath.ToUpper ( );
-            if ( !( filesHT.ContainsKey ( filepath ) ) || ( (XmlFileInfo)filesHT[filepath] ).Modified )
+            string key = filepath.ToUpper ( );
+            if ( !( filesHT.ContainsKey ( key ) ) || ( (XmlFileInfo)filesHT[key] ).Modified )
             {
                 //如果相应classname有aspect的配置信息则他应该会被重新载入
                 //如果原来没有则说明加入后没有修改需要重新载入
@@ -125,7 +125,7 @@ namespace NAop.AopConfiguration
 
             // The watcher is registered once per file. The first load happens before it exists, so
             // a write during that first read is not seen.
-            if ( !filesHT.ContainsKey ( filepath ) )
+            if ( !filesHT.ContainsKey ( key ) )
             {
                 XmlFileInfo fileInfo = new XmlFileInfo ( );
                 fileInfo.Modified = false;
@@ -140,7 +140,7 @@ namespace NAop.AopConfiguration
 
                 lock ( filesHT.SyncRoot )
                 {
-                    filesHT.Add ( filepath , fileInfo );
+                    filesHT.Add ( key , fileInfo );
                 }
             }
         }
@@ -161,10 +161,10 @@ namespace NAop.AopConfiguration
         private static string GetConfigFilePath(System.Reflection.MethodBase method)
         {
             string configfile = null ;
-            if ( ( configfile = ConfigurationManager.AppSettings[Path.GetFileName ( method.DeclaringType.Assembly.CodeBase.Substring ( 8 ))]) == null )
+            if ( ( configfile = ConfigurationManager.AppSettings[Path.GetFileName ( new Uri ( method.DeclaringType.Assembly.CodeBase ).LocalPath )]) == null )
             {
                 // With no setting, the config file sits beside the assembly, e.g. "MyLib.dll.xml".
-                configfile = ( method.DeclaringType.Assembly.CodeBase + ".xml" ).Substring(8);
+                configfile = new Uri ( method.DeclaringType.Assembly.CodeBase + ".xml" ).LocalPath;
 
             }
 

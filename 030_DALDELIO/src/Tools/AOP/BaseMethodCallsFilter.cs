@@ -1,5 +1,4 @@
 using System;
-using NAop.Aspects;
 using NAop;
 
 

@@ -59,6 +59,10 @@ namespace DALDELIO.Tools.Printing {
 			return false;
 		}
 
+		public bool SetMarginMirroringTopBottom(bool marginMirroringTopBottom) {
+			return false;
+		}
+
 		public HeaderFooter Header { set {} }
 		public bool NewPage() {
 			return false;
@@ -79,6 +83,9 @@ namespace DALDELIO.Tools.Printing {
 		}
 
 		public void Open() {
+		}
+
+		public void Dispose() {
 		}
 	#endregion
   }

@@ -199,8 +199,8 @@ namespace DALDELIO.Tools.Printing {
 			float x2 = MyParameters.PageArea.Width - MyParameters.MarginRight + 1;
 			float y2 = y1;
 
-			cb.SetColorFill(iTextSharp.text.Color.BLACK);
-			cb.SetColorStroke(iTextSharp.text.Color.BLACK);
+			cb.SetColorFill(iTextSharp.text.BaseColor.Black);
+			cb.SetColorStroke(iTextSharp.text.BaseColor.Black);
 
 			cb.MoveTo(x1, y1);
 			cb.LineTo(x2, y2);
@@ -311,8 +311,8 @@ namespace DALDELIO.Tools.Printing {
 			float x2 = MyParameters.PageArea.Width - MyParameters.MarginRight + 1;
 			float y2 = y1;
 
-			cb.SetColorFill(iTextSharp.text.Color.BLACK);
-			cb.SetColorStroke(iTextSharp.text.Color.BLACK);
+			cb.SetColorFill(iTextSharp.text.BaseColor.Black);
+			cb.SetColorStroke(iTextSharp.text.BaseColor.Black);
 
 			cb.MoveTo(x1, y1);
 			cb.LineTo(x2, y2);

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DALDELIO;
+using DALDELIO.IO;
+using DALDELIO.Mado;
+using DALDELIO.Tools.AOP;
+using DALDELIO.Tools.Printing;
+using DALDELIO.Tools.Tracing;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using NAop;
+using Xunit;
+
+namespace ProofsAndAlgorithms.Tests
+{
+	public class Calc
+	{
+		public virtual int Add(int a, int b) { return a + b; }
+		public virtual int Mul(int a, int b) { return a * b; }
+	}
+
+	public class LibraryTests
+	{
+		class Recorder : IAspect
+		{
+			public List<string> Seen = new List<string>();
+			public void BeforeInvoke(IAopContext c) { Seen.Add("before " + c.Method.Name); }
+			public void AfterInvoke(IAopContext c) { Seen.Add("after " + c.Method.Name + " = " + c.ReturnValue); }
+		}
+
+		[Fact]
+		public void AopFactoryProxyRunsTheAspectAroundVirtualCalls()
+		{
+			var rec = new Recorder();
+			var calc = (Calc)AopFactory.Create(typeof(Calc), new AopAspectCollection { rec });
+			Assert.Equal(5, calc.Add(2, 3));
+			Assert.Equal(new[] { "before .ctor", "after .ctor = ", "before Add", "after Add = 5" }, rec.Seen);
+		}
+
+		[Fact]
+		public void AopXmlFactoryTracesTheMethodsNamedBesideTheAssembly()
+		{
+			string dll = new Uri(typeof(Calc).Assembly.CodeBase).LocalPath;
+			File.WriteAllText(dll + ".xml", "<Aspects><AspectAssembly Name='" + typeof(BaseFilter).Assembly.Location
+				+ "'/><AspectClass Name='DALDELIO.Tools.AOP.BaseMethodCallsFilter'/><CrosscutClass Name='"
+				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/></CrosscutClass></Aspects>");
+			string log = Path.Combine(Run.TempDir(), "2024-05-06 101112.log");
+			Shared.Tracer.AddListener(new TextFileListener(log));
+			Shared.Tracer.TraceEnabled = true;
+			var calc = (Calc)AopXmlFactory.Create(typeof(Calc));
+			Assert.Equal(6, calc.Mul(2, 3));
+			Assert.Equal(5, calc.Add(2, 3));
+			Shared.Tracer.TraceEnabled = false;
+			var lines = new LogFile(log) { ParseLines = true }.Lines.Where(l => l.Text.Contains("Calc.")).ToArray();
+			Assert.Equal(new[] { "TRACE", "TRACE" }, lines.Select(l => l.Type));
+			Assert.EndsWith("Enter ProofsAndAlgorithms.Tests.Calc.Add(2, 3)", lines[0].Text.Trim());
+			Assert.EndsWith("Leave ProofsAndAlgorithms.Tests.Calc.Add", lines[1].Text.Trim());
+		}
+
+		[Fact]
+		public void MadoMgrRunsDatastoreQueriesOnMariaDB()
+		{
+			string cfg = Path.Combine(Run.TempDir(), "db.xml");
+			File.WriteAllText(cfg, @"<database><connections default='main'>
+				<connection name='main' type='mysql' pool-size='2'
+					connect-str='Server=127.0.0.1;Port=43306;Database=pa;Uid=pa;Pwd=pa;SslMode=Disabled'/></connections>
+				<datastores><datastore name='people'><query name='byCity' type='select'>
+					<sql>select name, age from person where city = '${city}' order by name</sql>
+					<parameter name='city' data='${town}'/></query></datastore></datastores></database>");
+			var mgr = new MadoMgr(cfg);
+			mgr.ExecuteDirectNonQuery("drop table if exists person");
+			mgr.ExecuteDirectNonQuery("create table person (name varchar(20), city varchar(20), age int)");
+			mgr.ExecuteDirectNonQuery("insert into person values ('Zoe', 'Lyon', 40), ('Ann', 'Lyon', 30), ('Bob', 'Nice', 20)");
+			var names = new List<string>();
+			using (IDataReader r = mgr.Execute("people", "byCity", "town", "Lyon"))
+				while (r.Read()) names.Add(r.GetString(0));
+			Assert.Equal(new[] { "Ann", "Zoe" }, names);
+			var row = MadoLib.GetRow(mgr, "people", "byCity", "town", "Nice");
+			Assert.Equal("Bob", row["name"]);
+			Assert.Equal(20, Convert.ToInt32(row["age"]));
+			Assert.Throws<MadoxNoDatastore>(() => mgr.Execute("none", "byCity"));
+		}
+
+		[Fact]
+		public void PdfWrittenThroughTheWatchdogsHasPageNumbersAndContents()
+		{
+			var prm = new DocumentParameters { OutputFile = Path.Combine(Run.TempDir(), "doc.pdf") };
+			using (var fs = File.Create(prm.OutputFile))
+			{
+				var doc = new Document(prm.PageArea, prm.PrintPageMarginLeft, prm.PrintPageMarginRight, prm.PrintPageMarginTop, prm.PrintPageMarginBottom);
+				var writer = PdfWriter.GetInstance(doc, fs);
+				writer.PageEvent = new PdfPageEventWatchdog(prm);
+				doc.AddDocListener(new PdfDocumentWatchdog(doc));
+				doc.Open();
+				doc.Add(new Chapter(new Paragraph("Intro"), 1));
+				prm.NewPage(doc);
+				doc.Add(new Chapter(new Paragraph("Results"), 2));
+				prm.NewPage(doc);
+				prm.TOC.Render(doc);
+				doc.Close();
+			}
+			var reader = new PdfReader(prm.OutputFile);
+			Assert.Equal(3, reader.NumberOfPages);
+			for (int p = 1; p <= 3; p++)
+				Assert.Contains("( " + p + " / )Tj", Encoding.ASCII.GetString(reader.GetPageContent(p)));
+			string toc = Encoding.ASCII.GetString(reader.GetPageContent(3));
+			Assert.Contains("Intro", toc);
+			Assert.Contains("Results", toc);
+			var total = Enumerable.Range(1, reader.XrefSize - 1).Select(reader.GetPdfObject).OfType<PrStream>();
+			Assert.Contains(total, s => Encoding.ASCII.GetString(PdfReader.GetStreamBytes(s)).Contains("(3)Tj"));
+		}
+
+		[Fact]
+		public void RijndaelStreamsGiveTheBytesBack()
+		{
+			byte[] data = Encoding.UTF8.GetBytes(new string('x', 1000) + "end");
+			byte[] enc = ((MemoryStream)new RijndaelStreams("secret").Encrypt(new MemoryStream(data))).ToArray();
+			Assert.Equal(data, ((MemoryStream)new RijndaelStreams("secret").Decrypt(new MemoryStream(enc))).ToArray());
+			Assert.ThrowsAny<Exception>(() => new RijndaelStreams("other").Decrypt(new MemoryStream(enc)));
+		}
+
+		[Fact]
+		public void FrenchRepublicanDateConvertsBothWays()
+		{
+			var d = FrenchRepublicanCalendarDate.FromGregorianDay(1794, 7, 27);
+			Assert.Equal("9 Thermidor II", d.Day + " " + d.MonthName + " " + d.Year);
+			Assert.Equal(new DateTime(1794, 7, 27), (DateTime)d);
+			Assert.Equal(new DateTime(1792, 9, 22), (DateTime)FrenchRepublicanCalendarDate.FromRepublicanDay(1, FrenchRepublicanCalendarMonth.Vendémiaire, 1));
+		}
+	}
+}
