@@ -25,20 +25,11 @@ namespace ProofsAndAlgorithms.Tests
 
 	public class LibraryTests
 	{
-		class Recorder : IAspect
-		{
-			public List<string> Seen = new List<string>();
-			public void BeforeInvoke(IAopContext c) { Seen.Add("before " + c.Method.Name); }
-			public void AfterInvoke(IAopContext c) { Seen.Add("after " + c.Method.Name + " = " + c.ReturnValue); }
-		}
-
 		[Fact]
-		public void AopFactoryProxyRunsTheAspectAroundVirtualCalls()
+		public void ExamplesPrintWhatTheReadmeSays()
 		{
-			var rec = new Recorder();
-			var calc = (Calc)AopFactory.Create(typeof(Calc), new AopAspectCollection { rec });
-			Assert.Equal(5, calc.Add(2, 3));
-			Assert.Equal(new[] { "before .ctor", "after .ctor = ", "before Add", "after Add = 5" }, rec.Seen);
+			Assert.Equal("9 Thermidor an II = 1794-07-27\nbefore .ctor\nafter .ctor -> \nbefore Hello\nafter Hello -> Hello, world\nHello, world\n",
+				Run.Program("Examples"));
 		}
 
 		[Fact]
@@ -124,11 +115,11 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
-		public void FrenchRepublicanDateConvertsBothWays()
+		public void FrenchRepublicanDatesStartOnTheEquinoxAndEndWithSansculotides()
 		{
-			var d = FrenchRepublicanCalendarDate.FromGregorianDay(1794, 7, 27);
-			Assert.Equal("9 Thermidor II", d.Day + " " + d.MonthName + " " + d.Year);
-			Assert.Equal(new DateTime(1794, 7, 27), (DateTime)d);
+			FrenchRepublicanCalendarDate d = new DateTime(1793, 9, 21);
+			Assert.True(d.IsSansculotide);
+			Assert.Equal("5 Jour des récompenses", d.Day + " " + d.DayName);
 			Assert.Equal(new DateTime(1792, 9, 22), (DateTime)FrenchRepublicanCalendarDate.FromRepublicanDay(1, FrenchRepublicanCalendarMonth.Vendémiaire, 1));
 		}
 	}
