@@ -39,13 +39,15 @@ namespace ProofsAndAlgorithms.Tests
 			File.WriteAllText(dll + ".xml", "<Aspects><AspectAssembly Name='" + typeof(BaseFilter).Assembly.Location
 				+ "'/><AspectClass Name='DALDELIO.Tools.AOP.BaseMethodCallsFilter'/><CrosscutClass Name='"
 				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/></CrosscutClass></Aspects>");
-			string log = Path.Combine(Run.TempDir(), "2024-05-06 101112.log");
-			Shared.Tracer.AddListener(new TextFileListener(log));
-			Shared.Tracer.TraceEnabled = true;
+			string dir = Run.TempDir(), log = Path.Combine(dir, "2024-05-06 101112.log"), cfg = Path.Combine(dir, "a.config");
+			File.WriteAllText(cfg, "<configuration><lr><tracer trace='true'><listeners><listener type='DALDELIO.Tools.Tracing.TextFileListener'>"
+				+ "<options><option name='fname' value='" + log + "'/></options></listener></listeners></tracer></lr></configuration>");
+			Shared.Config.Update(cfg);
 			var calc = (Calc)AopXmlFactory.Create(typeof(Calc));
 			Assert.Equal(6, calc.Mul(2, 3));
 			Assert.Equal(5, calc.Add(2, 3));
-			Shared.Tracer.TraceEnabled = false;
+			File.WriteAllText(cfg, "<configuration><lr><tracer/></lr></configuration>");
+			Shared.Config.Update(cfg);
 			var lines = new LogFile(log) { ParseLines = true }.Lines.Where(l => l.Text.Contains("Calc.")).ToArray();
 			Assert.Equal(new[] { "TRACE", "TRACE" }, lines.Select(l => l.Type));
 			Assert.EndsWith("Enter ProofsAndAlgorithms.Tests.Calc.Add(2, 3)", lines[0].Text.Trim());
