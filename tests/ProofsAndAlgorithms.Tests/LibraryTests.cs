@@ -7,6 +7,9 @@ using System.Text;
 using DALDELIO;
 using DALDELIO.IO;
 using DALDELIO.Mado;
+using DALDELIO.Mathematics;
+using DALDELIO.Mathematics.Algebra;
+using DALDELIO.Mathematics.UnitSystems;
 using DALDELIO.Tools.AOP;
 using DALDELIO.Tools.Printing;
 using DALDELIO.Tools.Tracing;
@@ -123,6 +126,30 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.True(d.IsSansculotide);
 			Assert.Equal("5 Jour des récompenses", d.Day + " " + d.DayName);
 			Assert.Equal(new DateTime(1792, 9, 22), (DateTime)FrenchRepublicanCalendarDate.FromRepublicanDay(1, FrenchRepublicanCalendarMonth.Vendémiaire, 1));
+		}
+
+		[Fact]
+		public void NumbersAndUnitsComputeOnAFewValues()
+		{
+			BigDecimal a = new BigDecimal("1.25"), b = new BigDecimal("0.5");
+			Assert.Equal("1.75 0.625 2.5", (a + b) + " " + (a * b) + " " + (a / b));
+			Complex z = new Complex(1, 2) * new Complex(3, -1), w = new Complex(1, 2) / new Complex(3, -1);
+			Assert.Equal(new[] { 5, 5, 0.1, 0.7 }, new[] { z.Re, z.Im, w.Re, w.Im }.Select(v => Math.Round(v, 12)));
+			Quaternion q = new Quaternion(1, 2, 3, 4) * new Quaternion(5, 6, 7, 8);
+			Assert.Equal(new double[] { -60, 12, 30, 24 }, new[] { q.A, q.B, q.C, q.D });
+			Assert.Equal(72, new DocumentParameters().CmToPoint(2.54), 4);
+			Assert.Equal(100, UomAngleConverter.Convert(UomAngle.Degree, UomAngle.Grade, 90), 9);
+		}
+
+		[Fact]
+		public void MatrixSolvesThroughLUAndQR()
+		{
+			Matrix m = new double[,] { { 2, 1, 1 }, { 4, -6, 0 }, { -2, 7, 2 } }, rhs = new Matrix(new double[] { 5, -2, 9 });
+			foreach (MatrixFactorization f in new MatrixFactorization[] { new LUMatrixFactorization(m), new QRMatrixFactorization(m) })
+			{
+				Matrix x = f.Solve(rhs);
+				Assert.Equal(new double[] { 1, 1, 2 }, new[] { x[0, 0], x[1, 0], x[2, 0] }.Select(v => Math.Round(v, 9)));
+			}
 		}
 	}
 }
