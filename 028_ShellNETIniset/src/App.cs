@@ -2,7 +2,6 @@ using System;
 using System.IO ;
 
 using DALDELIO.App ;
-using LR.Data ;
 using DALDELIO.IO ;
 
 namespace Shell.NET.Iniset 

@@ -73,7 +73,7 @@ namespace Shell.NET.Decompress {
           void DecompressTar(Stream stream, string odir) {
                TarArchive archive = TarArchive.CreateInputTarArchive(stream);
                archive.ProgressMessageEvent += new ProgressMessageHandler(ShowProgress);
-               archive.ExtractContents(odir);
+               archive.ExtractContents(StdLib.IsNullOrEmpty(odir) ? "." : odir);
           }
 
           void DecompressZip(Stream stream, string odir) {
