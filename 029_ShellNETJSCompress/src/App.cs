@@ -143,6 +143,11 @@ namespace Shell.NET.JSCompress
 				int linestart = linecommentpos;
 				if (InString(text, linecommentpos))
 					linestart = -1;
+				// The earlier marker decides: one inside a string is passed before the later one is looked at.
+				if (linestart == -1 && linecommentpos != -1 && linecommentpos < blockcommentpos)
+					blockstart = -1;
+				if (blockstart == -1 && blockcommentpos != -1 && blockcommentpos < linecommentpos)
+					linestart = -1;
 
 				if (blockstart == -1 && linestart == -1)
 				{

@@ -78,7 +78,7 @@ namespace Shell.NET.Publish
 					WriteInfo("Copying '{0}' to '{1}'", src, dst);
 					// In tell mode the copy is skipped but true is still returned, so the delete
 					// step is previewed too.
-					if (! OptTellMode) File.Copy(fname, dst);
+					if (! OptTellMode) { FileLib.CheckFileDir(dst); File.Copy(fname, dst); }
 				}
 				return true;
 			}
