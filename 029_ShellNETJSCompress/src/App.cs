@@ -151,8 +151,7 @@ namespace Shell.NET.JSCompress
 
 				if (blockstart == -1 && linestart == -1)
 				{
-					// Both markers lie inside strings, so resume two characters past the earlier
-					// one.
+					// The earlier marker lies inside a string, so resume two characters past it.
 					if (blockcommentpos == -1)
 						i = linecommentpos + 2;
 					else if (linecommentpos == -1)
