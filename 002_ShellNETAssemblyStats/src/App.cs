@@ -6,6 +6,108 @@ using DALDELIO.App;
 
 namespace Shell.NET.AssemblyStats
 {
+#if INLINE_STATS_ITEMS // older copies of the Stats* classes; the fuller ones in their own files are built
+	class StatsItemType
+	{
+		public ulong Total;
+		public ulong TotPublic;
+		public ulong TotInternal;
+		public ulong TotPrivate;
+		public ulong TotAbstract;
+		public ulong TotSealed;
+
+		public void Update(StatsItemType stats)
+		{
+			Total += stats.Total;
+			TotPublic += stats.TotPublic;
+			TotInternal += stats.TotInternal;
+			TotPrivate += stats.TotPrivate;
+			TotAbstract += stats.TotAbstract;
+			TotSealed += stats.TotSealed;
+		}
+	}
+
+	class StatsItemTypes
+	{
+		public StatsItemType Types = new StatsItemType();
+		public StatsItemType Classes = new StatsItemType();
+		public StatsItemType Interfaces = new StatsItemType();
+		public StatsItemType Structures = new StatsItemType();
+		public StatsItemType Enumerations = new StatsItemType();
+
+		public void Update(StatsItemTypes stats)
+		{
+			Types.Update(stats.Types);
+			Classes.Update(stats.Classes);
+			Interfaces.Update(stats.Interfaces);
+			Structures.Update(stats.Structures);
+			Enumerations.Update(stats.Enumerations);
+		}
+	}
+
+	class StatsItemMember
+	{
+		public ulong Total;
+		public ulong TotPublic;
+		public ulong TotProtected;
+		public ulong TotPrivate;
+		public ulong TotStatic;
+		public ulong TotInstance;
+		public ulong TotAbstract;
+		public ulong TotVirtual;
+		public ulong TotFinal;
+
+		public void Update(StatsItemMember stats)
+		{
+			Total += stats.Total;
+			TotPublic += stats.TotPublic;
+			TotProtected += stats.TotProtected;
+			TotPrivate += stats.TotPrivate;
+			TotStatic += stats.TotStatic;
+			TotInstance += stats.TotInstance;
+			TotAbstract += stats.TotAbstract;
+			TotVirtual += stats.TotVirtual;
+			TotFinal += stats.TotFinal;
+		}
+	}
+
+	class StatsItemMembers
+	{
+		public ulong Total;
+		public StatsItemMember Members = new StatsItemMember();
+		public StatsItemMember Properties = new StatsItemMember();
+		public StatsItemMember Methods = new StatsItemMember();
+		public StatsItemMember Events = new StatsItemMember();
+		public StatsItemMember Fields = new StatsItemMember();
+
+		public void Update(StatsItemMembers stats)
+		{
+			Total += stats.Total;
+			Members.Update(stats.Members);
+			Properties.Update(stats.Properties);
+			Methods.Update(stats.Methods);
+			Events.Update(stats.Events);
+			Fields.Update(stats.Fields);
+		}
+	}
+
+	/// <summary>
+	/// Update merges types and members only; TotAssemblies is kept by the caller.
+	/// </summary>
+	class StatsItems
+	{
+		public ulong TotAssemblies;
+		public StatsItemTypes Types = new StatsItemTypes();
+		public StatsItemMembers Members = new StatsItemMembers();
+
+		public void Update(StatsItems stats)
+		{
+			Types.Update(stats.Types);
+			Members.Update(stats.Members);
+		}
+	}
+
+#endif
 	public class App : CmdLineApp
 	{
 		[STAThread]
