@@ -6,6 +6,7 @@ using DALDELIO.App;
 
 namespace Shell.NET.AssemblyStats
 {
+#if INLINE_STATS_ITEMS // older copies of the Stats* classes; the fuller ones in their own files are built
 	class StatsItemType
 	{
 		public ulong Total;
@@ -106,6 +107,7 @@ namespace Shell.NET.AssemblyStats
 		}
 	}
 
+#endif
 	public class App : CmdLineApp
 	{
 		[STAThread]
