@@ -3,9 +3,9 @@ using System.Windows.Forms;
 using System.Resources;
 
 using DALDELIO.App;
-using LR.Shared;
-using DALDELIO.Tools.IO;
-using DALDELIO.Tools.Missc;
+using static DALDELIO.Shared;
+using DALDELIO.IO;
+using DALDELIO;
 using DALDELIO.Windows.Forms;
 
 namespace Shell.NET.SysLogListenerW
@@ -21,7 +21,7 @@ namespace Shell.NET.SysLogListenerW
             System.Environment.Exit(app.Enter(args));
         }
 
-        protected App()
+        protected App() : base(false)
         {
         }
 

@@ -8,8 +8,8 @@ using System.Collections;
 using System.Net;
 
 using DALDELIO.App;
-using LR.Shared;
-using DALDELIO.Tools.IO;
+using static DALDELIO.Shared;
+using DALDELIO.IO;
 using DALDELIO.Tools.Tracing;
 using DALDELIO.Tools.Network;
 using DALDELIO.Windows.Forms;
