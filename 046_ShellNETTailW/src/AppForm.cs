@@ -934,8 +934,14 @@ namespace Shell.NET.TailW {
 			try {
 				s = new StringBuilder();
 				while ((ch=sr.Read()) != -1) {
+					// Lines are counted from the file's start; the option prefixes each new one.
+					if (file.LastLength == 0 || file.LastChar == '\n') {
+						file.LineNo = (file.LastLength == 0) ? 1 : file.LineNo + 1;
+						if (ShowLineNo.Checked) { s.AppendFormat("{0,6}: ", file.LineNo); }
+					}
 					s.AppendFormat("{0}", (char)ch);
 					file.LastLength++;
+					file.LastChar = ch;
 				}
 				rtfMessages.AppendTextAndScroll(s.ToString());
 			} catch (IOException) {
