@@ -143,11 +143,15 @@ namespace Shell.NET.JSCompress
 				int linestart = linecommentpos;
 				if (InString(text, linecommentpos))
 					linestart = -1;
+				// The earlier marker decides: one inside a string is passed before the later one is looked at.
+				if (linestart == -1 && linecommentpos != -1 && linecommentpos < blockcommentpos)
+					blockstart = -1;
+				if (blockstart == -1 && blockcommentpos != -1 && blockcommentpos < linecommentpos)
+					linestart = -1;
 
 				if (blockstart == -1 && linestart == -1)
 				{
-					// Both markers lie inside strings, so resume two characters past the earlier
-					// one.
+					// The earlier marker lies inside a string, so resume two characters past it.
 					if (blockcommentpos == -1)
 						i = linecommentpos + 2;
 					else if (linecommentpos == -1)
