@@ -1,13 +1,17 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ProofsAndAlgorithms.Tests
 {
+	[Collection("WinForms")]
 	public class SyslogTests
 	{
 		[Fact]
@@ -38,6 +42,79 @@ namespace ProofsAndAlgorithms.Tests
 				Assert.Equal("[User      ][Notice    ]kept", ReadLine(one));
 			}
 			finally { all.Kill(); one.Kill(); }
+		}
+
+		[Fact]
+		public void SysLogListenerWShowsTheWritersMessagesAndClears()
+		{
+			Form form = OpenForm("SysLogListenerW");
+			((NumericUpDown)Field(form, "udSyslogPort")).Value = 5517;
+			form.Show();
+			try
+			{
+				var messages = (RichTextBox)Field(form, "rtfMessages");
+				Run.Program("SysLogWriter", "-p", "5517", "-f", "Daemon", "-l", "Warning", "hello world");
+				Assert.True(WaitFor(() => messages.Text == "\nhello world"), messages.Text);
+				form.GetType().GetMethod("OnMsgClear", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+				Assert.Equal("", messages.Text);
+			}
+			finally { ((Thread)Field(form, "MessagesThread")).IsBackground = true; Field(form, "Listener").GetType().GetMethod("Close").Invoke(Field(form, "Listener"), null); form.Dispose(); }
+		}
+
+		[Fact]
+		public void TailWShowsTheLinesAppendedToTheFileNumbered()
+		{
+			string file = Path.Combine(Run.TempDir(), "log.txt");
+			File.WriteAllText(file, "old\n");
+			Form form = OpenForm("TailW");
+			((Control)Field(form, "txtFileName")).Text = file;
+			((CheckBox)Field(form, "ShowLineNo")).Checked = true;
+			form.Show();
+			try
+			{
+				((IButtonControl)Field(form, "btnStartTail")).PerformClick();
+				var messages = (RichTextBox)Field(form, "rtfMessages");
+				Assert.True(WaitFor(() => messages.Text == "     1: old\n"), messages.Text);
+				File.AppendAllText(file, "new\nlines\n");
+				Assert.True(WaitFor(() => messages.Text == "     1: old\n     2: new\n     3: lines\n"), messages.Text);
+			}
+			finally { ((Thread)Field(form, "TailThread")).IsBackground = true; form.Dispose(); }
+		}
+
+		[Fact]
+		public void WindowProgramsShowTheirUsageDialog()
+		{
+			foreach (string name in new[] { "SysLogListenerW", "TailW" })
+			{
+				object app = Activator.CreateInstance(Assembly.LoadFrom(Run.Bin(name)).GetType("Shell.NET." + name + ".App"), true);
+				string title = null;
+				var timer = new System.Windows.Forms.Timer { Interval = 200 };
+				timer.Tick += (s, e) => { foreach (Form f in new System.Collections.ArrayList(Application.OpenForms)) if (f is DALDELIO.Windows.Forms.Usage) { title = f.Text; f.Close(); } };
+				timer.Start();
+				Assert.Equal(2, app.GetType().GetMethod("Enter").Invoke(app, new object[] { new[] { "-?" } }));
+				timer.Dispose();
+				Assert.NotNull(title);
+			}
+		}
+
+		/// <summary>Creates a window program's AppForm the way its Main does.</summary>
+		static Form OpenForm(string name)
+		{
+			Type app = Assembly.LoadFrom(Run.Bin(name)).GetType("Shell.NET." + name + ".App");
+			object instance = Activator.CreateInstance(app, true);
+			object config = app.GetProperty("AppConfig", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(instance);
+			return (Form)Activator.CreateInstance(app.Assembly.GetType("Shell.NET." + name + ".AppForm"), config, instance);
+		}
+
+		static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		static bool WaitFor(Func<bool> done)
+		{
+			for (int i = 0; i < 200 && !done(); i++) { Application.DoEvents(); Thread.Sleep(100); }
+			return done();
 		}
 
 		/// <summary>Starts a program that listens on a UDP port and waits until the port is bound (Linux).</summary>
