@@ -31,7 +31,7 @@ namespace ProofsAndAlgorithms.Tests
 		[Fact]
 		public void SysLogListenerPrintsMessagesFromItsClientsOnly()
 		{
-			Process all = Listen("SysLogListener", 5515), one = Listen("SysLogListener", 5516, "-c", "127.0.0.2");
+			Process all = Listener(5515), one = Listener(5516, "-c", "127.0.0.2");
 			try
 			{
 				Run.Program("SysLogWriter", "-p", "5515", "-f", "Daemon", "-l", "Warning", "hello world");
@@ -117,19 +117,19 @@ namespace ProofsAndAlgorithms.Tests
 			return done();
 		}
 
-		/// <summary>Starts a program that listens on a UDP port and waits until the port is bound (Linux).</summary>
-		internal static Process Listen(string name, int port, params string[] args)
+		/// <summary>Starts SysLogListener on a port and waits until the port is bound (Linux).</summary>
+		static Process Listener(int port, params string[] args)
 		{
-			var psi = new ProcessStartInfo("mono", "\"" + Run.Bin(name) + "\" -p " + port + " " + string.Join(" ", args)) {
+			var psi = new ProcessStartInfo("mono", "\"" + Run.Bin("SysLogListener") + "\" -p " + port + " " + string.Join(" ", args)) {
 				UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true };
 			var p = Process.Start(psi);
 			for (int i = 0; i < 300; i++)
 			{
-				if (System.IO.File.ReadAllText("/proc/net/udp").Contains(":" + port.ToString("X4") + " ")) return p;
+				if (File.ReadAllText("/proc/net/udp").Contains(":" + port.ToString("X4") + " ")) return p;
 				Thread.Sleep(100);
 			}
 			p.Kill();
-			throw new TimeoutException(name);
+			throw new TimeoutException("SysLogListener");
 		}
 
 		static string ReadLine(Process p)
