@@ -106,7 +106,7 @@ namespace Shell.NET.MoveFiles
         {
             string short_name = FileLib.RelativeName(name);
             const string ask = "Confirm move [Yes/No/All/Stop] ? ";
-            char answer = AskUser(short_name, ask);
+            char answer = AskUser(short_name, ask, 'Y', 'N', 'A', 'S');
             switch (answer)
             {
                 case 'N':
@@ -134,7 +134,7 @@ namespace Shell.NET.MoveFiles
         {
             string short_name = FileLib.RelativeName(name);
             const string ask = "Confirm overwrite [Yes/No/All/Stop] ? ";
-            char answer = AskUser(short_name, ask);
+            char answer = AskUser(short_name, ask, 'Y', 'N', 'A', 'S');
             switch (answer)
             {
                 case 'N':

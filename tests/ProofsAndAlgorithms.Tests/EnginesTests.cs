@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using DALDELIO.IO;
+using Xunit;
+
+namespace ProofsAndAlgorithms.Tests
+{
+	public class EnginesTests
+	{
+		private static string Tree(params string[] files)
+		{
+			string dir = Run.TempDir();
+			foreach (string f in files)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, f)));
+				File.WriteAllText(Path.Combine(dir, f), f);
+			}
+			return dir;
+		}
+
+		[Fact]
+		public void CopyFilesCopiesWithRelativePathsAndAsksBeforeOverwriting()
+		{
+			string dir = Tree("src/a.txt", "src/sub/c.txt", "src/x.log");
+			string output;
+			Assert.Equal(0, Run.Program("CopyFiles", out output, null, dir, "-v", "-b", "src", "*.txt", "out"));
+			Assert.Contains("src/sub/c.txt", output);
+			Assert.Contains("Scanned files: 2", output);
+			Assert.Contains("Copied  files: 2", output);
+			Assert.Equal("src/sub/c.txt", File.ReadAllText(Path.Combine(dir, "out/sub/c.txt")));
+			Assert.False(File.Exists(Path.Combine(dir, "out/x.log")));
+			File.WriteAllText(Path.Combine(dir, "src/a.txt"), "new");
+			Run.Program("CopyFiles", out output, "N\nN\n", dir, "-v", "-b", "src", "*.txt", "out");
+			Assert.Contains("Copied  files: 0", output);
+			Assert.Equal("src/a.txt", File.ReadAllText(Path.Combine(dir, "out/a.txt")));
+			Run.Program("CopyFiles", out output, "N\nY\n", dir, "-c", "-b", "src", "*.txt", "out2");
+			Assert.Contains("Confirm copy [Yes/No/All/Stop] ?", output);
+			Assert.False(File.Exists(Path.Combine(dir, "out2/a.txt")));
+			Assert.True(File.Exists(Path.Combine(dir, "out2/sub/c.txt")));
+		}
+
+		[Fact]
+		public void MoveFilesMovesAndKeepsARefusedFile()
+		{
+			string dir = Tree("src/a.txt", "src/sub/c.txt", "src/d.txt");
+			string output;
+			Assert.Equal(0, Run.Program("MoveFiles", out output, "N\nA\n", dir, "-v", "-c", "-b", "src", "*.txt", "dst"));
+			Assert.Contains("Moved   files: 2", output);
+			Assert.True(File.Exists(Path.Combine(dir, "src/a.txt")));
+			Assert.False(File.Exists(Path.Combine(dir, "src/d.txt")));
+			Assert.Equal("src/sub/c.txt", File.ReadAllText(Path.Combine(dir, "dst/sub/c.txt")));
+		}
+
+		[Fact]
+		public void TextTrimRemovesTheBlanksAtLineEnds()
+		{
+			string dir = Tree();
+			string f = Path.Combine(dir, "f.txt");
+			File.WriteAllText(f, "a  \n\tb\t \n");
+			Assert.Equal("a\n\tb\n", Run.Program("TextTrim", "-o", f));
+			Assert.Equal("a  \n\tb\t \n", File.ReadAllText(f));
+			string output;
+			Assert.Equal(0, Run.Program("TextTrim", out output, null, null, "-b", f));
+			Assert.Equal("a\n\tb\n", File.ReadAllText(f));
+			Assert.Equal("a  \n\tb\t \n", File.ReadAllText(f + ".bak"));
+			Run.Program("TextTrim", out output, "x \ny\t\n");
+			Assert.Equal("x\ny\n", output);
+		}
+
+		[Fact]
+		public void TouchSetsTheTimeAndCreatesFiles()
+		{
+			string dir = Tree("a.txt");
+			string output;
+			Assert.Equal(0, Run.Program("Touch", out output, null, dir, "-v", "-d", "20240131", "-t", "153000", "a.txt"));
+			Assert.Contains("touching", output);
+			Assert.Equal(new DateTime(2024, 1, 31, 15, 30, 0), File.GetLastWriteTime(Path.Combine(dir, "a.txt")));
+			Run.Program("Touch", out output, null, dir, "none.txt");
+			Assert.False(File.Exists(Path.Combine(dir, "none.txt")));
+			Run.Program("Touch", out output, null, dir, "-v", "-c", "new.txt");
+			Assert.Contains("new.txt created", output);
+			Assert.True(File.Exists(Path.Combine(dir, "new.txt")));
+		}
+
+		[Fact]
+		public void DirectoryScannerMatchesAntPatterns()
+		{
+			string dir = Tree("a.txt", "b.log", "noext", "sub/c.txt", "sub/deep/d.txt", "other/e.txt");
+			Func<string, string, string> scan = (include, exclude) => {
+				var ds = new DirectoryScanner();
+				ds.BaseDirectory = dir;
+				ds.Includes.Add(include);
+				if (exclude != null) ds.Excludes.Add(exclude);
+				return string.Join(" ", ds.FileNames.Select(f => FileLib.RelativeName(dir, f)));
+			};
+			Assert.Equal("a.txt other/e.txt sub/c.txt sub/deep/d.txt", scan("*.txt", null));
+			Assert.Equal("a.txt", scan("a.txt", null));
+			Assert.Equal("sub/c.txt", scan("sub/*.txt", null));
+			Assert.Equal("sub/c.txt sub/deep/d.txt", scan("sub/**/*.txt", null));
+			Assert.Equal("a.txt b.log", scan("a.t?t;*.log", null));
+			Assert.Equal("a.txt sub/deep/d.txt", scan("*.txt", "sub/*|other/**"));
+			Assert.Equal(6, scan("*.*", null).Split(' ').Length);
+			Assert.Equal("sub/c.txt", scan(Path.Combine(dir, "sub", "c.txt"), null));
+			var dirs = new DirectoryScanner(new[] { Path.Combine(dir, "**") });
+			Assert.Equal(new[] { "other", "sub", "sub/deep" }, dirs.DirectoryNames.Select(d => FileLib.RelativeName(dir, d)).ToArray());
+		}
+	}
+}
