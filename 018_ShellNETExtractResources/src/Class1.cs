@@ -5,7 +5,7 @@ using Shell.NET.Core.Engines;
 using DALDELIO.App;
 using DALDELIO.IO;
 using DALDELIO.Text;
-using LR.Resources;
+using System.Resources;
 using DALDELIO.Tools.ResBrowsing;
 
 namespace Shell.NET.ExtractResources {

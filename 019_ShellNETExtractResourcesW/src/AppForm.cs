@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using DALDELIO.App;
 using DALDELIO.Windows.Forms;
-using LR.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Tools.ResBrowsing;
 using DALDELIO.IO;
 

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Resources;
 
-using LR.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Windows.Forms;
 using Shell.NET.Core;
 using Shell.NET.Core.Forms;

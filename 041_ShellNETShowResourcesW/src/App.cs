@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using DALDELIO.App;
-using LR.Shared;
+using static DALDELIO.Shared;
 using DALDELIO.Windows.Forms;
 
 namespace Shell.NET.ShowResourcesW {
@@ -27,6 +27,7 @@ namespace Shell.NET.ShowResourcesW {
 
         protected App()
             : base(false) {
+            AddCmdLineOption("fullscreen", 'f', false, false, "false", "-f", "full screen, without a window frame");
         }
 
         protected override string[] UsageLines {

@@ -35,9 +35,20 @@ namespace Shell.NET.Core.Engines
 		}
 
 		/// <summary>
-		/// Copies src to dst when dst is new or may be overwritten; its folders are created.
+		/// Copies src to dst when dst may be written.
 		/// </summary>
 		protected bool Transfer(string src, string dst)
+		{
+			if (!MayWrite(dst))
+				return false;
+			DoTransfer(src, dst);
+			return true;
+		}
+
+		/// <summary>
+		/// True when dst is new or may be overwritten; its folders are then created.
+		/// </summary>
+		protected bool MayWrite(string dst)
 		{
 			if (File.Exists(dst) && !OptOverwrite)
 			{
@@ -48,7 +59,6 @@ namespace Shell.NET.Core.Engines
 					return false;
 			}
 			FileLib.CheckFileDir(dst);
-			DoTransfer(src, dst);
 			return true;
 		}
 
