@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
 using DALDELIO.Tools.ResBrowsing;
 using Xunit;
 
@@ -15,7 +18,7 @@ namespace ProofsAndAlgorithms.Tests
 		/// A folder with that.resources (a string, a bitmap and an icon) and sub/sample.exe, an
 		/// assembly that embeds it as Sample.that.resources.
 		/// </summary>
-		private static string Sample()
+		public static string Sample()
 		{
 			string dir = Run.TempDir();
 			using (var w = new ResourceWriter(Path.Combine(dir, "that.resources")))
@@ -96,6 +99,58 @@ namespace ProofsAndAlgorithms.Tests
 			browser.ResourceFound += (b, name, level, entry) => seen.Add(level + name + entry.Type.Name + entry.Value);
 			browser.Browse(resx);
 			Assert.Equal("0kStringv", seen[6]);
+		}
+	}
+
+	[Collection("WinForms")]
+	public class ResourcesFormsTests
+	{
+		[Fact]
+		public void ExtractResourcesWSavesTheResourcesAndReportsTheCounts()
+		{
+			string dir = ResourcesTests.Sample();
+			bool started = false;
+			string[] stats = new string[3];
+			Assert.Equal(0, EnginesFormsTests.Enter("ExtractResourcesW", f => {
+				if (f.Name.EndsWith("StatsForm"))
+				{
+					stats[0] = EnginesFormsTests.Find<Label>(f, "m_txtFilesCount").Text;
+					stats[1] = EnginesFormsTests.Find<Label>(f, "m_txtCopied").Text;
+					stats[2] = EnginesFormsTests.Find<Label>(f, "m_txtExported").Text;
+					return true;
+				}
+				return EnginesFormsTests.Search(f, dir, "*.exe", Path.Combine(dir, "out"), ref started, stats);
+			}));
+			Assert.Equal(new[] { "1", "1", "3" }, stats);
+			Assert.Equal("Hello world", File.ReadAllText(Path.Combine(dir, "out/sub/sample.exe/greeting.txt")));
+			Assert.True(File.Exists(Path.Combine(dir, "out/sub/sample.exe/appicon.ico")));
+		}
+
+		[Fact]
+		public void ShowResourcesWListsTheEntriesByNameAndTypeAndPreviewsTheIcon()
+		{
+			string file = Path.Combine(ResourcesTests.Sample(), "that.resources");
+			string[] trees = null;
+			string type = null;
+			Image preview = null;
+			Assert.Equal(0, EnginesFormsTests.Enter("ShowResourcesW", f => {
+				if (trees != null)
+					return true;
+				// The file is opened as picOpen's dialog would, through the form's OpenFile.
+				f.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { file });
+				TreeView tv = EnginesFormsTests.Find<TreeView>(f, "m_tvResources");
+				TreeNode[] groups = { tv.Nodes[0].Nodes[0], tv.Nodes[0].Nodes[1] };
+				trees = groups.Select(g => g.Text + ":" + string.Join(",", g.Nodes.Cast<TreeNode>().Select(n => n.Text + n.Nodes.Count))).ToArray();
+				tv.SelectedNode = groups[0].Nodes.Cast<TreeNode>().First(n => n.Text == "appicon");
+				type = EnginesFormsTests.Find<Label>(f, "m_lblType").Text;
+				preview = EnginesFormsTests.Find<PictureBox>(f, "m_pnlIcon").Image;
+				return false;
+			}));
+			Assert.Equal(3, trees[0].Split(',').Length);
+			Assert.Contains("System.Drawing.Icon1", trees[1]);
+			Assert.Contains("System.String1", trees[1]);
+			Assert.Equal("System.Drawing.Icon", type);
+			Assert.Equal(32, preview.Width);
 		}
 	}
 }

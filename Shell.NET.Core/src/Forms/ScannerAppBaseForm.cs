@@ -142,8 +142,8 @@ namespace Shell.NET.Core.Forms
 			// 
 			// m_pnlMainFooter
 			// 
-			this.m_pnlMainFooter.Controls.Add(this.m_lblCurrentFile);
 			this.m_pnlMainFooter.Controls.Add(this.m_pnlStartStop);
+			this.m_pnlMainFooter.Controls.Add(this.m_lblCurrentFile);
 			this.m_pnlMainFooter.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.m_pnlMainFooter.Name = "m_pnlMainFooter";
 			// 
