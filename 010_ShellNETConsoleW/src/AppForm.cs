@@ -247,7 +247,9 @@ namespace Shell.NET.ConsoleW {
 				m_processes[i] = new ChainedProcess(cmds[i]);
 			}
 			lstOutput.Clear();
-			foreach (ChainedProcess cp in m_processes) {
+			// Started from the last one, so each program's successor reads its output from the start.
+			for (int i = m_processes.Length - 1; i >= 0; i--) {
+				ChainedProcess cp = m_processes[i];
 				cp.StdOut += new ChainedProcess.StdOutEventHandler(this.ReadOutput);
 				cp.Exited += new ChainedProcess.ExitedEventHandler(this.ProcessExited);
 				// One failed start stops every program already started and abandons the rest.
@@ -302,13 +304,19 @@ namespace Shell.NET.ConsoleW {
 			// Carriage returns are dropped so "\r\n" line endings produce one line, not a trailing
 			// CR.
 			if (c == '\r') return;
-			if (c == '\n') {
-				lstOutput.AddLine(m_cline);
+			string line;
+			// The timer flushes the same line under this lock, so a finished line is taken out
+			// before it is listed.
+			lock(this) {
+				if (c != '\n') {
+					m_cline += c;
+					m_oChanged = true;
+					return;
+				}
+				line = m_cline;
 				m_cline = "";
-				return;
 			}
-			m_cline += c;
-			m_oChanged = true;
+			lstOutput.AddLine(line);
 		}
 
 		private void CheckOutput(object sender, System.EventArgs e) {
