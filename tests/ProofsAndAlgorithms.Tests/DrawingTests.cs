@@ -16,10 +16,10 @@ namespace ProofsAndAlgorithms.Tests
 		[Fact]
 		public void BannerDrawsLettersSideBySideRotatedAndUnknownOnesAsTheUnknownChar()
 		{
-			Assert.Equal("#   # ###\n#   #  # \n#####  # \n#   #  # \n#   # ###\n", Out("Banner", "-d", "#", "HI"));
-			Assert.Equal("*****\n  *  \n  *  \n  *  \n*****\n     \n*   *\n*****\n*   *\n", Out("Banner", "-v", "HI"));
-			Assert.Equal(Out("Banner", "A~"), Out("Banner", "-u", "~", "A§"));
-			Assert.Equal(Out("Banner", "a?"), Out("Banner", "A§"));
+			Assert.Equal("#   # ###\n#   #  # \n#####  # \n#   #  # \n#   # ###\n", Run.Program("Banner", "-d", "#", "HI"));
+			Assert.Equal("*****\n  *  \n  *  \n  *  \n*****\n     \n*   *\n*****\n*   *\n", Run.Program("Banner", "-v", "HI"));
+			Assert.Equal(Run.Program("Banner", "A~"), Run.Program("Banner", "-u", "~", "A§"));
+			Assert.Equal(Run.Program("Banner", "a?"), Run.Program("Banner", "A§"));
 		}
 
 		[Fact]
@@ -36,20 +36,20 @@ namespace ProofsAndAlgorithms.Tests
 				}
 				bmp.Save(file, ImageFormat.Png);
 			}
-			Assert.Equal("#@o-. \n .-o@#\n\n", Out("Banner", "-i", file));
-			Assert.Equal(" .o$@#\n#@$o. \n\n", Out("Banner", "-i", "-r", file));
+			Assert.Equal("#@o-. \n .-o@#\n\n", Run.Program("Banner", "-i", file));
+			Assert.Equal(" .o$@#\n#@$o. \n\n", Run.Program("Banner", "-i", "-r", file));
 		}
 
 		[Fact]
 		public void BarcodeAddsCheckDigitsTellsTypesAndCompresses()
 		{
-			Assert.Equal("4006381333931\n", Out("Barcode", "-c", "-P", "400638133393"));
-			Assert.Equal("EAN8\t96385074\n", Out("Barcode", "-c", "-p", "9638507"));
-			Assert.Equal("ISBN\t0306406152\n", Out("Barcode", "-c", "-p", "030640615"));
-			Assert.Equal("UPCA\t036000291452\n", Out("Barcode", "-c", "-p", "03600029145"));
-			Assert.Equal("04252614\n", Out("Barcode", "-C", "-P", "042100005264"));
-			Assert.Equal("04252614\n", Out("Barcode", "-c", "-P", "425261"));
-			Assert.Equal("None\t4006381333932\n", Out("Barcode", "-p", "4006381333932"));
+			Assert.Equal("4006381333931\n", Run.Program("Barcode", "-c", "-P", "400638133393"));
+			Assert.Equal("EAN8\t96385074\n", Run.Program("Barcode", "-c", "-p", "9638507"));
+			Assert.Equal("ISBN\t0306406152\n", Run.Program("Barcode", "-c", "-p", "030640615"));
+			Assert.Equal("UPCA\t036000291452\n", Run.Program("Barcode", "-c", "-p", "03600029145"));
+			Assert.Equal("04252614\n", Run.Program("Barcode", "-C", "-P", "042100005264"));
+			Assert.Equal("04252614\n", Run.Program("Barcode", "-c", "-P", "425261"));
+			Assert.Equal("None\t4006381333932\n", Run.Program("Barcode", "-p", "4006381333932"));
 		}
 
 		[Fact]
@@ -77,19 +77,10 @@ namespace ProofsAndAlgorithms.Tests
 			string dir = Run.TempDir();
 			File.WriteAllBytes(Path.Combine(dir, "x.ico"), Ico(16, 32, 48));
 			File.WriteAllBytes(Path.Combine(dir, "y.ico"), Ico(32));
-			Assert.EndsWith("x.ico...icon 16x16x256 extracted!\n", Out("ExtractIconImages", "-o", Path.Combine(dir, "out"), Path.Combine(dir, "x.ico")));
+			Assert.EndsWith("x.ico...icon 16x16x256 extracted!\n", Run.Program("ExtractIconImages", "-o", Path.Combine(dir, "out"), Path.Combine(dir, "x.ico")));
 			using (Bitmap bmp = new Bitmap(Path.Combine(dir, "out", "x.png")))
 				Assert.Equal(new Size(16, 16), bmp.Size);
-			Assert.EndsWith("y.ico...no matching icon found!\n", Out("ExtractIconImages", "-o", dir, Path.Combine(dir, "y.ico")));
-		}
-
-		/// <summary>
-		/// Runs a program; under Xvfb Mono's X11 driver may warn about the locale on stderr, which is
-		/// dropped.
-		/// </summary>
-		private static string Out(string name, params string[] args)
-		{
-			return Run.Program(name, args).Replace("Could not set X locale modifiers\n", "");
+			Assert.EndsWith("y.ico...no matching icon found!\n", Run.Program("ExtractIconImages", "-o", dir, Path.Combine(dir, "y.ico")));
 		}
 
 		/// <summary>

@@ -106,8 +106,6 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("a.txt sub/deep/d.txt", scan("*.txt", "sub/*|other/**"));
 			Assert.Equal(6, scan("*.*", null).Split(' ').Length);
 			Assert.Equal("sub/c.txt", scan(Path.Combine(dir, "sub", "c.txt"), null));
-			var dirs = new DirectoryScanner(new[] { Path.Combine(dir, "**") });
-			Assert.Equal(new[] { "other", "sub", "sub/deep" }, dirs.DirectoryNames.Select(d => FileLib.RelativeName(dir, d)).ToArray());
 		}
 	}
 
@@ -118,30 +116,6 @@ namespace ProofsAndAlgorithms.Tests
 	public class EnginesFormsTests
 	{
 		/// <summary>
-		/// Starts the program's App; every 100 ms each open form goes to step, which returns true
-		/// to close it.
-		/// </summary>
-		public static int Enter(string program, Func<Form, bool> step)
-		{
-			Type app = Assembly.LoadFrom(Run.Bin(program)).GetTypes().First(t => t.Name == "App");
-			var theApp = (CmdLineApp)Activator.CreateInstance(app, true);
-			DateTime deadline = DateTime.Now.AddSeconds(30);
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += (s, e) => {
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-					if (step(f) || DateTime.Now > deadline) f.Close();
-			};
-			timer.Start();
-			try { return theApp.Enter(new string[0]); }
-			finally { timer.Dispose(); }
-		}
-
-		public static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
-		}
-
-		/// <summary>
 		/// Fills the search fields of a scanner form, then presses Search; once the stats dialog
 		/// has been read (stats set), the form closes.
 		/// </summary>
@@ -149,14 +123,14 @@ namespace ProofsAndAlgorithms.Tests
 		{
 			if (started)
 				return stats[0] != null;
-			Find<Control>(f, "m_baseDirectory").Text = basedir;
-			Find<Control>(f, "m_txtInclude").Text = include;
-			Find<Control>(f, "m_txtExclude").Text = "";
-			Find<Control>(f, "m_destDirectory").Text = dest;
-			Find<CheckBox>(f, "m_optConfirm").Checked = false;
-			Find<CheckBox>(f, "m_optOverwrite").Checked = false;
+			Run.Find<Control>(f, "m_baseDirectory").Text = basedir;
+			Run.Find<Control>(f, "m_txtInclude").Text = include;
+			Run.Find<Control>(f, "m_txtExclude").Text = "";
+			Run.Find<Control>(f, "m_destDirectory").Text = dest;
+			Run.Find<CheckBox>(f, "m_optConfirm").Checked = false;
+			Run.Find<CheckBox>(f, "m_optOverwrite").Checked = false;
 			// The stats dialog is modal: Search is pressed after this tick, so the timer ticks in its loop.
-			f.BeginInvoke((Action)(() => ((IButtonControl)Find<Control>(f, "m_btnSearch")).PerformClick()));
+			f.BeginInvoke((Action)(() => ((IButtonControl)Run.Find<Control>(f, "m_btnSearch")).PerformClick()));
 			started = true;
 			return false;
 		}
@@ -167,12 +141,12 @@ namespace ProofsAndAlgorithms.Tests
 			string dir = EnginesTests.Tree("src/a.txt", "src/sub/c.txt", "src/x.log");
 			bool started = false;
 			string[] stats = new string[3];
-			Assert.Equal(0, Enter("MoveFilesW", f => {
+			Assert.Equal(0, Run.Enter("MoveFilesW", f => {
 				if (f.Name.EndsWith("StatsForm"))
 				{
-					stats[0] = Find<Label>(f, "m_txtFilesCount").Text;
-					stats[1] = Find<Label>(f, "m_txtCopied").Text;
-					stats[2] = string.Join("|", Find<ResultList>(Application.OpenForms[0], "m_listResults").Lines);
+					stats[0] = Run.Find<Label>(f, "m_txtFilesCount").Text;
+					stats[1] = Run.Find<Label>(f, "m_txtCopied").Text;
+					stats[2] = string.Join("|", Run.Find<ResultList>(Application.OpenForms[0], "m_listResults").Lines);
 					return true;
 				}
 				return Search(f, Path.Combine(dir, "src"), "*.txt", Path.Combine(dir, "out"), ref started, stats);

@@ -19,45 +19,21 @@ namespace ProofsAndAlgorithms.Tests
 	[Collection("WinForms")]
 	public class FormsTests
 	{
-		/// <summary>
-		/// Starts the program's App as its Main does; every 100 ms each open form is handed to
-		/// <paramref name="close"/>, which returns true to close it. Returns Enter's exit code.
-		/// </summary>
-		private static int Enter(string program, Func<Form, bool> close, params string[] args)
-		{
-			Type app = Assembly.LoadFrom(Run.Bin(program)).GetTypes().First(t => t.Name == "App");
-			var theApp = (CmdLineApp)Activator.CreateInstance(app, true);
-			DateTime deadline = DateTime.Now.AddSeconds(30);
-			var timer = new System.Windows.Forms.Timer { Interval = 100 };
-			timer.Tick += (s, e) => {
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-					if (close(f) || DateTime.Now > deadline) f.Close();
-			};
-			timer.Start();
-			try { return theApp.Enter(args); }
-			finally { timer.Dispose(); }
-		}
-
-		private static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
-		}
-
 		[Fact]
 		public void BaseWConvertsDecimalToHexShowsAboutAndCloses()
 		{
 			string to = null, about = null;
-			int rc = Enter("BaseW", f => {
+			int rc = Run.Enter("BaseW", f => {
 				if (f is About) { about = ((About)f).Title; return true; }
 				if (to == null)
 				{
-					Find<TextBox>(f, "txtFromText").Text = "255";
-					to = Find<TextBox>(f, "txtToText").Text;
+					Run.Find<TextBox>(f, "txtFromText").Text = "255";
+					to = Run.Find<TextBox>(f, "txtToText").Text;
 					// About is modal: clicked after this tick, so that the timer ticks in its loop.
-					f.BeginInvoke((Action)(() => ((IButtonControl)Find<Control>(f, "cmdAbout")).PerformClick()));
+					f.BeginInvoke((Action)(() => ((IButtonControl)Run.Find<Control>(f, "cmdAbout")).PerformClick()));
 				}
 				else if (about != null)
-					((IButtonControl)Find<Control>(f, "cmdClose")).PerformClick();
+					((IButtonControl)Run.Find<Control>(f, "cmdClose")).PerformClick();
 				return false;
 			});
 			Assert.Equal(0, rc);
@@ -69,8 +45,8 @@ namespace ProofsAndAlgorithms.Tests
 		public void BaseWShowsTheUsageOnABadOptionAndReturns2()
 		{
 			string[] lines = null;
-			Assert.Equal(2, Enter("BaseW", f => {
-				lines = Find<ResultList>(f, "lstText").Lines;
+			Assert.Equal(2, Run.Enter("BaseW", f => {
+				lines = Run.Find<ResultList>(f, "lstText").Lines;
 				return f is Usage;
 			}, "-z"));
 			Assert.Contains(lines, l => l.Contains("usage: BaseW.exe"));
@@ -84,15 +60,15 @@ namespace ProofsAndAlgorithms.Tests
 				File.WriteAllText(Path.Combine(dir, n), "");
 			string[] lines = null;
 			string title = null;
-			int rc = Enter("ConsoleW", f => {
+			int rc = Run.Enter("ConsoleW", f => {
 				title = f.Text;
-				lines = Find<ResultList>(f, "lstOutput").Lines;
+				lines = Run.Find<ResultList>(f, "lstOutput").Lines;
 				return lines.Length == 3;
 			}, "-a", "ls -1 " + dir, "-a", "sort -r", "-t", "pipe");
 			Assert.Equal(0, rc);
 			Assert.Equal(new[] { "c", "b", "a" }, lines);
 			Assert.Equal("pipe", title);
-			Assert.Equal(2, Enter("ConsoleW", f => f is Usage, "-?"));
+			Assert.Equal(2, Run.Enter("ConsoleW", f => f is Usage, "-?"));
 		}
 
 		[Fact]
@@ -102,7 +78,7 @@ namespace ProofsAndAlgorithms.Tests
 			File.WriteAllText(file, "x");
 			var error = new ErrorForm { Description = "failed" };
 			error.SetDetails(new IOException("disk"));
-			Assert.Contains("disk", Find<RichTextBox>(error, "m_txtDetails").Text);
+			Assert.Contains("disk", Run.Find<RichTextBox>(error, "m_txtDetails").Text);
 			var windows = new Control[] { new About(this, "Tool", "http://x.example"), new Usage(null, new[] { "\u0000\u000Fline" }), error,
 				new ConfirmFileOp(file, "Overwrite {0}?"), new ShowFileInfo(new FileInfo(file)) }.Concat(
 				typeof(BaseForm).Assembly.GetTypes().Where(t => ("" + t.Namespace).StartsWith("DALDELIO.Windows") && typeof(Control).IsAssignableFrom(t)

@@ -111,12 +111,12 @@ namespace ProofsAndAlgorithms.Tests
 			string dir = ResourcesTests.Sample();
 			bool started = false;
 			string[] stats = new string[3];
-			Assert.Equal(0, EnginesFormsTests.Enter("ExtractResourcesW", f => {
+			Assert.Equal(0, Run.Enter("ExtractResourcesW", f => {
 				if (f.Name.EndsWith("StatsForm"))
 				{
-					stats[0] = EnginesFormsTests.Find<Label>(f, "m_txtFilesCount").Text;
-					stats[1] = EnginesFormsTests.Find<Label>(f, "m_txtCopied").Text;
-					stats[2] = EnginesFormsTests.Find<Label>(f, "m_txtExported").Text;
+					stats[0] = Run.Find<Label>(f, "m_txtFilesCount").Text;
+					stats[1] = Run.Find<Label>(f, "m_txtCopied").Text;
+					stats[2] = Run.Find<Label>(f, "m_txtExported").Text;
 					return true;
 				}
 				return EnginesFormsTests.Search(f, dir, "*.exe", Path.Combine(dir, "out"), ref started, stats);
@@ -133,17 +133,17 @@ namespace ProofsAndAlgorithms.Tests
 			string[] trees = null;
 			string type = null;
 			Image preview = null;
-			Assert.Equal(0, EnginesFormsTests.Enter("ShowResourcesW", f => {
+			Assert.Equal(0, Run.Enter("ShowResourcesW", f => {
 				if (trees != null)
 					return true;
 				// The file is opened as picOpen's dialog would, through the form's OpenFile.
 				f.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { file });
-				TreeView tv = EnginesFormsTests.Find<TreeView>(f, "m_tvResources");
+				TreeView tv = Run.Find<TreeView>(f, "m_tvResources");
 				TreeNode[] groups = { tv.Nodes[0].Nodes[0], tv.Nodes[0].Nodes[1] };
 				trees = groups.Select(g => g.Text + ":" + string.Join(",", g.Nodes.Cast<TreeNode>().Select(n => n.Text + n.Nodes.Count))).ToArray();
 				tv.SelectedNode = groups[0].Nodes.Cast<TreeNode>().First(n => n.Text == "appicon");
-				type = EnginesFormsTests.Find<Label>(f, "m_lblType").Text;
-				preview = EnginesFormsTests.Find<PictureBox>(f, "m_pnlIcon").Image;
+				type = Run.Find<Label>(f, "m_lblType").Text;
+				preview = Run.Find<PictureBox>(f, "m_pnlIcon").Image;
 				return false;
 			}));
 			Assert.Equal(3, trees[0].Split(',').Length);

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DALDELIO.App;
 
 namespace ProofsAndAlgorithms.Tests
 {
@@ -46,6 +50,30 @@ namespace ProofsAndAlgorithms.Tests
 			string dir = Path.Combine(Path.GetTempPath(), "pa-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
+		}
+
+		/// <summary>
+		/// Starts the program's App as its Main does; every 100 ms each open form is handed to
+		/// <paramref name="close"/>, which returns true to close it. Returns Enter's exit code.
+		/// </summary>
+		public static int Enter(string program, Func<Form, bool> close, params string[] args)
+		{
+			Type app = Assembly.LoadFrom(Bin(program)).GetTypes().First(t => t.Name == "App");
+			var theApp = (CmdLineApp)Activator.CreateInstance(app, true);
+			DateTime deadline = DateTime.Now.AddSeconds(30);
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) => {
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+					if (close(f) || DateTime.Now > deadline) f.Close();
+			};
+			timer.Start();
+			try { return theApp.Enter(args); }
+			finally { timer.Dispose(); }
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
 		}
 
 		private static string FindRoot()

@@ -55,11 +55,6 @@ namespace DALDELIO.IO
 			get { return new ScannedList(this, false); }
 		}
 
-		public ScannedList DirectoryNames
-		{
-			get { return new ScannedList(this, true); }
-		}
-
 		/// <summary>
 		/// The index-th matching folder (dir) or file, or null past the end.
 		/// </summary>

@@ -99,12 +99,12 @@ namespace DALDELIO.Tools {
     public bool Start() {
       // Locked so that the exit handler of a quick process waits until its streams are set up.
       lock (this) {
-      bool b = m_process.Start();
-      if (!b) return false;
-      // Stdout is drained on a separate thread so a child that fills its output pipe does not
-      // block the caller.
-      ThreadUtil.CreateAndStartThread(ReadOutput);
-      return true;
+        bool b = m_process.Start();
+        if (!b) return false;
+        // Stdout is drained on a separate thread so a child that fills its output pipe does not
+        // block the caller.
+        ThreadUtil.CreateAndStartThread(ReadOutput);
+        return true;
       }
     }
     /// <summary>
@@ -142,30 +142,32 @@ namespace DALDELIO.Tools {
     private void ProcessExited(object sender, EventArgs e) {
       // The lock keeps the reader thread out of the stream (which is not thread-safe) until done.
       lock (this) {
-      if (m_process == null) return;
+        if (m_process == null) return;
 
-      if (StdOut != null) {
-        int x;
-        // Whatever is still buffered is delivered before Exited fires.
-        while ((x = m_process.StandardOutput.Read()) != -1)
-          StdOut(this, (char)x);
-      }
+        if (StdOut != null) {
+          int x;
+          // Whatever is still buffered is delivered before Exited fires.
+          while ((x = m_process.StandardOutput.Read()) != -1)
+            StdOut(this, (char)x);
+        }
 
-      if (Exited != null && m_notifyOnExit) { Exited(this, m_process.ExitCode); }
+        if (Exited != null && m_notifyOnExit) { Exited(this, m_process.ExitCode); }
       
-      // Clearing the field ends ReadOutput's loop and makes IsRunning false.
-      m_process = null;
+        // Clearing the field ends ReadOutput's loop and makes IsRunning false.
+        m_process = null;
       }
     }
     private void ReadOutput() {
-      while (true) lock (this) {
-        if (m_process == null || m_process.HasExited) break;
-        // Read blocks until a character or end of stream arrives. The loop exits only once the
-        // process has exited or the exit handler has cleared the field.
-        int c  = m_process.StandardOutput.Read();
+      while (true) {
+        lock (this) {
+          if (m_process == null || m_process.HasExited) break;
+          // Read blocks until a character or end of stream arrives. The loop exits only once the
+          // process has exited or the exit handler has cleared the field.
+          int c  = m_process.StandardOutput.Read();
 
-        if (c != -1) {
-          if (StdOut != null) StdOut(this, (char)c);
+          if (c != -1) {
+            if (StdOut != null) StdOut(this, (char)c);
+          }
         }
       }
     }
