@@ -94,7 +94,10 @@ public class App : DALDELIO.App.CmdLineApp {
       // Only the name is printed unless every counter is wanted.
       if (! all) return;
 
-      StdOut.WriteLine("   help = {0}", cat.CategoryHelp);
+      // Mono 6.8 lacks the internal call behind CategoryHelp; the help is then printed empty.
+      string help = "";
+      try { help = cat.CategoryHelp; } catch (MissingMethodException) {}
+      StdOut.WriteLine("   help = {0}", help);
       ListCounters(cat, "     ");
     }
 

@@ -57,6 +57,19 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void MoveFilesAndCopyFilesLeaveAFileThatIsItsOwnDestination()
+		{
+			string dir = Tree("d/k.txt", "d/s/m.txt");
+			string output;
+			foreach (string program in new[] { "MoveFiles", "CopyFiles" })
+			{
+				Assert.Equal(0, Run.Program(program, out output, null, dir, "-o", "-b", "d", "*.txt", "d"));
+				Assert.Equal("d/k.txt", File.ReadAllText(Path.Combine(dir, "d/k.txt")));
+				Assert.Equal("d/s/m.txt", File.ReadAllText(Path.Combine(dir, "d/s/m.txt")));
+			}
+		}
+
+		[Fact]
 		public void TextTrimRemovesTheBlanksAtLineEnds()
 		{
 			string dir = Tree();

@@ -106,5 +106,27 @@ namespace ProofsAndAlgorithms.Tests
 			Run.Program("Iniset", out output, null, dir, "-f", "a.ini", "-s", "main", "-k", "name");
 			Assert.StartsWith("new value\n", output);
 		}
+
+		[Fact]
+		public void DecompressGoesOnAfterAZipFolderEntry()
+		{
+			string dir = Run.TempDir(), output;
+			Directory.CreateDirectory(Path.Combine(dir, "t/sub"));
+			File.WriteAllText(Path.Combine(dir, "t/sub/b.txt"), "two");
+			Shell(dir, "python3", "-c \"import zipfile; z=zipfile.ZipFile('t.zip','w'); [z.write(p) for p in ('t','t/sub','t/sub/b.txt')]; z.close()\"");
+			Assert.Equal(0, Run.Program("Decompress", out output, null, dir, "-o", "out", "t.zip"));
+			Assert.Equal("two", File.ReadAllText(Path.Combine(dir, "out/t/sub/b.txt")));
+		}
+
+		[Fact]
+		public void Base64DecodesToStandardOutputUnchanged()
+		{
+			string dir = Run.TempDir();
+			var data = new byte[58];
+			new Random(2).NextBytes(data);
+			File.WriteAllText(Path.Combine(dir, "enc.txt"), Convert.ToBase64String(data));
+			Shell(dir, "sh", "-c 'mono \"" + Run.Bin("Base64") + "\" -d enc.txt > out.bin'");
+			Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "out.bin")));
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using DALDELIO.Mado;
 using Xunit;
 
@@ -79,6 +80,15 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Contains("Mono Memory\n", Run.Program("PerfCounters", "-C"));
 			Assert.Contains("counter Total Physical Memory\n", Run.Program("PerfCounters", "-c", "Mono Memory"));
 			Assert.Contains("Category nope not defined!", Run.Program("PerfCounters", "-c", "nope"));
+		}
+
+		[Fact]
+		public void PerfCountersListsEveryCategoryWithItsCounters()
+		{
+			string all = Run.Program("PerfCounters", "-L");
+			string[] cats = Run.Program("PerfCounters", "-C").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal(cats.Length, Regex.Matches(all, "^   help = ", RegexOptions.Multiline).Count);
+			Assert.Contains("     counter Total Physical Memory\n", all);
 		}
 
 		[Fact]

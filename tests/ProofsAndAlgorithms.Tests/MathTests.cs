@@ -107,5 +107,27 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal(new BigInteger(30), PrimeNumbers.Generator.Product(3));
 			Assert.Throws<ArithmeticException>(() => PrimeNumbers.Generator[0]);
 		}
+
+		[Fact]
+		public void EFractTakesTheDigitOption()
+		{
+			Assert.Contains("4/13 = 1/4 + 1/26 + 1/52\n", Run.Program("EFract", "-2", "4", "13"));
+		}
+
+		[Fact]
+		public void BigDecimalSignAppliesToTheWholeNumber()
+		{
+			Assert.Equal("-1.5", new BigDecimal("-1.5").ToString());
+			Assert.Equal("-0.05", new BigDecimal("-0.05").ToString());
+			Assert.Equal("-12.005", new BigDecimal("-12.0050").ToString());
+			Assert.Equal("-1.5", new BigDecimal(-1.5).ToString());
+		}
+
+		[Fact]
+		public void ComplexPowerInvGivesTheRootOrItsReciprocal()
+		{
+			Assert.Equal(2.0, new Complex(8, 0).PowerInv(3).Re);
+			Assert.Equal(0.5, new Complex(4, 0).PowerInv(-2).Re);
+		}
 	}
 }

@@ -89,6 +89,8 @@ namespace Shell.NET.Decompress {
                                    continue;
                               }
                               FileLib.CheckFileDir(opath);
+                              if (entry.IsDirectory)
+                                   continue;
                               using (FileStream of = File.Create(opath)) {
                                    byte[] buff = new byte[10 << 10];
                                    int  release;

@@ -27,11 +27,12 @@ namespace DALDELIO.IO {
     }
 
     /// <summary>
-    /// Writes the decoded bytes as text in the writer's encoding.
+    /// Writes the decoded bytes unchanged to standard output, after what the writer holds.
     /// </summary>
     public void Decode(string inFile, TextWriter writer) {
-      writer.Write(writer.Encoding.GetString(Decode(inFile)));
       writer.Flush();
+      byte[] bytes = Decode(inFile);
+      using (Stream stdout = Console.OpenStandardOutput()) stdout.Write(bytes, 0, bytes.Length);
     }
 
     private byte[] Decode(string inFile) {

@@ -13,7 +13,7 @@ namespace DALDELIO.Mathematics {
 			if (!TryParse(s, out exponent, out mantissa, out fraction)) return false;
 			
 			if (fraction != 0) {
-				int nbDigits = fraction.ToString().Length;
+				int nbDigits = fraction.Abs().ToString().Length;
 				mantissa = BigInteger.PowerOf10(nbDigits) * mantissa + fraction;
 				exponent -= nbDigits;
 			}
@@ -77,10 +77,9 @@ namespace DALDELIO.Mathematics {
 
 			if (expNeg) exponent = -exponent;
 			if (neg) { 
-				// The sign goes to whichever part is non-zero, so "-0.5" keeps its sign in the
-				// fraction.
-				if (integer != 0) integer = -integer;
-				else fraction = -fraction;
+				// The sign goes to both parts, so "-1.5" gives -1 and -5.
+				integer = -integer;
+				fraction = -fraction;
 			}
 
 			return true;

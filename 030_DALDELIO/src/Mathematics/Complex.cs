@@ -699,14 +699,14 @@ namespace DALDELIO.Mathematics
 
         public Complex PowerInv(int n)
         {
-            if (n < 0) { return PowerInv(-n); }
+            if (n < 0) { return 1 / PowerInv(-n); }
             if (n == 0) { return 1; }
             // The principal n-th root comes from polar form: |z|^(1/n) at angle Arg/n.
             double ph = Arg;
             double m = Norm;
             double ph_cos = Math.Cos(ph / n);
             double ph_sin = Math.Sin(ph / n);
-            double mn = Math.Pow(m, 1f / n);
+            double mn = Math.Pow(m, 1.0 / n);
             Complex value = new Complex(mn * ph_cos, mn * ph_sin);
             if (value.IsReal) { return value;} 
             Complex unit = UnitRoot(n);

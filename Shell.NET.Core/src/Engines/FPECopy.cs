@@ -35,11 +35,11 @@ namespace Shell.NET.Core.Engines
 		}
 
 		/// <summary>
-		/// Copies src to dst when dst may be written.
+		/// Copies src to dst when dst may be written; a file that is its own destination is left alone.
 		/// </summary>
 		protected bool Transfer(string src, string dst)
 		{
-			if (!MayWrite(dst))
+			if (Path.GetFullPath(src) == Path.GetFullPath(dst) || !MayWrite(dst))
 				return false;
 			DoTransfer(src, dst);
 			return true;

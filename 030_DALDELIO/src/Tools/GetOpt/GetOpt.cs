@@ -43,9 +43,11 @@ namespace DALDELIO.Tools.GetOpt
 				m_index++;
 				return LongOption(arg.Substring(2));
 			}
-			if (arg.Length > 1 && (arg[0] == '-' || arg[0] == '+') && char.IsDigit(arg[1]))
+			if (arg.Length > 1 && (arg[0] == '-' || arg[0] == '+') && char.IsDigit(arg[1])
+				&& (arg[0] == '+' || m_optstr.IndexOf(arg[1]) < 0))
 			{
-				// "-12" is the option '-' with the argument 12 where '-' is registered, else a number.
+				// "-12" is the option '-' with the argument 12 where '-' is registered, else a number;
+				// "-2" is the option '2' where the digit itself is registered.
 				if (!HasArg(arg[0]))
 					return -1;
 				m_index++;
