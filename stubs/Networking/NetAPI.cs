@@ -2,8 +2,9 @@
 // and mpr (WNetGetUniversalName) reach on Windows. It answers for this machine only, from its own
 // data: the host name and OS version, and the Samba configuration file (the path in the SMB_CONF
 // environment variable, else /etc/samba/smb.conf) for the workgroup, NetBIOS name, server string
-// and shares, typed the way Samba reports them. Entries come back in unmanaged buffers laid out as
-// the Windows calls return them, freed by NetApiBufferFree.
+// and shares, typed the way Samba reports them; its cifs/smb mounts (/proc/mounts) for universal
+// names. Entries come back in unmanaged buffers laid out as the Windows calls return them, freed
+// by NetApiBufferFree.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -109,16 +110,51 @@ namespace DALDELIO.Win32.Networking
 		}
 
 		/// <summary>
-		/// This machine maps no drive letter to a network share, so no local path is connected.
+		/// A path under one of this machine's cifs/smb mounts (/proc/mounts, or the file that
+		/// PROC_MOUNTS names) is \\server\share\rest; any other path is not connected. A buffer
+		/// smaller than the struct and its string gets ERROR_MORE_DATA and the size needed.
 		/// </summary>
 		public static int WNetGetUniversalName(string lpLocalPath, int dwInfoLevel, ref UNIVERSAL_NAME_INFO lpBuffer, ref int lpBufferSize)
 		{
-			return ERROR_NOT_CONNECTED;
+			string unc = UniversalName(lpLocalPath);
+			if (unc == null)
+				return ERROR_NOT_CONNECTED;
+			if (lpBufferSize < IntPtr.Size + (unc.Length + 1) * 2) {
+				lpBufferSize = IntPtr.Size + (unc.Length + 1) * 2;
+				return ERROR_MORE_DATA;
+			}
+			lpBuffer.lpUniversalName = unc;
+			return NERR_Success;
 		}
 
 		public static int WNetGetUniversalName(string lpLocalPath, int dwInfoLevel, IntPtr lpBuffer, ref int lpBufferSize)
 		{
-			return ERROR_NOT_CONNECTED;
+			UNIVERSAL_NAME_INFO info = new UNIVERSAL_NAME_INFO();
+			int result = WNetGetUniversalName(lpLocalPath, dwInfoLevel, ref info, ref lpBufferSize);
+			if (result == NERR_Success) {
+				// The string is stored after the struct, which points at it.
+				IntPtr text = lpBuffer + IntPtr.Size;
+				Marshal.Copy((info.lpUniversalName + "\0").ToCharArray(), 0, text, info.lpUniversalName.Length + 1);
+				Marshal.WriteIntPtr(lpBuffer, text);
+			}
+			return result;
+		}
+
+		private static string UniversalName(string path)
+		{
+			string file = Environment.GetEnvironmentVariable("PROC_MOUNTS") ?? "/proc/mounts", found = null, mount = null;
+			foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0]) {
+				// source mountpoint type options ...; spaces in names are written \040
+				string[] f = line.Split(' ');
+				if (f.Length < 3 || !f[0].StartsWith("//") || (f[2] != "cifs" && f[2] != "smb3" && f[2] != "smbfs"))
+					continue;
+				string point = f[1].Replace("\\040", " ").TrimEnd('/');
+				if ((path == point || path.StartsWith(point + "/")) && (mount == null || point.Length > mount.Length)) {
+					mount = point;
+					found = f[0].Replace("\\040", " ").TrimEnd('/');
+				}
+			}
+			return found == null ? null : (found + path.Substring(mount.Length)).Replace('/', '\\');
 		}
 
 		public static int NetApiBufferFree(IntPtr buffer)

@@ -1,7 +1,8 @@
-// Stand-in for shell32's SHGetFileInfo, which Mono on Linux lacks: the display name is the file's
-// name, the type name the comment of its MIME type in the freedesktop shared-mime-info database
-// (/usr/share/mime), else what Windows shows for an unregistered type ("TXT File", "File",
-// "File Folder"). There are no shell icons: hIcon and the icon index stay 0.
+// Stand-in for shell32's SHGetFileInfo, which Mono on Linux lacks (elsewhere ShellAPI's import of
+// shell32 answers): the display name is the file's name, the type name the comment of its MIME
+// type in the freedesktop shared-mime-info database (/usr/share/mime), else what Windows shows for
+// an unregistered type ("TXT File", "File", "File Folder"). There are no shell icons: hIcon and the
+// icon index stay 0.
 using System;
 using System.IO;
 using System.Xml;
@@ -18,6 +19,8 @@ namespace DALDELIO.Win32.Shell
 		/// </summary>
 		public static int SHGetFileInfo(string pszPath, int dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags)
 		{
+			if (Type.GetType("Mono.Runtime") == null)
+				return Shell32GetFileInfo(pszPath, dwFileAttributes, ref psfi, cbFileInfo, uFlags);
 			SHFileInfoFlags flags = (SHFileInfoFlags)uFlags;
 			bool isDir = Directory.Exists(pszPath);
 			if ((flags & SHFileInfoFlags.SysIconIndex) != 0 ||

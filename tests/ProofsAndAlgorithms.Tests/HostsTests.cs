@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using DALDELIO.Mado;
+using DALDELIO.Win32.Networking;
 using Xunit;
 
 namespace ProofsAndAlgorithms.Tests
@@ -25,6 +26,30 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Contains("<col name=\"name\" value=\"three\" /></record></recordset>", File.ReadAllText(Path.Combine(dir, "out.xml")));
 			Assert.Equal(0, Run.Program("DBExport", out output, null, null, "-a", db, "-q", "select id from items where id > 3"));
 			Assert.Equal("", output);
+		}
+
+		[Fact]
+		public void AccessDatabaseInsertsUpdatesAndListsItsTables()
+		{
+			string db = Path.Combine(Run.TempDir(), "x.mdb");
+			File.WriteAllBytes(db, new byte[0]);
+			MyAccessDatabase mydb = new MyAccessDatabase(db);
+			mydb.ExecuteNonQuery("create table items (id integer, name text)");
+			mydb.ExecInsert("items", "id", 3, "name", "c");
+			mydb.ExecUpdate("items", "id = 3", "name", "d");
+			Assert.Equal("d", mydb.GetData("select name from items where id = 3")[0]);
+			Assert.Equal(new[] { "items" }, mydb.GetTableNames());
+			mydb.Close();
+		}
+
+		[Fact]
+		public void PathToUncNamesPathsUnderCifsMounts()
+		{
+			string mounts = Path.Combine(Run.TempDir(), "mounts");
+			File.WriteAllText(mounts, "proc /proc proc rw 0 0\n//files/public /mnt/pub cifs rw 0 0\n");
+			Environment.SetEnvironmentVariable("PROC_MOUNTS", mounts);
+			Assert.Equal(@"\\files\public\a\b.txt", NetLib.PathToUnc("/mnt/pub/a/b.txt"));
+			Assert.Equal("/tmp", NetLib.PathToUnc("/tmp"));
 		}
 
 		[Fact]

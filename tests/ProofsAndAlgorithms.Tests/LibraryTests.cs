@@ -82,6 +82,14 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void OlderMadoCopiesAreBuilt()
+		{
+			Assert.Equal(DALDELIO.Mado.Config.SqlTypes.Execute, DALDELIO.Mado.Config.SqlLib.FromName("Execute"));
+			Assert.Equal("user", new DALDELIO.Mado.Config.SqlParameter("u", "${user}").ReferencedName);
+			Assert.True(typeof(DALDELIO.Mado.Factory.MadoFactory).IsInterface);
+		}
+
+		[Fact]
 		public void PdfWrittenThroughTheWatchdogsHasPageNumbersAndContents()
 		{
 			var prm = new DocumentParameters { OutputFile = Path.Combine(Run.TempDir(), "doc.pdf") };

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Data.OleDb;
 using System.Collections;
 using System.Collections.Generic;
@@ -237,7 +238,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual void ExecInsert(string table, params object[] args)
 		{
-			OleDbCommand cmd = new OleDbCommand();
+			IDbCommand cmd = Connection.CreateCommand();
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("insert into {0}", table);
 
@@ -246,14 +247,17 @@ namespace DALDELIO.Mado
 			for (int i = 0; i < args.Length; i += 2) {
 				cols.AppendFormat(",{0}", args[i]);
 				vals.Append(",?");
-				cmd.Parameters.AddWithValue((string)args[i], args[i + 1]);
+				IDbDataParameter p = cmd.CreateParameter();
+				p.ParameterName = (string)args[i];
+				p.Value = args[i + 1];
+				cmd.Parameters.Add(p);
 			}
 			cols.Remove(0, 1);
 			vals.Remove(0, 1);
 			sb.AppendFormat("({0}) values ({1})", cols, vals);
 			cmd.CommandText = sb.ToString();
 			cmd.CommandType = CommandType.Text;
-			ExecuteNonQuery(cmd);
+			cmd.ExecuteNonQuery();
 		}
 
 		//
@@ -261,18 +265,21 @@ namespace DALDELIO.Mado
 		//
 		public virtual void ExecUpdate(string table, string where, params object[] args)
 		{
-			OleDbCommand cmd = new OleDbCommand();
+			IDbCommand cmd = Connection.CreateCommand();
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("update {0} set ", table);
 			for (int i = 0; i < args.Length; i += 2) {
 				sb.AppendFormat("{0} = ?,", args[i]);
-				cmd.Parameters.AddWithValue((string)args[i], args[i + 1]);
+				IDbDataParameter p = cmd.CreateParameter();
+				p.ParameterName = (string)args[i];
+				p.Value = args[i + 1];
+				cmd.Parameters.Add(p);
 			}
 			sb.Remove(sb.Length - 1, 1);
 			sb.AppendFormat(" where ({0})", where);
 			cmd.CommandText = sb.ToString();
 			cmd.CommandType = CommandType.Text;
-			ExecuteNonQuery(cmd);
+			cmd.ExecuteNonQuery();
 		}
 
 		//
@@ -322,7 +329,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual string[] GetTableNames()
 		{
-			DataTable t = ((OleDbConnection)Connection).GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
+			DataTable t = ((DbConnection)Connection).GetSchema("Tables");
 			if (t == null) {
 				return null;
 			}

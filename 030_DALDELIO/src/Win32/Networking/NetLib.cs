@@ -39,9 +39,10 @@ namespace DALDELIO.Win32.Networking
 			if (StdLib.IsNullOrEmpty(fname))
 				return "";
 
-			// Relative paths are expanded against the current directory before the check.
+			// Relative paths are expanded against the current directory before the check; on Unix,
+			// which has no drive letters, every full path is local.
 			fname = Path.GetFullPath(fname);
-			if (!IsValidLocalFilePath(fname))
+			if (!IsValidLocalFilePath(fname) && Path.DirectorySeparatorChar == '\\')
 				return fname;
 	
 			// first try to get the UNIVERSAL_NAME_INFO struct length

@@ -46,7 +46,9 @@ internal partial class ShellAPI
 			public string       lpszProgressTitle;
 		}
 
-		// SHGetFileInfo comes from the stand-in in stubs/Win32/ShellAPI.SHGetFileInfo.cs.
+		// On Mono the stand-in in stubs/Win32/ShellAPI.SHGetFileInfo.cs answers instead.
+		[DllImport ("shell32", EntryPoint = "SHGetFileInfo")]
+		private static extern int Shell32GetFileInfo ( string pszPath, int dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags );
 
 		/// <summary>
 		/// Neither this struct nor the SHGetFileInfo import sets CharSet, so both use the default
