@@ -183,6 +183,8 @@ namespace Shell.NET.ConsoleW {
 				this.Top = rect.Top + rect.Height - this.Height;
 				this.Left = 0;
 				this.Width = rect.Width;
+				// Mono centres a CenterScreen form again after Load.
+				this.StartPosition = FormStartPosition.Manual;
 			}
 			m_otimer.Interval = 1000;
 			m_otimer.Tick += new EventHandler(CheckOutput);

@@ -940,7 +940,8 @@ namespace Shell.NET.TailW {
 						if (ShowLineNo.Checked) { s.AppendFormat("{0,6}: ", file.LineNo); }
 					}
 					s.AppendFormat("{0}", (char)ch);
-					file.LastLength++;
+					// Counted in bytes, as the file's length and the seek are.
+					file.LastLength += sr.CurrentEncoding.GetByteCount(new char[] { (char)ch });
 					file.LastChar = ch;
 				}
 				rtfMessages.AppendTextAndScroll(s.ToString());

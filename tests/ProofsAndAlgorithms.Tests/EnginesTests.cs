@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -156,6 +157,55 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.True(File.Exists(Path.Combine(dir, "out/sub/c.txt")));
 			Assert.False(File.Exists(Path.Combine(dir, "src/a.txt")));
 			Assert.True(File.Exists(Path.Combine(dir, "src/x.log")));
+		}
+
+		/// <summary>
+		/// The four "..." buttons lie inside the Files tab page, and the base directory's opens the
+		/// folder dialog.
+		/// </summary>
+		public static void BrowseButtonsFitAndOpen(string program)
+		{
+			string dialog = null;
+			bool? fit = null;
+			Assert.Equal(0, Run.Enter(program, f => {
+				if (!f.Name.StartsWith("Shell.NET"))
+					dialog = f.Text;
+				else if (fit == null)
+				{
+					Control page = Run.Find<Control>(f, "m_tabMain");
+					fit = new[] { "m_txtInclude", "m_txtExclude", "m_baseDirectory", "m_destDirectory" }.Select(n => Run.Find<Control>(Run.Find<Control>(f, n), "btnSelectFile"))
+						.All(b => page.ClientRectangle.Contains(page.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))));
+					f.BeginInvoke((Action)((Button)Run.Find<Control>(Run.Find<Control>(f, "m_baseDirectory"), "btnSelectFile")).PerformClick);
+				}
+				return dialog != null;
+			}));
+			Assert.True(fit);
+			Assert.Equal("Browse For Folder", dialog);
+		}
+
+		[Fact]
+		public void MoveFilesWBrowseButtonsFitAndOpenTheFolderDialog()
+		{
+			BrowseButtonsFitAndOpen("MoveFilesW");
+		}
+
+		[Fact]
+		public void MoveFilesWOptionsShowTheLanguagePicturesAndFrenchIsPicked()
+		{
+			Size[] sizes = null;
+			string culture = null;
+			Assert.Equal(0, Run.Enter("MoveFilesW", f => {
+				Run.Find<TabControl>(f, "m_tabHeader").SelectedIndex = 1;
+				var efi = Run.Find<IntlEFI>(f, "m_selnCulture");
+				sizes = efi.Controls.Cast<PictureBox>().Select(p => p.Image == null ? Size.Empty : p.Size).ToArray();
+				// Only the click is followed: the test host's culture is left as it is.
+				efi.AutoSet = false;
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Run.Find<PictureBox>(efi, "picFrance"), new object[] { EventArgs.Empty });
+				culture = efi.Culture;
+				return true;
+			}));
+			Assert.Equal(new[] { new Size(32, 32), new Size(32, 32), new Size(32, 32) }, sizes);
+			Assert.Equal("fr-FR", culture);
 		}
 	}
 }

@@ -72,6 +72,32 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void ConsoleWStaysOpenAfterAProgramThatCannotStart()
+		{
+			string[] lines = null;
+			int ticks = 0;
+			Assert.Equal(0, Run.Enter("ConsoleW", f => {
+				lines = Run.Find<ResultList>(f, "lstOutput").Lines;
+				if (++ticks == 10)
+				{
+					Run.Find<TextBox>(f, "txtCommand").Text = "echo hello";
+					((IButtonControl)Run.Find<Control>(f, "cmdExecute")).PerformClick();
+				}
+				return lines.Length == 1;
+			}, "-a", "nosuchprog_xyz"));
+			Assert.Equal(new[] { "hello" }, lines);
+		}
+
+		[Fact]
+		public void ConsoleWSitsAtTheBottomOfTheScreen()
+		{
+			Rectangle bounds = Rectangle.Empty;
+			Run.Enter("ConsoleW", f => { bounds = f.Bounds; return true; }, "-b", "-h");
+			Assert.Equal(Screen.PrimaryScreen.Bounds.Bottom, bounds.Bottom);
+			Assert.Equal(Screen.PrimaryScreen.Bounds.Width, bounds.Width);
+		}
+
+		[Fact]
 		public void LibraryDialogsAndControlsOpen()
 		{
 			string file = Path.Combine(Run.TempDir(), "f.txt");

@@ -127,6 +127,12 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void ExtractResourcesWBrowseButtonsFitAndOpenTheFolderDialog()
+		{
+			EnginesFormsTests.BrowseButtonsFitAndOpen("ExtractResourcesW");
+		}
+
+		[Fact]
 		public void ShowResourcesWListsTheEntriesByNameAndTypeAndPreviewsTheIcon()
 		{
 			string file = Path.Combine(ResourcesTests.Sample(), "that.resources");

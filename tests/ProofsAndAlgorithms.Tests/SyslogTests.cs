@@ -82,6 +82,30 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void TailWFollowsLinesWithNonAsciiCharacters()
+		{
+			string file = Path.Combine(Run.TempDir(), "log.txt");
+			File.WriteAllText(file, "");
+			string[] lines = { "plain\n", "fifth: h\u00e9llo w\u00f6rld\n", "after\n" };
+			string text = null;
+			int tick = 0;
+			Run.Enter("TailW", f => {
+				if (tick++ == 0)
+				{
+					Run.Find<Control>(f, "txtFileName").Text = file;
+					Run.Find<CheckBox>(f, "ShowLineNo").Checked = true;
+					((IButtonControl)Run.Find<Control>(f, "btnStartTail")).PerformClick();
+					((Thread)Field(f, "TailThread")).IsBackground = true;
+				}
+				else if (tick % 5 == 0 && tick <= 15)
+					File.AppendAllText(file, lines[tick / 5 - 1]);
+				text = Run.Find<RichTextBox>(f, "rtfMessages").Text;
+				return tick == 25;
+			});
+			Assert.Equal("     1: " + lines[0] + "     2: " + lines[1] + "     3: " + lines[2], text);
+		}
+
+		[Fact]
 		public void WindowProgramsShowTheirUsageDialog()
 		{
 			foreach (string name in new[] { "SysLogListenerW", "TailW" })

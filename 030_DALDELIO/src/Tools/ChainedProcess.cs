@@ -99,7 +99,9 @@ namespace DALDELIO.Tools {
     public bool Start() {
       // Locked so that the exit handler of a quick process waits until its streams are set up.
       lock (this) {
-        bool b = m_process.Start();
+        bool b;
+        // A program that can't be started (not found, not executable) throws; it is not started.
+        try { b = m_process.Start(); } catch (System.ComponentModel.Win32Exception) { m_process = null; return false; }
         if (!b) return false;
         // Stdout is drained on a separate thread so a child that fills its output pipe does not
         // block the caller.
