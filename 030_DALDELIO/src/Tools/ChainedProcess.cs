@@ -161,8 +161,12 @@ namespace DALDELIO.Tools {
     }
     private void ReadOutput() {
       while (true) {
+        // HasExited may raise the exit handler, which takes this lock under the process's own:
+        // asked under this lock, the reader and the exit handler could wait for each other.
+        Process p = m_process;
+        if (p == null || p.HasExited) break;
         lock (this) {
-          if (m_process == null || m_process.HasExited) break;
+          if (m_process == null) break;
           // Read blocks until a character or end of stream arrives. The loop exits only once the
           // process has exited or the exit handler has cleared the field.
           int c  = m_process.StandardOutput.Read();
