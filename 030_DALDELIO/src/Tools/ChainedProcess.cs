@@ -99,7 +99,9 @@ namespace DALDELIO.Tools {
     public bool Start() {
       // Locked so that the exit handler of a quick process waits until its streams are set up.
       lock (this) {
-        bool b = m_process.Start();
+        bool b;
+        // A program that can't be started (not found, not executable) throws; it is not started.
+        try { b = m_process.Start(); } catch (System.ComponentModel.Win32Exception) { m_process = null; return false; }
         if (!b) return false;
         // Stdout is drained on a separate thread so a child that fills its output pipe does not
         // block the caller.
@@ -159,8 +161,12 @@ namespace DALDELIO.Tools {
     }
     private void ReadOutput() {
       while (true) {
+        // HasExited may raise the exit handler, which takes this lock under the process's own:
+        // asked under this lock, the reader and the exit handler could wait for each other.
+        Process p = m_process;
+        if (p == null || p.HasExited) break;
         lock (this) {
-          if (m_process == null || m_process.HasExited) break;
+          if (m_process == null) break;
           // Read blocks until a character or end of stream arrives. The loop exits only once the
           // process has exited or the exit handler has cleared the field.
           int c  = m_process.StandardOutput.Read();
