@@ -31,16 +31,6 @@ namespace Shell.NET.MoveFilesW
 			InitializeComponent();
 			this.Name = "Shell.NET.MoveFilesW.AppForm";
 		}
-		/// <summary>
-		/// Mono scales the form (AutoScaleBaseSize) while its handle is made, resizing the tab page
-		/// before its children: held, the boxes anchored right are not widened twice.
-		/// </summary>
-		protected override void CreateHandle()
-		{
-			m_tabMain.SuspendLayout();
-			base.CreateHandle();
-			m_tabMain.ResumeLayout();
-		}
 		protected override void LoadConfig()
 		{
 			base.LoadConfig();

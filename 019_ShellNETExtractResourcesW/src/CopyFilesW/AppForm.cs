@@ -49,16 +49,6 @@ namespace Shell.NET.CopyFilesW
 		{
 			get { return "0_msgConfirmFileCopy"; }
 		}
-		/// <summary>
-		/// Mono scales the form (AutoScaleBaseSize) while its handle is made, resizing the tab page
-		/// before its children: held, the boxes anchored right are not widened twice.
-		/// </summary>
-		protected override void CreateHandle()
-		{
-			m_tabMain.SuspendLayout();
-			base.CreateHandle();
-			m_tabMain.ResumeLayout();
-		}
 		protected override void LoadConfig()
 		{
 			base.LoadConfig();

@@ -39,6 +39,17 @@ namespace Shell.NET.Core.Forms
 		}
 
 		/// <summary>
+		/// Mono scales the form (AutoScaleBaseSize) while its handle is made, resizing the tab page
+		/// before its children: held, the boxes anchored right are not widened twice.
+		/// </summary>
+		protected override void CreateHandle()
+		{
+			m_tabMain.SuspendLayout();
+			base.CreateHandle();
+			m_tabMain.ResumeLayout();
+		}
+
+		/// <summary>
 		/// Builds the engine, sets it up and runs it over the files.
 		/// </summary>
 		protected virtual void Scan()
