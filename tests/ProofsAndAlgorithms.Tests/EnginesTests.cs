@@ -178,22 +178,30 @@ namespace ProofsAndAlgorithms.Tests
 		/// </summary>
 		public static void BrowseButtonsFitAndOpen(string program)
 		{
-			string dialog = null;
+			string dialog = null, chosen = null, folder = Run.TempDir();
 			bool? fit = null;
 			Assert.Equal(0, Run.Enter(program, f => {
 				if (!f.Name.StartsWith("Shell.NET"))
+				{
+					if (dialog == null)
+						f.BeginInvoke((Action)((Button)f.AcceptButton).PerformClick);
 					dialog = f.Text;
+				}
 				else if (fit == null)
 				{
 					Control page = Run.Find<Control>(f, "m_tabMain");
 					fit = new[] { "m_txtInclude", "m_txtExclude", "m_baseDirectory", "m_destDirectory" }.Select(n => Run.Find<Control>(Run.Find<Control>(f, n), "btnSelectFile"))
 						.All(b => page.ClientRectangle.Contains(page.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))));
-					f.BeginInvoke((Action)((Button)Run.Find<Control>(Run.Find<Control>(f, "m_baseDirectory"), "btnSelectFile")).PerformClick);
+					var box = Run.Find<FilenameTextBox>(f, "m_baseDirectory");
+					box.Text = folder;
+					box.FileSelected += (s, name) => chosen = name;
+					f.BeginInvoke((Action)Run.Find<Button>(box, "btnSelectFile").PerformClick);
 				}
-				return dialog != null;
+				return chosen != null;
 			}));
 			Assert.True(fit);
 			Assert.Equal("Browse For Folder", dialog);
+			Assert.Equal(folder, chosen);
 		}
 
 		[Fact]

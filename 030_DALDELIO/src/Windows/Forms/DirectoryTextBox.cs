@@ -24,9 +24,9 @@ namespace DALDELIO.Windows.Forms
 			dialog.SelectedPath=this.Text;
 			if (dialog.ShowDialog()!=DialogResult.OK)
 				return null;
-			// The trailing "\." makes GetText's Path.GetDirectoryName return the chosen folder
-			// itself, not its parent.
-			return dialog.SelectedPath + @"\.";
+			// The trailing "." entry, joined with the platform's separator, makes GetText's
+			// Path.GetDirectoryName return the chosen folder itself, not its parent.
+			return Path.Combine(dialog.SelectedPath, ".");
 		}
 	}
 }
