@@ -373,7 +373,10 @@ namespace Shell.NET.AssemblyStats
 			if ( infos == null || infos.Length == 0 )
 				return;
 			foreach (EventInfo info in infos) {
-				stats.TotPublic++;
+				MethodInfo minfo = info.GetAddMethod(true);
+				if ( minfo == null )
+					continue;
+				GetStatsForMethod(minfo, stats);
 			}
 		}
 		private void GetStatsForMethod(MethodInfo info, StatsItemMember stats)
