@@ -180,9 +180,9 @@ namespace Shell.NET.Banner
 				StringBuilder sb = new StringBuilder();
 				for (int x = 0; x < img.Width; x += wd)
 				{
-					// GetPixel returns an unnamed colour, so Name is eight hex digits AARRGGBB;
-					// dropping the first two leaves RRGGBB for the HTML colour.
-					sb.Append("<font color='#" + img.GetPixel(x, y).Name.Substring(2) + "'>");
+					// The alpha byte is masked off and the rest is written as six hex digits
+					// RRGGBB for the HTML colour.
+					sb.Append("<font color='#" + (img.GetPixel(x, y).ToArgb() & 0xFFFFFF).ToString("x6") + "'>");
 					sb.Append("0");
 					sb.Append("</font>");
 				}
