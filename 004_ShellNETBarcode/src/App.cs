@@ -154,7 +154,12 @@ namespace Shell.NET.Barcode {
         // Surrounding whitespace is trimmed and blank lines are skipped.
         if (s.Equals("")) continue;
 
-        GenBarcode(s);
+        try {
+          GenBarcode(s);
+        }
+        catch (DALDELIO.Tools.Codes.BadDataException) {
+          StdErr.WriteLine("Invalid barcode: {0}", s);
+        }
       }
     }
 
