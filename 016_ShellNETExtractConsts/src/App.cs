@@ -162,6 +162,11 @@ namespace Shell.NET.ExtractConsts
             // through Path.Combine unchanged.
             Assembly asm = Assembly.LoadFile(System.IO.Path.Combine(System.Environment.CurrentDirectory, filename));
             Type t = asm.GetType(typename, /*throwOnError*/ false, /*ignoreCase*/ true);
+            if (t == null)
+            {
+                Fatal("Type '{0}' not found in {1}", typename, filename);
+                return;
+            }
 
             // GetFields() without binding flags returns only public fields.
             foreach (FieldInfo fi in t.GetFields())
