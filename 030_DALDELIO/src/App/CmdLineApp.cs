@@ -1004,8 +1004,8 @@ namespace DALDELIO.App
         }
 
         /// <summary>
-        /// Skips whitespace and returns the next character upper-cased. At end of input it keeps
-        /// retrying forever, because Read keeps returning -1.
+        /// Skips whitespace and returns the next character upper-cased. At end of input no answer
+        /// can come any more, so the program ends through Fatal with EXIT_ERROR.
         /// </summary>
         private char GetNextChar()
         {
@@ -1016,7 +1016,8 @@ namespace DALDELIO.App
                 ic = StdIn.Read();
                 if (ic == -1)
                 {
-                    continue;
+                    Fatal("No answer: end of input");
+                    throw new EndOfStreamException();
                 }
                 c = char.ToUpperInvariant((char) ic);
                 if (!char.IsWhiteSpace(c))
