@@ -73,7 +73,7 @@ namespace DALDELIO.Drawing {
             K = k;
         }
         public override Color ToColor() => ColorUtil.CMYKToColor(this);
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((C.GetHashCode() * 31 + Y.GetHashCode()) * 31 + M.GetHashCode()) * 31 + K.GetHashCode());
         public override bool Equals(object obj) {
             if (obj is CMYK cmyk) return Equals(cmyk);
             return base.Equals(obj);

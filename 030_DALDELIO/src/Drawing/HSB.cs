@@ -148,7 +148,7 @@ namespace DALDELIO.Drawing
 
 		public override Int32 GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked( ( this.H.GetHashCode() * 31 + this.S.GetHashCode() ) * 31 + this.B.GetHashCode() );
 		}
 
 		public override Boolean Equals( Object obj )

@@ -294,11 +294,14 @@ namespace DALDELIO.Mathematics {
 			return Formatting.ToEngineeringSIString(s, format, precision);
 		}
 		/// <summary>
-		/// Based on reference identity, so values that compare equal can hash differently; hashed
-		/// collections will treat them as distinct keys.
+		/// Trailing zeros of the mantissa are dropped first, so values that compare equal, such as
+		/// 1.0 and 1, hash alike.
 		/// </summary>
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			BigInteger m = Mantissa;
+			int e = Exponent;
+			while (!m.IsZero && (m % 10).IsZero) { m = m / 10; e++; }
+			return m.IsZero ? 0 : m.GetHashCode() ^ e;
 		}
 		public int CompareTo(object obj) {
 			var d = obj as BigDecimal;

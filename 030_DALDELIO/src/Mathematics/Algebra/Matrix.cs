@@ -843,8 +843,8 @@ namespace DALDELIO.Mathematics.Algebra
 
         public override int GetHashCode()
         {
-            // Uses the reference hash, which does not follow the value-based Equals.
-            return base.GetHashCode();
+            // Equals allows a tolerance on the elements, so only the size can be hashed.
+            return M * 31 + N;
         }
 
         
