@@ -118,12 +118,16 @@ namespace DALDELIO.Drawing
 				if (s.StartsWith("0x") || s.StartsWith("0X"))
 					c = int.Parse(s.Substring(2), System.Globalization.NumberStyles.HexNumber);
 				else if (s.StartsWith("#"))
+				{
 					c = int.Parse(s.Substring(1), System.Globalization.NumberStyles.HexNumber);
+					if (s.Length == 7)
+						c |= unchecked((int)0xFF000000);
+				}
 				else
 					c = int.Parse(s, System.Globalization.NumberStyles.Integer);
 				
-				// The value is taken as a full ARGB word, so "#FF0000" gives alpha 0 (transparent)
-				// red; an opaque color needs eight hex digits such as "#FFFF0000".
+				// The value is taken as a full ARGB word, except that "#" with six hex digits such
+				// as "#FF0000" is read as an opaque RGB color.
 				return Color.FromArgb(c);
 			}
 			catch (Exception ex)
