@@ -102,7 +102,7 @@ namespace DALDELIO.Drawing
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return m_otm == null ? 0 : m_otm.GetHashCode();
 		}
 
 		public override string ToString()

@@ -157,7 +157,7 @@ namespace DALDELIO.Win32 {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return otmpFullName == null ? 0 : otmpFullName.GetHashCode();
         }
 
         /// <summary>
