@@ -199,7 +199,7 @@ namespace DALDELIO.Drawing
 
 		public void Archive( String archive, Font pattern )
 		{
-			using( Stream ws = File.OpenWrite( archive ) )
+			using( Stream ws = File.Create( archive ) )
 			{
 				ZipOutputStream zos = new ZipOutputStream( ws );
 				foreach( EmbeddedFont ef in m_embedded )
