@@ -181,8 +181,10 @@ namespace DALDELIO.Drawing
 
 		public void LoadFromFile(String fname)
 		{
-			FileStream stream = DALDELIO.IO.FileLib.OpenBinaryFileForRead(fname);
-			this.LoadFromStream(stream);
+			using (FileStream stream = DALDELIO.IO.FileLib.OpenBinaryFileForRead(fname))
+			{
+				this.LoadFromStream(stream);
+			}
 		}
 
 		public void LoadFromStream(Stream stream)
