@@ -303,7 +303,7 @@ namespace DALDELIO.Drawing
 			}
 			if ( (this.ColorCount != 0) && (entry.ColorCount == 0))
 			{
-				return true;
+				return false;
 			}
 			if (this.ColorCount > entry.ColorCount)
 			{
