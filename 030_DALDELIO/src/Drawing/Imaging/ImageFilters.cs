@@ -177,7 +177,9 @@ namespace DALDELIO.Drawing.Imaging
                 return null;
             }
 
-            Bitmap result = new Bitmap(width, height, bitmap.PixelFormat);
+            Bitmap result = (bitmap.PixelFormat & PixelFormat.Indexed) != 0
+                ? new Bitmap(width, height)
+                : new Bitmap(width, height, bitmap.PixelFormat);
             double dX = (double)bitmap.Width / (double)width;
             double dY = (double)bitmap.Height / (double)height;
 
