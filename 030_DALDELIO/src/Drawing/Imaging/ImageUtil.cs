@@ -32,10 +32,9 @@ namespace DALDELIO.Drawing.Imaging
         public static Image ConvertByteArrayToImage(byte[] data)
         {
             // The data must hold a complete encoded image, otherwise Image.FromStream throws.
-            using (MemoryStream ms = new MemoryStream(data))
-            {
-                return Image.FromStream(ms);
-            }
+            // The stream must stay open for the lifetime of the returned image.
+            MemoryStream ms = new MemoryStream(data);
+            return Image.FromStream(ms);
         }
 
         #endregion
