@@ -26,6 +26,9 @@ namespace DALDELIO.Drawing.Imaging.TiffTags
 					case 7:
 					case 8:
 						return RotateFlipType.Rotate270FlipNone;
+					case 3:
+					case 4:
+						return RotateFlipType.Rotate180FlipNone;
 					default:
 						return RotateFlipType.RotateNoneFlipNone;
 				}
