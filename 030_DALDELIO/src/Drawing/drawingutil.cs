@@ -422,11 +422,10 @@ namespace DALDELIO.Drawing
 			{
 				try
 				{
-					// The size is parsed with the current culture, so "10.5" may fail where the
-					// decimal separator is a comma; a failed parse keeps size 10 silently. The
-					// comma in the text is already the field separator, so fractional sizes are
-					// limited to cultures that use a period.
-					fontSize=float.Parse(all[1]);
+					// The size is parsed with the invariant culture, so "10.5" is read the same way
+					// everywhere; a failed parse keeps size 10 silently. The comma in the text is
+					// already the field separator, so fractional sizes always use a period.
+					fontSize=float.Parse(all[1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				catch(Exception)
 				{
