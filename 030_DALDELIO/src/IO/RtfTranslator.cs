@@ -85,7 +85,7 @@ namespace DALDELIO.IO
 			public void PushFont()
 			{
 				MyRtfFonts.Push(MyRtfFont);
-				MyRtfFont = new RtfFont(MyFonts[0], 10, MyColors[0], false, false, false);
+				MyRtfFont = new RtfFont(MyRtfFont.Typeface, MyRtfFont.Size, MyRtfFont.Color, MyRtfFont.Bold, MyRtfFont.Italic, MyRtfFont.Underline);
 			}
 
 			public void PopFont()
