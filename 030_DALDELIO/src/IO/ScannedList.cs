@@ -19,12 +19,12 @@ namespace DALDELIO.IO
 
 		IEnumerator<string> IEnumerable<string>.GetEnumerator()
 		{
-			return this;
+			return new ScannedList(m_scanner, m_dir);
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return this;
+			return new ScannedList(m_scanner, m_dir);
 		}
 
 		string IEnumerator<string>.Current
