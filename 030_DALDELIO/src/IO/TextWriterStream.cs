@@ -1,10 +1,12 @@
 using System.IO;
+using System.Text;
 
 namespace DALDELIO.IO
 {
 	public class TextWriterStream : Stream
 	{
 		private TextWriter MyWriter;
+		private Decoder MyDecoder = Encoding.UTF8.GetDecoder();
 
 		public TextWriterStream(TextWriter writer)
 		{
@@ -42,9 +44,11 @@ namespace DALDELIO.IO
 
 		public override void Write(byte[] buffer, int offset, int count)
 		{
-			for (int i = offset; count > 0 && i < buffer.Length; count--, i++) {
-				MyWriter.Write((char)buffer[i]);
-			}
+			if (count > buffer.Length - offset) count = buffer.Length - offset;
+			if (count <= 0) return;
+			char[] chars = new char[Encoding.UTF8.GetMaxCharCount(count)];
+			int n = MyDecoder.GetChars(buffer, offset, count, chars, 0);
+			MyWriter.Write(chars, 0, n);
 		}
 	}
 }
