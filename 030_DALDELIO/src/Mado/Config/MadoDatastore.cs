@@ -92,6 +92,7 @@ namespace DALDELIO.Mado.Config
 			} catch (Exception) {
 				// If exception is thrown we rollback the transaction
 				ok = false;
+				throw;
 			} finally {
 				// Transaction ?
 				if (query.IsTransactional) {
