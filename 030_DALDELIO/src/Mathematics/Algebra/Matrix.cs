@@ -468,9 +468,9 @@ namespace DALDELIO.Mathematics.Algebra
         {
             get
             {
-                // Compares t * this with the identity of order M; equality goes through Equals and
+                // Compares t * this with the identity of order N; equality goes through Equals and
                 // so uses the MathLib.AreEqual tolerance.
-                Matrix I = SquareMatrix.I(M);
+                Matrix I = SquareMatrix.I(N);
                 Matrix t = Transpose();
 
                 return t * this == I;
