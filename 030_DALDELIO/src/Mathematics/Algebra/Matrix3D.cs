@@ -77,9 +77,9 @@ namespace DALDELIO.Mathematics.Algebra
             m[0, 0] = Math.Cos(angle);
             // The sine signs are the reverse of those in CreateRotationX and CreateRotationZ for a
             // positive angle.
-            m[0, 2] = -Math.Sin(angle);
+            m[0, 2] = Math.Sin(angle);
 
-            m[2, 0] = Math.Sin(angle);
+            m[2, 0] = -Math.Sin(angle);
             m[2, 2] = Math.Cos(angle);
 
             m[1, 1] = 1;
