@@ -160,7 +160,7 @@ namespace DALDELIO.Mathematics.Algebra
 			{
 				// Multiplying row k of R and column k of Q by the same sign keeps the product QR
 				// unchanged. It also makes R's diagonal non-negative.
-				s2 = Math.Sign(diagonal[k3]);
+				s2 = diagonal[k3] < 0 ? -1 : 1;
 
 				for (h2 = 0; h2 < m2; h2++)
 				{
@@ -207,7 +207,7 @@ namespace DALDELIO.Mathematics.Algebra
 					}
 				}
 
-				s4 = Math.Sign(diagonal[k4]);
+				s4 = diagonal[k4] < 0 ? -1 : 1;
 
 				for (k8 = 0; k8 < m3; k8++)
 					Q[k8, k4] = Q[k8, k4] * s4;
