@@ -24,9 +24,12 @@ namespace DALDELIO.Mathematics.Algorithms
                 return 1.0;
             }
 
-            // The tolerance comes from MathContext.Default, not from the context argument, which
-            // Exp never reads.
-            BigDecimal eps = new BigDecimal(1, -MathContext.Default.Precision);
+            // The tolerance comes from the context argument; the terms are worked with two extra
+            // digits, the default is restored and the sum rounded to the context before returning.
+            MathContext dp = new MathContext(context.RoundingMode, context.Precision + 2);
+            MathContext mc_tmp = MathContext.Default;
+            MathContext.Default = dp;
+            BigDecimal eps = new BigDecimal(1, -context.Precision);
             BigDecimal fact = 1.0;
             BigDecimal sum = 1.0;
             BigDecimal pow = 1.0;
@@ -89,7 +92,9 @@ namespace DALDELIO.Mathematics.Algorithms
 
             }
 
-            return sum;
+            MathContext.Default = mc_tmp;
+
+            return new BigDecimal(sum, context);
         }
 
         /// <summary>
