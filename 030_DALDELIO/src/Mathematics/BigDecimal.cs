@@ -128,7 +128,7 @@ namespace DALDELIO.Mathematics {
 			int qe = dd.Exponent;
 
 			if (remain != 0) {
-				int ndigits = qm.ToString().Length;
+				int ndigits = qm.IsZero ? 0 : qm.ToString().Length;
 
 				int maxdigits = context.Precision + 1;
 				// Long division: each pass appends one quotient digit and lowers the exponent,
@@ -137,7 +137,7 @@ namespace DALDELIO.Mathematics {
 					remain *= 10;
 					BigInteger.Div(remain, b.Mantissa, out bigq, out remain);
 					qm = 10 * qm + bigq;
-					ndigits++;
+					if (!qm.IsZero) ndigits++;
 					qe--;
 				}
 			}
@@ -411,13 +411,13 @@ namespace DALDELIO.Mathematics {
 			switch (context.RoundingMode) {
 				case RoundingModes.Ceiling: if (sign == Sign.Positive && !IsHalf(postFix)) towards = 1; break;
 				case RoundingModes.Floor: if (sign == Sign.Negative && !IsHalf(postFix)) towards = 1; break;
-				case RoundingModes.HalfDown: if (postFix[ 0 ] - '0' > 5) towards = 1; break;
+				case RoundingModes.HalfDown: if (postFix[ 0 ] - '0' > 5 || (postFix[ 0 ] == '5' && !IsHalf(postFix))) towards = 1; break;
 				case RoundingModes.Up: if (!IsHalf(postFix)) towards = 1; break;
 				case RoundingModes.HalfEven: 
 					if (postFix[ 0 ] - '0' > 5) { towards = 1; break; }
-					if (postFix[ 0 ] != '5' || !bigkeep.IsOdd) break;
+					if (postFix[ 0 ] != '5' || (IsHalf(postFix) && !bigkeep.IsOdd)) break;
 					
-					// sinon (== 5 && odd)
+					// sinon (== 5 && (odd || above half))
 					towards = 1;
 					break;
 				case RoundingModes.Down: break;
@@ -440,7 +440,7 @@ namespace DALDELIO.Mathematics {
 		}
 		private bool IsHalf ( string s ) {
 			if (s[ 0 ] != '5') return false;
-			for ( int i = s.Length - 1; i > 1; i-- ) {
+			for ( int i = s.Length - 1; i > 0; i-- ) {
 				if ( s[ i ] != '0' ) return false;
 			}
 			return true;
