@@ -17,14 +17,14 @@ namespace DALDELIO.Mathematics
 		}
 
 		/// <summary>
-		/// Phi and Theta stay 0 whenever Z or X counts as zero for MathLib.IsZero.
+		/// Phi stays 0 when both Z and NormXY count as zero for MathLib.IsZero, and Theta when both X and Y do.
 		/// </summary>
 		public static implicit operator CoordSph( CoordXYZ pt )
 		{
 			var sph = new CoordSph(pt.Norm , 0 , 0 );
-			if( !MathLib.IsZero( pt.Z ) )
-				sph.Phi = Math.Atan( pt.NormXY / pt.Z );
-			if( !MathLib.IsZero( pt.X ) )
+			if( !MathLib.IsZero( pt.Z ) || !MathLib.IsZero( pt.NormXY ) )
+				sph.Phi = Math.Atan2( pt.NormXY , pt.Z );
+			if( !MathLib.IsZero( pt.X ) || !MathLib.IsZero( pt.Y ) )
 				sph.Theta = Math.Atan2( pt.Y , pt.X );
 			return sph;
 		}
