@@ -503,7 +503,7 @@ namespace DALDELIO.Mathematics.Geometry
 				Tuplet face = Faces[f];
 				int np = NVertices + f;
 				for (int i1 = 0; i1 < face.Count; i1++)
-					lt.Add(new Tuplet(new int[3] { face[i1], np, face[i1 + 1] }));
+					lt.Add(new Tuplet(new int[3] { face[i1], np, face[(i1 + 1) % face.Count] }));
 				}
 			kp.Faces = lt.ToArray();
 			return kp.GetDual().GetDual();
