@@ -79,8 +79,8 @@ namespace DALDELIO.Mathematics {
     /// </summary>
     [CLSCompliant(false)]
     public static double Ank(ulong n, ulong k) {
-      // k must not exceed n, because n-k is unsigned and would wrap to a huge value, sending the
-      // call to the log path.
+      // n-k is unsigned, so k > n is answered first instead of wrapping to a huge value.
+      if (k > n) return 0.0;
       if ((n - k) < 17) return TryRounding((double)BigInteger.Ank(n, k));
       else {
         // For larger inputs, n!/(n-k)! is computed in log space, and the rounding below removes
@@ -95,6 +95,7 @@ namespace DALDELIO.Mathematics {
     /// </summary>
     [CLSCompliant(false)]
     public static double Cnk(ulong n, ulong k) {
+      if (k > n) return 0.0;
       // The exact BigInteger path is used only when both k and n-k are small; otherwise the result
       // comes from logs of factorials.
       if ((n - k) < 17 && k < 17) return TryRounding((double)BigInteger.Cnk(n, k));
@@ -580,8 +581,8 @@ namespace DALDELIO.Mathematics {
   public abstract class IEEE754Number {
 
     /// <summary>
-    /// All fields share storage: longValue0 holds the raw bits of doubleValue, and longValue1
-    /// overlaps its high 4 bytes.
+    /// The first fields share storage: longValue0 holds the raw bits of doubleValue, and longValue1
+    /// holds the following 8 bytes.
     /// </summary>
     [StructLayout(LayoutKind.Explicit)]
     [CLSCompliant(false)]
@@ -594,7 +595,7 @@ namespace DALDELIO.Mathematics {
       public double doubleValue;
       [FieldOffset(0)]
       public UInt64 longValue0;
-      [FieldOffset(4)]
+      [FieldOffset(8)]
       public UInt64 longValue1;
     }
 
@@ -639,12 +640,15 @@ namespace DALDELIO.Mathematics {
 
       switch (Bits) {
         case 32:
-          // Both cases format intValue, which is only the low 32 bits.
+          // The 32-bit case formats intValue, which is only the low 32 bits.
           s = Radix.ToString(Words.intValue, 2);
           break;
         case 64:
+          s = Convert.ToString((long)Words.longValue0, 2);
+          break;
         default:
-          s = Radix.ToString(Words.intValue, 2);
+          // longValue0 holds the high 64 bits (sign, exponent, upper fraction), longValue1 the low.
+          s = Convert.ToString((long)Words.longValue0, 2).PadLeft(64, '0') + Convert.ToString((long)Words.longValue1, 2).PadLeft(64, '0');
           break;
       }
 
@@ -693,7 +697,7 @@ namespace DALDELIO.Mathematics {
 
       exponent -= MantissaBits;
       if (IsNormalized) {
-        m = m | ((long)1 << MantissaBits);
+        m = m | ((BigInteger)1 << MantissaBits);
       }
 
       if (exponent >= 0) {
@@ -993,13 +997,14 @@ namespace DALDELIO.Mathematics {
         exp--;
       BigInteger mantissa = d2.Mantissa;
       if (d2.IsNegative) {
-        Words.intValue |= 0x80000000;
+        Words.longValue0 |= 0x8000000000000000UL;
       }
-      Words.intValue |= (uint)(exp << 16);
-      Words.longValue1 |= mantissa[0];
-      Words.longValue1 |= (UInt64)mantissa[1] << 32;
-      Words.longValue0 |= mantissa[3];
-      Words.longValue0 |= ((UInt64)mantissa[4] << 32) & 0xFFFFF00000000UL;
+      Words.longValue0 |= (UInt64)exp << 48;
+      // The 52 fraction bits go to the top of the 112-bit fraction (shifted up by 60): the low 4
+      // into bits 60-63 of longValue1, the other 48 into bits 0-47 of longValue0.
+      UInt64 fraction = mantissa[0] | ((UInt64)mantissa[1] << 32);
+      Words.longValue1 |= fraction << 60;
+      Words.longValue0 |= fraction >> 4;
     }
   }
   #endregion
