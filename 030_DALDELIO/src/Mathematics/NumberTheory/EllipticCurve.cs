@@ -114,9 +114,8 @@ namespace DALDELIO.Mathematics.NumberTheory
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// The hash comes from object identity, so curves that are Equals may still hash
-			// differently.
-			return base.GetHashCode();
+			// The hash comes from the coefficients and the modulus, matching Equals.
+			return A.GetHashCode() ^ (B.GetHashCode() * 31) ^ (N.GetHashCode() * 17);
 		}
 
 		/// <summary>
