@@ -54,7 +54,7 @@ namespace DALDELIO.Mathematics.NumberTheory
 			BigInteger a = ms.Div(p.Y - q.Y, p.X - q.X);
 			// Chord rule: slope a = (y1-y2)/(x1-x2), x3 = a^2 - x1 - x2, y3 = a(x1 - x3) - y1.
 			BigInteger x = ms.Fit(a * a - p.X - q.X);
-			BigInteger y = ms.Mul(a, p.X - x - q.Y);
+			BigInteger y = ms.Sub(ms.Mul(a, p.X - x), p.Y);
 			return new EllipticPoint(p.Curve, x, y);
 		}
 
@@ -65,6 +65,11 @@ namespace DALDELIO.Mathematics.NumberTheory
 		public static EllipticPoint operator -(EllipticPoint p)
 		{
 			// The constructor reduces -Y into the range [0, Modulo).
+			if (p.Curve == null)
+			{
+				return O;
+			}
+
 			return new EllipticPoint(p.Curve, p.X, -p.Y);
 		}
 
@@ -140,8 +145,8 @@ namespace DALDELIO.Mathematics.NumberTheory
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Hashing is by reference, while Equals compares values.
-			return base.GetHashCode();
+			// Hashing is by value, matching Equals.
+			return Curve == null ? 0 : X.GetHashCode() ^ Y.GetHashCode();
 		}
 		#endregion
 
@@ -162,7 +167,7 @@ namespace DALDELIO.Mathematics.NumberTheory
 			// Tangent slope (3x^2 + A)/(2y); the new x is a^2 - 2x.
 			BigInteger a = ms.Div(3 * X.Power(2) + Curve.A, 2 * Y);
 			BigInteger xr = ms.Sub(ms.Mul(a, a), 2 * X);
-			BigInteger x = ms.Mul(a, X - xr - Y);
+			BigInteger x = ms.Sub(ms.Mul(a, X - xr), Y);
 			return new EllipticPoint(Curve, xr, x);
 		}
 
@@ -182,8 +187,8 @@ namespace DALDELIO.Mathematics.NumberTheory
 				return Curve == null;
 			}
 
-			// Only X and Curve are compared, so a point and its negative count as equal.
-			return X == obj.X && ((object)Curve) == ((object)obj.Curve);
+			// X, Y and Curve are compared.
+			return X == obj.X && Y == obj.Y && ((object)Curve) == ((object)obj.Curve);
 		}
 
 		/// <summary>
