@@ -148,6 +148,9 @@ namespace DALDELIO.Mathematics.NumberTheory
 			if ((object)r1 == null)
 				return (object)r2 != null;
 
+			if ((object)r2 == null)
+				return false;
+
 			// Differing signs decide the order on their own. With equal signs, a larger magnitude
 			// is smaller when negative, so -5 < -3 because 5 > 3.
 			if (r1.isneg != r2.isneg)
@@ -253,8 +256,8 @@ namespace DALDELIO.Mathematics.NumberTheory
 			if ((object)r1 == null || (object)r2 == null)
 				return null;
 
-			// The result is negative exactly when the operand signs differ.
-			return new RomanNumber(r1.value * r2.value, !(r1.isneg == r2.isneg));
+			// The result is negative exactly when the operand signs differ and it is not zero.
+			return new RomanNumber(r1.value * r2.value, !(r1.isneg == r2.isneg) && r1.value * r2.value != 0);
 		}
 
 		/// <summary>
@@ -270,7 +273,7 @@ namespace DALDELIO.Mathematics.NumberTheory
 				throw new DivideByZeroException();
 
 			// Magnitudes divide as integers, so -7 / 2 gives -3.
-			return new RomanNumber(r1.value / r2.value, !(r1.isneg == r2.isneg));
+			return new RomanNumber(r1.value / r2.value, !(r1.isneg == r2.isneg) && r1.value / r2.value != 0);
 		}
 
 		#endregion
