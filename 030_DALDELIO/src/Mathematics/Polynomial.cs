@@ -309,7 +309,7 @@ namespace DALDELIO.Mathematics
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Degree.GetHashCode();
 		}
 
 		/// <summary>
