@@ -562,12 +562,21 @@ namespace DALDELIO.Mathematics {
     /// <returns>0 if the current instance is equal to value. Less than zero if the current instance is less than value. Greater than zero if the current instance is greater than value. Also 1 if value is null reference.</returns>
     public int CompareTo(Quaternion obj) {
       // Exact equality is tested first, so only identical parts give 0. After that the order is by
-      // norm, so a null argument gives 1.
+      // norm, with equal norms ordered part by part, so a null argument gives 1.
       if (Equals(obj))
         return 0;
       if (this < obj)
         return -1;
-      return 1;
+      if (obj < this)
+        return 1;
+      int r = A.CompareTo(obj.A);
+      if (r == 0)
+        r = B.CompareTo(obj.B);
+      if (r == 0)
+        r = C.CompareTo(obj.C);
+      if (r == 0)
+        r = D.CompareTo(obj.D);
+      return r;
     }
 
     /// <summary>
