@@ -555,10 +555,23 @@ namespace DALDELIO.Mathematics
         /// <returns>The result of the conversion.</returns>
         public static string ToString(long n, int radix, string symbols)
         {
-            // The symbols argument goes unused here, and so does DEFAUL_SYMBOL_SET from the
-            // callers, because BigInteger.ToString(radix) builds the string on its own.
+            // BigInteger.ToString(radix) builds the string in default digits, which are then
+            // mapped onto the symbols argument.
             BigInteger z = n;
-            return z.ToString(radix);
+            return MapToSymbols(z.ToString(radix), radix, symbols);
+        }
+
+        private static string MapToSymbols(string s, int radix, string symbols)
+        {
+            StringBuilder result = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '-')
+                    result.Append(c);
+                else
+                    result.Append(DigitSymbolForRadix(radix, symbols, DigitValueForRadix(radix, c)));
+            }
+            return result.ToString();
         }
 
         /// <summary>
@@ -584,7 +597,7 @@ namespace DALDELIO.Mathematics
         public static string ToString(ulong n, int radix, string symbols)
         {
             BigInteger z = n;
-            return z.ToString(radix);
+            return MapToSymbols(z.ToString(radix), radix, symbols);
         }
 
         /// <summary>
