@@ -81,9 +81,10 @@ namespace DALDELIO.Mathematics
                 return new Rational((string)value);
 
             // Every type other than string and Rational is converted through double first, so
-            // large long, ulong and BigInteger values can lose precision. The result is then cast
-            // to Rational and copied.
-            return new Rational((Rational)(StdLib.ConvertTo(value, typeof(double))));
+            // large long, ulong and BigInteger values can lose precision. The double's shortest
+            // text is then read as a BigDecimal, which converts to Rational (0.1 gives 1/10).
+            double d = (double)StdLib.ConvertTo(value, typeof(double));
+            return new Rational((Rational)new BigDecimal(d.ToString("R", CultureInfo.InvariantCulture)));
         }
 
     }
