@@ -74,7 +74,7 @@ namespace DALDELIO.Mathematics.UnitSystems
             min = (int)tmp / 100;
             tmp = tmp % 100.0;
             sec = (int)tmp;
-            dec = ((int)tmp - tmp) / 10000.0;
+            dec = (tmp - (int)tmp) / 10000.0;
         }
 
         public static double DegreesMSToDegrees(double degrees)
@@ -82,8 +82,8 @@ namespace DALDELIO.Mathematics.UnitSystems
             int deg, min, sec;
             double dec;
             GetDegreesMS(degrees, out deg, out min, out sec, out dec);
-            double res = deg + (60 * min + sec + 3600 *
-                (double)dec / 100000.0) / 3600.0;
+            // dec is the packed tail (0.16 s is 0.000016), so 10000 * dec gives the seconds.
+            double res = deg + (60 * min + sec + 10000.0 * dec) / 3600.0;
             // The sign is restored here because GetDegreesMS returns only magnitudes.
             if (degrees < 0)
                 res = -res;
