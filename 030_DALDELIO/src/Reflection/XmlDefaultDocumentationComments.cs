@@ -199,7 +199,7 @@ namespace DALDELIO.Reflection {
 		<returns>string.</returns>
 		*/
 		public string GetParameterSummary(ParameterInfo param) {
-			XmlNode node = GetMethod(param.Member.DeclaringType.FullName + "." + param.Member.Name);
+			XmlNode node = GetMethod(param.Member.DeclaringType.FullName + "." + (param.Member is ConstructorInfo ? "#ctor" : param.Member.Name));
 			if (node == null) {
 				return "";
 			}
