@@ -210,18 +210,21 @@ namespace DALDELIO.Text.CC {
 			// start by merging firstsets
 			foreach(ProductionRules rule in Grammar.Rules) {
 				foreach(ProductionRule prod in rule.Productions) {
-					// Only the symbol right after each nonterminal is used here; a nullable
-					// neighbour's own followers come in via the loop below only at the end of a
-					// body.
+					// Each nonterminal takes the symbols after it up to the first non-nullable one;
+					// when all of them are nullable, the loop below adds the head's followers.
 					for(int i = 0; i < prod.RHS.Count - 1; i++) {
 						ProductionRules fprod = prod.RHS[i] as ProductionRules;
 						if(fprod != null) {
-							BaseRule frule = prod.RHS[i + 1];
-							LexRule lrule = frule as LexRule;
-							if(lrule != null) {
-								Merge(this.FollowSet[fprod], frule);
-							} else {
-								Merge(this.FollowSet[fprod], this.FirstSet[(ProductionRules)frule]);
+							for(int j = i + 1; j < prod.RHS.Count; j++) {
+								BaseRule frule = prod.RHS[j];
+								LexRule lrule = frule as LexRule;
+								if(lrule != null) {
+									Merge(this.FollowSet[fprod], frule);
+									break;
+								} else {
+									Merge(this.FollowSet[fprod], this.FirstSet[(ProductionRules)frule]);
+									if(!frule.IsNullable) break;
+								}
 							}
 						}
 					}
