@@ -88,6 +88,10 @@ namespace DALDELIO.Text.CC {
 						throw SyntaxError(lexer, word);
 				}
 			}
+			// Tokens left after the goal is complete are not part of the sentence.
+			var rest = lexer.PeekNext();
+			if(rest != null && rest.Rule != LexRule.EOI)
+				throw SyntaxError(lexer, rest);
 			RewriteNode(ptree.Root);
 			OnParseCompleted(ptree);
 			return ptree;
