@@ -173,10 +173,13 @@ namespace DALDELIO.Text.CC {
       }
     }
 
+    private bool closureWidened;
+
     private void AddClosure(LRState state) {
       // Closure is repeated until a pass adds nothing, since new items can start further
       // nonterminals.
       while (true) {
+        closureWidened = false;
         var closure = new List<LRItem>();
         foreach (var item in state.Items) {
           var rule = item.FirstRule;
@@ -186,7 +189,7 @@ namespace DALDELIO.Text.CC {
             }
           }
         }
-        if (closure.Count == 0) {
+        if ((closure.Count == 0) && !closureWidened) {
           break;
         }
         foreach (var item in closure) {
@@ -314,6 +317,9 @@ namespace DALDELIO.Text.CC {
         if (Merge(result.LookAhead, GetNextFirst(item))) {
           if (merge) {
             to.Add(result);
+          }
+          else {
+            closureWidened = true;
           }
         }
       }
