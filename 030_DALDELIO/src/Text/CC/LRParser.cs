@@ -192,9 +192,9 @@ namespace DALDELIO.Text.CC {
         throw new Exception("Unknown production rule!");
       }
       state = stack.Peek();
-      // Accept is taken here when only the seed state is left and input is at its end; popping it
-      // empties the stack and ends the main loop.
-      if ((state.Id == 0) && state.IsAccept && (stack.Count == 1)) {
+      // Accept is taken here when the goal rule was reduced back to the seed state and input is at
+      // its end; popping it empties the stack and ends the main loop.
+      if ((state.Id == 0) && (rules == Grammar.Goal) && (stack.Count == 1)) {
         if ((lexeme == null) || (lexeme.Rule == LexRule.EOI)) {
           // Special 'ACCEPT' case:
           stack.Pop();

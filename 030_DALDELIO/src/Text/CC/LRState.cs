@@ -132,14 +132,14 @@ namespace DALDELIO.Text.CC {
     }
 
     /// <summary>
-    /// Determines whether this state is an accept state, i.e. whether there is an item with goal rule information at index 0.
+    /// Determines whether this state is an accept state, i.e. whether there is an item of goal rule id 0 with the dot at its end.
     /// </summary>
     public bool IsAccept {
       get {
         foreach (var item in Items) {
-          // An accept state holds an item of rule id 0 with the dot at the start, which only state
-          // 0 has.
-          if ((item.Production.RuleId == 0) && (item.PreviousRule == null)) {
+          // An accept state holds an item of rule id 0 with the dot at the end, i.e. the goal rule
+          // is complete.
+          if ((item.Production.RuleId == 0) && (item.FirstRule == null)) {
             return true;
           }
         }
