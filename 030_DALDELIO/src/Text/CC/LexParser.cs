@@ -170,7 +170,7 @@ namespace DALDELIO.Text.CC
                     case "TOKEN_ID":
                         // The comment body runs to the end of the line, so only the start marker
                         // is given.
-                        if (rule != null) { AddTokenStr(rule, lxm.Text + "[^\\r\\n]*"); break; }
+                        if (rule != null) { AddTokenRegex(rule, LexRule.Escape(lxm.Text) + "[^\\r\\n]*"); break; }
                         { var name = "LEX.COMMENT." + lxm.Text;
                             if (Grammar.Tokens.HasRule(name)) throw Lexer.SyntaxError(lexer, "redefinition of comment token {0} [full name: {1}!", lxm.Text, name);
                             rule = Grammar.Tokens.Add(name); break; }
