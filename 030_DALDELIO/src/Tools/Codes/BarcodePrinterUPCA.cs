@@ -44,6 +44,8 @@ namespace DALDELIO.Tools.Codes
             {
                 CheckDigit cd = CheckDigitEAN.GetCheckDigit(Code);
                 CheckDigitUPCA c7d = cd as CheckDigitUPCA;
+                if (c7d == null)
+                    return this;
 
                 // Compress it
                 string pUPCE = c7d.Compress(Code);
