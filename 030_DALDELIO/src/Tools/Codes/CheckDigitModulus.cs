@@ -117,7 +117,7 @@ namespace DALDELIO.Tools.Codes
                 // weight string.
                 result += Calculate(buf[cnt], weights[cnt], carries[cnt]);
                 // These counters are not used to index the loop. They move on past the array end,
-                // so the AlternateProductAdd branch would read beyond it.
+                // so the AlternateProductAdd branch reads the last elements directly.
                 posWeights++;
                 posCarries++;
             }
@@ -127,7 +127,7 @@ namespace DALDELIO.Tools.Codes
             {
                 case ModulusType.AlternateProductAdd:
                     result = result % divisorAdjust;
-                    result = Calculate(result, weights[posWeights], carries[posCarries]);
+                    result = Calculate(result, weights[weights.Length - 1], carries[carries.Length - 1]);
                     break;
 
                 default:
