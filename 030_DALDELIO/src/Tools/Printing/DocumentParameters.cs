@@ -61,14 +61,14 @@ namespace DALDELIO.Tools.Printing {
 
 		public float PrintPageLeft { get { return PageArea.Left + PrintPageMarginLeft; } }
 		public float PrintPageRight { get { return PageArea.Left + PageArea.Width - PrintPageMarginRight; } }
-		public float PrintPageTop { get { return PageArea.Top + PrintPageMarginTop; } }
+		public float PrintPageTop { get { return PageArea.Top - PrintPageMarginTop; } }
 		/// <summary>
-		/// Measured downward from PageArea.Top, so with A4 (842 high) and 1.5 cm margins (about
-		/// 42.5) the bottom sits near 842 + 842 - 62.5.
+		/// Measured upward from PageArea.Bottom, so with A4 (842 high) and 1.5 cm margins (about
+		/// 42.5) the bottom sits near 0 + 62.5.
 		/// </summary>
-		public float PrintPageBottom { get { return PageArea.Top + PageArea.Height - PrintPageMarginBottom; } }
+		public float PrintPageBottom { get { return PageArea.Bottom + PrintPageMarginBottom; } }
 		public float PrintPageWidth { get { return PrintPageRight - PrintPageLeft; } }
-		public float PrintPageHeight { get { return PrintPageBottom - PrintPageTop; } }
+		public float PrintPageHeight { get { return PrintPageTop - PrintPageBottom; } }
 
 	#endregion
 
