@@ -57,7 +57,7 @@ namespace DALDELIO.Tools.Printing {
         }
 
         public void Render(Document document, iTextSharp.text.pdf.PdfWriter writer) {
-            writer.Add(CreateTable());
+            document.Add(CreateTable());
         }
 
         #endregion
