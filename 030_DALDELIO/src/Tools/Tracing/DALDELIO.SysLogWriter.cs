@@ -84,9 +84,11 @@ namespace DALDELIO.Tools.Tracing
 
 		public void Log(SysLog.Level level, SysLog.Facility facility, Exception e, string format, params object[] args)
 		{
-			// The exception parameter is not included in the datagram.
+			// The exception details are appended to the message text in the datagram.
 			if ((args != null) && (args.Length > 0))
 				format = string.Format(format, args);
+			if (e != null)
+				format = format + " " + e.ToString();
 			Log(level, facility, format);
 		}
 
