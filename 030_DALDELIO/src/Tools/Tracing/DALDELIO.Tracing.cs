@@ -62,14 +62,17 @@ namespace DALDELIO.Tools.Tracing
 			Type listenertype = listener.GetType();
 			// Only an exact ConsoleListener type is checked, so a subclass of it can still be
 			// added next to another console listener.
-			if (listenertype.Equals(typeof(ConsoleListener)))
+			lock (m_listenersLock)
 			{
-				foreach (TracerListener listener2 in m_listeners)
-					if (listener2 is ConsoleListener)
-						return;
-			}
+				if (listenertype.Equals(typeof(ConsoleListener)))
+				{
+					foreach (TracerListener listener2 in m_listeners)
+						if (listener2 is ConsoleListener)
+							return;
+				}
 
-			m_listeners.Add(listener);
+				m_listeners.Add(listener);
+			}
 		}
 
 		public virtual void Write(string format, params object[] args)
@@ -86,7 +89,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Trace, msg));
 			else
-				DoWrite(msg);
+				lock (m_listenersLock) DoWrite(msg);
 		}
 
 		public virtual void Write(Exception e, string format, params object[] args)
@@ -99,7 +102,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Trace, e, msg));
 			else
-				DoWrite(e, msg);
+				lock (m_listenersLock) DoWrite(e, msg);
 		}
 
 		public virtual void Error(string format, params object[] args)
@@ -112,7 +115,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Error, msg));
 			else
-				DoError(msg);
+				lock (m_listenersLock) DoError(msg);
 		}
 
 		public virtual void Error(Exception e, string format, params object[] args)
@@ -125,7 +128,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Error, e, msg));
 			else
-				DoError(e, msg);
+				lock (m_listenersLock) DoError(e, msg);
 		}
 	
 		public virtual void Warning(string format, params object[] args)
@@ -138,7 +141,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Warning, msg));
 			else
-				DoWarning(msg);
+				lock (m_listenersLock) DoWarning(msg);
 		}
 
 		public virtual void Warning(Exception e, string format, params object[] args)
@@ -151,7 +154,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Warning, e, msg));
 			else
-				DoWarning(e, msg);
+				lock (m_listenersLock) DoWarning(e, msg);
 		}
 
 		public virtual void Debug(string format, params object[] args)
@@ -164,7 +167,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Debug, msg));
 			else
-				DoDebug(msg);
+				lock (m_listenersLock) DoDebug(msg);
 		}
 
 		public virtual void Debug(Exception e, string format, params object[] args)
@@ -177,7 +180,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(new TraceMessage(TraceMessageType.Debug, e, msg));
 			else
-				DoDebug(e, msg);
+				lock (m_listenersLock) DoDebug(e, msg);
 		}
 
 		/// <summary>
@@ -254,7 +257,7 @@ namespace DALDELIO.Tools.Tracing
 			if (Asynchronous)
 				AddTrace(tmsg);
 			else
-				DoTrace(tmsg);
+				lock (m_listenersLock) DoTrace(tmsg);
 		}
 
 		public virtual void LogWin32GuiResources()
@@ -297,13 +300,16 @@ namespace DALDELIO.Tools.Tracing
 
 			// Listeners are rebuilt from scratch on every config change, so listeners added in
 			// code before that are dropped.
-			m_listeners.Clear();
+			lock (m_listenersLock)
+			{
+				m_listeners.Clear();
 		
-			XmlNodeList nodes	= node.SelectNodes(
-				"listeners/listener");
+				XmlNodeList nodes	= node.SelectNodes(
+					"listeners/listener");
 
-			foreach (XmlNode node2 in nodes)			
-				AddListener(node2);			
+				foreach (XmlNode node2 in nodes)			
+					AddListener(node2);			
+			}
 		}
 
 		/// <summary>
@@ -537,7 +543,10 @@ namespace DALDELIO.Tools.Tracing
 						tmsg = MyMessages.Dequeue();
 					}			
 
-					DoTrace(tmsg);
+					lock (m_listenersLock)
+					{
+						DoTrace(tmsg);
+					}
 				}			
 			}
 		}
@@ -545,6 +554,7 @@ namespace DALDELIO.Tools.Tracing
 /*--------------------------------------------------------------------*/
 
 		private ArrayList m_listeners					= new ArrayList();
+		private readonly object m_listenersLock			= new object();
 		private TracerListener m_defaultListener		= new SystemTracesListener();
 		private bool m_errorEnabled						= true;
 		private bool m_warningEnabled					= false;
