@@ -27,6 +27,9 @@ namespace DALDELIO.Win32.Shell
 		// and it gets it out of the hashtable.
 		private Hashtable		m_icons			= new Hashtable();
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon( IntPtr hIcon );
+
 		/// <summary>
 		/// Static method that returns a handle to the system image list.
 		/// You can assign this to a ImageList object by using the Drawing.Icon.FromHandle method.
@@ -120,7 +123,10 @@ namespace DALDELIO.Win32.Shell
 			m_displayName = sfi.szDisplayName;
 
 			if( sfi.hIcon != IntPtr.Zero )
-				m_fileIcon    = Icon.FromHandle( sfi.hIcon );			
+			{
+				m_fileIcon    = (Icon)Icon.FromHandle( sfi.hIcon ).Clone();
+				DestroyIcon( sfi.hIcon );
+			}
 		}
 
 		private void GetIcons() 
@@ -146,7 +152,8 @@ namespace DALDELIO.Win32.Shell
 
 			// Keys are the flag names, e.g. "LargeIcon"; each flag is requested only once per
 			// instance, so Add never meets a duplicate key.
-			m_icons.Add( type.ToString(), Icon.FromHandle( sfi.hIcon ) );
+			m_icons.Add( type.ToString(), (Icon)Icon.FromHandle( sfi.hIcon ).Clone() );
+			DestroyIcon( sfi.hIcon );
 		}
 	}
 }
