@@ -17,8 +17,8 @@ namespace DALDELIO.Win32 {
 		MOVE = 0x0001,
 		RIGHTDOWN = 0x0008,
 		RIGHTUP = 0x0010,
-		WHEEL = 0x0080,
-		XDOWN = 0x0100,
-		XUP = 0x0200,
+		WHEEL = 0x0800,
+		XDOWN = 0x0080,
+		XUP = 0x0100,
 	}
 }
