@@ -16,7 +16,7 @@ namespace DALDELIO.Win32 {
 		SND_NOSTOP = 0x00000010,
 		SND_NOWAIT = 0x00002000,
 		SND_PURGE = 0x00000040,
-		SND_RESOURCE = 0x00040000,
+		SND_RESOURCE = 0x00040004,
 		/// <summary>
 		/// SND_SYNC is zero, so it is what applies when SND_ASYNC is not set.
 		/// </summary>
