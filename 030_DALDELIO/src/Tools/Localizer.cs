@@ -567,8 +567,7 @@ namespace DALDELIO.Tools
         /// <param name="config"></param>
         void ConfigChanged(Config config)
         {	
-            // Null makes Initialize read Shared.Config.MyConfig rather than the config passed in.
-            Initialize( null );
+            Initialize( config.MyConfig );
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace DALDELIO.Windows.Components {
 
         void ConfigChanged(Config config) {
             // When the layout-manager node is absent, Config becomes null.
-            this.Config = Shared.Config.MyConfig.SelectSingleNode("/configuration/lr/layout-manager");
+            this.Config = config.MyConfig.SelectSingleNode("/configuration/lr/layout-manager");
 
             if (EnableVisualStyles) {
                 try {
