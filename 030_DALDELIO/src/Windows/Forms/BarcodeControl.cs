@@ -124,6 +124,7 @@ namespace DALDELIO.Windows.Forms
 
     private void BuildBarcode()
     {
+      m_picBarcode.Image = null;
       if (StdLib.IsNullOrEmpty(m_code))
       {
         m_printer = null;
