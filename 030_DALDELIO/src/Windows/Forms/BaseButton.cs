@@ -324,6 +324,8 @@ namespace DALDELIO.Windows.Forms
           e.Graphics.DrawRectangle(borderPen, clientBounds);
         }
       }
+
+      if (ico != null) ico.Dispose();
     }
 
     #endregion
@@ -490,12 +492,15 @@ namespace DALDELIO.Windows.Forms
       else
       {
         // The icon is converted to a bitmap because the disabled drawing takes an Image.
-        ControlPaint.DrawImageDisabled(g,
-            icon.ToBitmap(),
-            x,
-            y,
-            BackColor
-            );
+        using (Bitmap bmp = icon.ToBitmap())
+        {
+          ControlPaint.DrawImageDisabled(g,
+              bmp,
+              x,
+              y,
+              BackColor
+              );
+        }
       }
     }
 
