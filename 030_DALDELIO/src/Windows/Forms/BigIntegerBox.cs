@@ -193,8 +193,9 @@ namespace DALDELIO.Windows.Forms
       {
         try
         {
-          // Parses the text in InputBase. Any text that does not parse reads as 0.
-          return new BigInteger(base.Text, (int)this.InputBase);
+          // Parses the text in InputBase without its group spaces. Any text that does not parse
+          // reads as 0.
+          return new BigInteger(base.Text.Replace(" ", ""), (int)this.InputBase);
         }
         catch
         {
@@ -213,6 +214,7 @@ namespace DALDELIO.Windows.Forms
 
     protected override void OnKeyPress(KeyPressEventArgs e)
     {
+      base.OnKeyPress(e);
       // Control characters such as Backspace and Ctrl shortcuts always pass through.
       if (char.IsControl(e.KeyChar))
       {
