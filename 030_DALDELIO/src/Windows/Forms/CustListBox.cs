@@ -85,6 +85,11 @@ namespace DALDELIO.Windows.Forms
             base.OnFontChanged(e);
             CreateGraphicObjects();
         }
+        protected override void OnForeColorChanged(EventArgs e)
+        {
+            base.OnForeColorChanged(e);
+            CreateGraphicObjects();
+        }
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             // Items outside the range are skipped, because a draw can be requested for index -1
@@ -149,9 +154,9 @@ namespace DALDELIO.Windows.Forms
         }
 
         /// <summary>
-        /// The fonts and brushes are rebuilt whenever the font, the red-line settings or the
-        /// spacing change. The *_1 and *_2 pairs are the same, so selected and unselected items
-        /// look the same.
+        /// The fonts and brushes are rebuilt whenever the font, the fore colour, the red-line
+        /// settings or the spacing change. The *_1 and *_2 pairs are the same, so selected and
+        /// unselected items look the same.
         /// </summary>
         private void CreateGraphicObjects()
         {
