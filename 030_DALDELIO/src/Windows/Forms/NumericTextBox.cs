@@ -178,6 +178,7 @@ namespace DALDELIO.Windows.Forms
 
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
+			base.OnKeyPress(e);
 			// Control characters such as backspace always pass, so editing keys keep working.
 			if (Char.IsControl(e.KeyChar)) return;
 			if (!Radix.IsValidForRadix(InputBase, e.KeyChar))
