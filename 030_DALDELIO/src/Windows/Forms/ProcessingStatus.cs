@@ -25,8 +25,8 @@ namespace DALDELIO.Windows.Forms
         {
             if (m_timer != null)
             {
-                // Stopping the timer does not wait for a tick already in progress, which can still
-                // make the image visible after this hides it.
+                // Stopping the timer does not wait for a tick already in progress; a tick that
+                // reaches the UI thread afterwards sees the cleared timer and does nothing.
                 m_timer.Change(Timeout.Infinite, Timeout.Infinite);
                 m_timer = null;
                 m_picBusy.Visible = false;
@@ -76,11 +76,22 @@ namespace DALDELIO.Windows.Forms
 
 
         /// <summary>
-        /// Runs on a thread-pool thread, not the UI thread, and sets control properties directly.
+        /// Runs on a thread-pool thread and moves onto the UI thread before setting control properties.
         /// The index wraps to 0 at the image count, and the first tick shows frame 1, not 0.
         /// </summary>
         private void ProcessingTimer(object state)
         {
+            if (!IsHandleCreated || IsDisposed)
+                return;
+            if (InvokeRequired)
+            {
+                try { BeginInvoke(new TimerCallback(ProcessingTimer), state); }
+                catch (InvalidOperationException) { }
+                return;
+            }
+            if (m_timer == null)
+                return;
+
             if (++m_busyidx >= m_busyIL.Images.Count)
                 m_busyidx = 0;
 
