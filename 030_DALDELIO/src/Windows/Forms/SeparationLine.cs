@@ -24,10 +24,25 @@ namespace DALDELIO.Windows.Forms
 		private Pen m_penDark = new Pen(SystemColors.ControlDarkDark);
 		private Pen m_penLight = new Pen(SystemColors.ControlLightLight);
 		
+		private bool m_isHorizontal = true;
+
 		/// <summary>
 		/// Indicates whether the separation line is horizontal or not
 		/// </summary>
-		public bool IsHorizontal = true;
+		public bool IsHorizontal
+		{
+			get { return m_isHorizontal; }
+			set
+			{
+				if (m_isHorizontal == value)
+				{
+					return;
+				}
+				m_isHorizontal = value;
+				OnLineStyleChanged();
+				Size = new Size(Height, Width);
+			}
+		}
 	
 		#endregion
 
