@@ -552,13 +552,13 @@ namespace DALDELIO.Windows.Forms
 			{
 				return;
 			}
-			// The position is m * Value + d, with m = size / (Maximum - Minimum) pixels per unit
-			// and d = s - m * Minimum, clamped by MinMax with s and size - s. For Width 136, s 3
-			// and a range of 0..100, Value 50 gives 1.36 * 50 + 3 = 71. Vertically, Minimum is at
-			// the top.
+			// The position is m * Value + d, with m = (size - 2 * s - 1) / (Maximum - Minimum) pixels
+			// per unit and d = s - m * Minimum, clamped by MinMax with s and size - s. For Width 136,
+			// s 3 and a range of 0..100, Value 50 gives 1.29 * 50 + 3 = 67.5, truncated to 67.
+			// Vertically, Minimum is at the top.
 			int r = IsVertical ? Height : Width;
 			int s = MarquerSize;
-			float m = (float) r / (float)(Maximum - Minimum);
+			float m = (float)(r - 2 * s - 1) / (float)(Maximum - Minimum);
 			float d = s - m * Minimum;
 			if (IsVertical) 
 			{
