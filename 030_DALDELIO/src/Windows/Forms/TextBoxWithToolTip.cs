@@ -58,6 +58,7 @@ namespace DALDELIO.Windows.Forms
         }
         else
         {
+          m_rawText = value;
           m_tooltip.SetToolTip(this, value);
         }
       }
@@ -75,6 +76,7 @@ namespace DALDELIO.Windows.Forms
         if (m_tooltip != null && m_tooltip != fArea.ToolTip)
         {
           fArea.ToolTip.SetToolTip(this, ToolTip);
+          m_tooltip.SetToolTip(this, null);
         }
         m_tooltip = fArea.ToolTip;
       }
