@@ -70,9 +70,9 @@ namespace DALDELIO.Windows.Forms.Widgets
         }
         public void StartChronometer()
         {
+            ChronoMode = true;
             ChronoStartTime = DateTime.Now;
             ChronoIsRunning = true;
-            ChronoMode = true;
         }
 
         public void StopChronometer()
@@ -85,7 +85,10 @@ namespace DALDELIO.Windows.Forms.Widgets
         {
             // Resuming only happens in chrono mode and only when it is stopped.
             if (ChronoMode && !ChronoIsRunning)
+            {
+                ChronoStartTime = DateTime.Now;
                 ChronoIsRunning = true;
+            }
         }
 
         public void ResetChronometer()
@@ -319,10 +322,10 @@ namespace DALDELIO.Windows.Forms.Widgets
 
             if (!ChronoMode || ChronoShowHours)
             {
-                if (ClockFormat == ClockFormats.TwelveHour)
+                if (!ChronoMode && ClockFormat == ClockFormats.TwelveHour)
                     h = dt.Hour % 12;
 
-                if (h == 0)
+                if (h == 0 && !ChronoMode && ClockFormat == ClockFormats.TwelveHour)
                     h = 12;
             }
 
@@ -390,7 +393,7 @@ namespace DALDELIO.Windows.Forms.Widgets
             // The array is created once and reused across resizes; each cell in it is replaced.
             if (m_cells == null) m_cells = new DigitalDisplayCell[NB_LEDS];
 
-            y = (int)nMarginX;
+            y = nMarginY;
             for (int i = 0; i <= 5; i++)
             {
                 rTmp = rr;
