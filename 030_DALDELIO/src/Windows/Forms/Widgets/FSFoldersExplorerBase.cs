@@ -133,7 +133,8 @@ namespace DALDELIO.Windows.Forms.Widgets
       }
     }
     public bool SetSelectedFolder(string path)
-    { TreeNode folder=FindFolder(m_tvFSDirectories.Nodes[0], path);
+    { if (m_tvFSDirectories.Nodes.Count==0) return false;
+      TreeNode folder=FindFolder(m_tvFSDirectories.Nodes[0], path);
       if (folder==null || folder.Tag==null) return false;
       OnFolderSelected(folder.Tag as string);
       return true;
@@ -240,8 +241,8 @@ namespace DALDELIO.Windows.Forms.Widgets
       if (node.Checked)
       {  if (node==m_tvFSDirectories.Nodes[0] || (node.Parent!=null && !node.Parent.Checked))
          { // if something is newly checked, then deselect everything below
-           AddCheckedDir(node);
            CheckUncheckChildren(node, true);
+           AddCheckedDir(node);
            CheckParent(node);
          }
       }
@@ -294,14 +295,22 @@ namespace DALDELIO.Windows.Forms.Widgets
     private void AddCheckedDir(TreeNode node)
     { if (node == null) return;
       string dir = node.Tag as string;
-      if (dir == null) return;
+      // A node without a path, such as the computer node, is listed through its children.
+      if (dir == null)
+      { foreach (TreeNode child in node.Nodes) AddCheckedDir(child);
+        return;
+      }
       // No duplicate check; a path may be added twice.
       MyCheckedDirectories.Add(dir);
     }
     private void RemoveCheckedDir(TreeNode node)
     {   if (node == null) return;
         string dir = node.Tag as string;
-        if (dir == null) return;
+        // Only its checked children stand for a node without a path.
+        if (dir == null)
+        { foreach (TreeNode child in node.Nodes) if (child.Checked) RemoveCheckedDir(child);
+          return;
+        }
         MyCheckedDirectories.Remove(dir);
     }
     private void PopulateListWithCheckedDirs(List<string> list, TreeNode from)
