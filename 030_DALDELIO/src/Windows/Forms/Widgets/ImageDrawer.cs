@@ -90,6 +90,7 @@ namespace DALDELIO.Windows.Forms.Widgets
 		/// </summary>
 		public void ZoomOut()
 		{
+			if(m_picImage.Image == null) return;
 			float scale;
 			// This mirrors ZoomIn. Below 0.5 the zoom halves, above 8 it halves down to 8, and
 			// inside the table it steps to the next smaller preset, so 1.1 goes to 1.0.
@@ -213,6 +214,7 @@ namespace DALDELIO.Windows.Forms.Widgets
 
 		public void DrawScaled(System.Drawing.Image img, float scale)
 		{
+			if (img == null) return;
 			if (scale == ZOOM_MODE_FIT)
 			{
 				DrawAdjusted(img);
