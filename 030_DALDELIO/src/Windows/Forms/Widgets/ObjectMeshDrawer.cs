@@ -24,7 +24,7 @@ namespace DALDELIO.Windows.Forms.Widgets {
 		}
 		private bool _AutoZoom = true;
 		[Browsable(true)]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public bool ShowBox {
 			get { return _ShowBox; }
@@ -33,7 +33,7 @@ namespace DALDELIO.Windows.Forms.Widgets {
 		private bool _ShowBox;
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		[Browsable(true)]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool ShowAxis {
 			get { return _ShowAxis; }
 			set { _ShowAxis = value; ResetCache();  OnChanged(); }
@@ -75,7 +75,7 @@ namespace DALDELIO.Windows.Forms.Widgets {
 			set { _RandomColors=value; _Colors=null; }
 		}
 		private bool _RandomColors;
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		[Browsable(true)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public bool ThemeColors {
@@ -101,6 +101,7 @@ namespace DALDELIO.Windows.Forms.Widgets {
 					Projector.FLen = value.PreferredFLen;
 					Projector.Zoom = value.PreferredZoom;
 
+					_Colors = null;
 					ResetCache();
 					OnChanged();
 				}
