@@ -14,7 +14,8 @@ namespace NAop.AopBase
 			{
 				lock(methodsMap.SyncRoot)
 				{
-					methodsMap.Add(method.Name, method);
+					if(!methodsMap.ContainsKey(method.Name))
+						methodsMap.Add(method.Name, method);
 				}
 			}
 		}
@@ -36,7 +37,8 @@ namespace NAop.AopBase
 			{
 				lock(typeMap.SyncRoot)
 				{
-					typeMap.Add(method.GetHashCode(),method);
+					if(!typeMap.ContainsKey(method.GetHashCode()))
+						typeMap.Add(method.GetHashCode(),method);
 				}
 			}
 		}
@@ -48,7 +50,8 @@ namespace NAop.AopBase
 			{
 				lock(typeCtorMap.SyncRoot)
 				{
-					typeCtorMap.Add(ctor.GetHashCode(),ctor);
+					if(!typeCtorMap.ContainsKey(ctor.GetHashCode()))
+						typeCtorMap.Add(ctor.GetHashCode(),ctor);
 				}
 			}
 		}

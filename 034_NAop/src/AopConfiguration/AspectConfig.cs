@@ -140,7 +140,8 @@ namespace NAop.AopConfiguration
 
                 lock ( filesHT.SyncRoot )
                 {
-                    filesHT.Add ( key , fileInfo );
+                    if ( !filesHT.ContainsKey ( key ) )
+                        filesHT.Add ( key , fileInfo );
                 }
             }
         }

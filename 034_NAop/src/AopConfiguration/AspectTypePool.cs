@@ -17,7 +17,8 @@ namespace NAop.AopConfiguration
 			{
 				lock(AspectTypes.SyncRoot)
 				{
-					AspectTypes.Add(type,crosscuted);
+					if(!AspectTypes.ContainsKey(type))
+						AspectTypes.Add(type,crosscuted);
 				}
 			}
 		}
