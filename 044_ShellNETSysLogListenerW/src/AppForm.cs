@@ -514,6 +514,7 @@ namespace Shell.NET.SysLogListenerW
             {
                 ThreadStart start = new ThreadStart(this.DisplayMsgLoop);
                 MessagesThread = new Thread(start);
+                MessagesThread.IsBackground = true;
                 MessagesThread.Start();
             }
         }

@@ -883,6 +883,7 @@ namespace Shell.NET.TailW {
 				ThreadStart TailThreadDelegate =
 					new ThreadStart(TailMsgLoop);
 				TailThread = new Thread(TailThreadDelegate);
+				TailThread.IsBackground = true;
 				TailThread.Start();
 			}
 		}
