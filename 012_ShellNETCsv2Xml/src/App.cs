@@ -73,11 +73,21 @@ namespace Shell.NET.Csv2Xml
             // Without file arguments nothing is written and the tool still exits with 0.
             if (m_opttail != null && m_opttail.Length > 0)
             {
-                foreach (string arg in m_opttail)
+                try
                 {
-                    this.ProcessFile(arg);
+                    foreach (string arg in m_opttail)
+                    {
+                        this.ProcessFile(arg);
+                    }
                 }
-
+                finally
+                {
+                    // With -o the lines of every file go into one Records document, ended here.
+                    if (m_output != null)
+                    {
+                        EndDocument(m_output);
+                    }
+                }
             }
 
             return 0;
@@ -90,7 +100,8 @@ namespace Shell.NET.Csv2Xml
             Encoding encoding = GetEncoding('e');
             string inpath = fname;
             string outpath = GetOption('o');
-            if (DALDELIO.StdLib.IsNullOrEmpty(outpath))
+            bool shared = !DALDELIO.StdLib.IsNullOrEmpty(outpath);
+            if (!shared)
             {
                 // Only the file name is kept, so the .xml file lands in the current directory
                 // rather than beside the input, and the input's extension is replaced.
@@ -102,9 +113,10 @@ namespace Shell.NET.Csv2Xml
                 reader.FieldSeparator = AsciiUtil.ParseCharFromString(GetOption('f'), '\t');
                 reader.TextQualifier = AsciiUtil.ParseCharFromString(GetOption('q'), '"');
 
-                using (TextWriter textWriter = new StreamWriter(outpath, false, encoding))
+                XmlTextWriter writer = m_output;
+                if (writer == null)
                 {
-                    XmlTextWriter writer = new XmlTextWriter(textWriter);
+                    writer = new XmlTextWriter(new StreamWriter(outpath, false, encoding));
 
                     writer.Formatting = System.Xml.Formatting.Indented;
                     writer.Indentation = 4;
@@ -113,26 +125,41 @@ namespace Shell.NET.Csv2Xml
                     // Passing true writes standalone='yes' in the declaration.
                     writer.WriteStartDocument(true);
                     writer.WriteStartElement("Records");
-                    while (reader.Read())
+                    if (shared)
                     {
-                        writer.WriteStartElement("Line");
-                        // The field count is read per row, so Line elements can hold different
-                        // numbers of fields.
-                        for (int i = 0; i < reader.FieldsCount; i++)
-                        {
-                            writer.WriteStartElement("Field");
-                            // The index is zero-based and formatted with the invariant culture so
-                            // its digits never depend on the machine's locale.
-                            writer.WriteAttributeString("index", i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-                            writer.WriteString(reader[i]);
-                            writer.WriteEndElement();
-                        }
+                        m_output = writer;
+                    }
+                }
+                while (reader.Read())
+                {
+                    writer.WriteStartElement("Line");
+                    // The field count is read per row, so Line elements can hold different
+                    // numbers of fields.
+                    for (int i = 0; i < reader.FieldsCount; i++)
+                    {
+                        writer.WriteStartElement("Field");
+                        // The index is zero-based and formatted with the invariant culture so
+                        // its digits never depend on the machine's locale.
+                        writer.WriteAttributeString("index", i.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        writer.WriteString(reader[i]);
                         writer.WriteEndElement();
                     }
                     writer.WriteEndElement();
-                    writer.WriteEndDocument();
+                }
+                if (!shared)
+                {
+                    EndDocument(writer);
                 }
             }
+        }
+
+        private XmlTextWriter m_output;
+
+        private static void EndDocument(XmlTextWriter writer)
+        {
+            writer.WriteEndElement();
+            writer.WriteEndDocument();
+            writer.Close();
         }
     }
 }

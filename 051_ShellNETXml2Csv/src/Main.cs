@@ -33,6 +33,8 @@ namespace Shell.NET.Xml2Csv
             Environment.Exit(app.Enter(args));
         }
 
+        private CSVWriter m_output;
+
 
 
         // --------------------------------------------------------------------
@@ -96,8 +98,13 @@ namespace Shell.NET.Xml2Csv
         protected override int Main()
         {
             if (m_opttail != null && m_opttail.Length > 0) {
-                foreach (string fpattern in m_opttail)
-                    ProcessFile(fpattern);
+                try {
+                    foreach (string fpattern in m_opttail)
+                        ProcessFile(fpattern);
+                } finally {
+                    if (m_output != null)
+                        ((IDisposable)m_output).Dispose();
+                }
             }
 
 
@@ -114,6 +121,7 @@ namespace Shell.NET.Xml2Csv
         {
             Encoding enc          = this.GetEncoding('e');
             string outname        = this.GetOption('o');
+            bool shared           = !StdLib.IsNullOrEmpty(outname);
             // Only the bare file name is kept, so "data/in.xml" becomes "in.csv" in the current
             // directory.
             if (StdLib.IsNullOrEmpty(outname))
@@ -121,7 +129,10 @@ namespace Shell.NET.Xml2Csv
             
 
             XmlDocument doc = XmlLib.LoadFile(fname);
-            using ( CSVWriter writer = new CSVWriter(outname, enc) ) {
+            if (shared && m_output == null)
+                m_output = new CSVWriter(outname, enc);
+            CSVWriter writer = shared ? m_output : new CSVWriter(outname, enc);
+            try {
                 // '\t' is the fallback passed to the parser along with the option text, whose
                 // default is "TAB".
                 writer.FieldSeparator = AsciiUtil.ParseCharFromString(GetOption('f'), '\t');
@@ -145,7 +156,10 @@ namespace Shell.NET.Xml2Csv
 
                 }
 
-            } // end of using csv writer
+            } finally {
+                if (!shared)
+                    ((IDisposable)writer).Dispose();
+            } // end of csv writer
         }
     }
 }
