@@ -41,6 +41,19 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void BannerWritesEachPixelAsAnHtmlColourWhateverItsAlpha()
+		{
+			string file = Path.Combine(Run.TempDir(), "img.png");
+			using (Bitmap bmp = new Bitmap(2, 1, PixelFormat.Format32bppArgb))
+			{
+				bmp.SetPixel(0, 0, Color.FromArgb(255, 0x33, 0x66, 0x99));
+				bmp.SetPixel(1, 0, Color.FromArgb(15, 0x33, 0x66, 0x99));
+				bmp.Save(file, ImageFormat.Png);
+			}
+			Assert.Contains("<font color='#336699'>0</font><font color='#336699'>0</font>\n", Run.Program("Banner", "-H", "-i", file));
+		}
+
+		[Fact]
 		public void BarcodeAddsCheckDigitsTellsTypesAndCompresses()
 		{
 			Assert.Equal("4006381333931\n", Run.Program("Barcode", "-c", "-P", "400638133393"));
@@ -150,6 +163,7 @@ namespace ProofsAndAlgorithms.Tests
 			HSL hsl = ColorUtil.ColorToHSL(Color.Red);
 			Assert.Equal(new double[] { 0, 1, 0.5 }, new[] { hsl.H, hsl.S, hsl.L });
 			Assert.Equal(Color.Red.ToArgb(), hsl.ToColor().ToArgb());
+			Assert.Equal(Color.FromArgb(255, 0, 0, 128), ColorUtil.GetColor("#000080"));
 			RGB rgb = new RGB(300.0, -5.0, 127.6);
 			Assert.Equal(new[] { 255, 0, 128 }, new[] { rgb.R, rgb.G, rgb.B });
 			CMYK cmyk = (CMYK)ColorUtil.RGBToYUV(new RGB(255, 0, 0));

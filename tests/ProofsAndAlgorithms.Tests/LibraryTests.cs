@@ -104,7 +104,7 @@ namespace ProofsAndAlgorithms.Tests
 				prm.NewPage(doc);
 				doc.Add(new Chapter(new Paragraph("Results"), 2));
 				prm.NewPage(doc);
-				prm.TOC.Render(doc);
+				prm.TOC.Render(doc, writer);
 				doc.Close();
 			}
 			var reader = new PdfReader(prm.OutputFile);
