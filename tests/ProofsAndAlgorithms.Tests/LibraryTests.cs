@@ -147,6 +147,8 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal(new double[] { -60, 12, 30, 24 }, new[] { q.A, q.B, q.C, q.D });
 			Assert.Equal(72, new DocumentParameters().CmToPoint(2.54), 4);
 			Assert.Equal(100, UomAngleConverter.Convert(UomAngle.Degree, UomAngle.Grade, 90), 9);
+			Assert.Equal(12.3456, UomAngleConverter.DegreesMSToDegrees(12.204416), 9);
+			Assert.Equal(new Rational(3, 2), new RationalTypeConverter().ConvertFrom(1.5));
 		}
 
 		[Fact]
@@ -158,6 +160,9 @@ namespace ProofsAndAlgorithms.Tests
 				Matrix x = f.Solve(rhs);
 				Assert.Equal(new double[] { 1, 1, 2 }, new[] { x[0, 0], x[1, 0], x[2, 0] }.Select(v => Math.Round(v, 9)));
 			}
+			Matrix a = new double[,] { { 1, 2, 3 }, { 2, 4, 5 }, { 3, 6, 7 } };
+			QRMatrixFactorization qr = new QRMatrixFactorization(a);
+			Assert.Equal(a, qr.Q * qr.R);
 		}
 	}
 }

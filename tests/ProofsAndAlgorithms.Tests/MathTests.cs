@@ -124,6 +124,14 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void BigDecimalKeepsThePrecisionAndRoundsAboveHalfUp()
+		{
+			Assert.Equal("0.0033333", BigDecimal.Divide(new BigDecimal("1"), new BigDecimal("300"), new MathContext(RoundingModes.HalfUp, 5)).ToString());
+			Assert.Equal("1.3", new BigDecimal("1.251", new MathContext(RoundingModes.HalfDown, 2)).ToString());
+			Assert.Equal("2.718281828", BigDecimal.Exp(new BigDecimal("1"), new MathContext(RoundingModes.HalfUp, 10)).ToString());
+		}
+
+		[Fact]
 		public void ComplexPowerInvGivesTheRootOrItsReciprocal()
 		{
 			Assert.Equal(2.0, new Complex(8, 0).PowerInv(3).Re);
