@@ -124,6 +124,39 @@ namespace ProofsAndAlgorithms.Tests
 		}
 
 		[Fact]
+		public void BigIntegerBoxReadsBackAValueOfMoreThanOneDigitGroup()
+		{
+			var box = new BigIntegerBox { Value = new DALDELIO.Mathematics.BigInteger("123456789012345") };
+			Assert.Equal("12345 6789012345", box.Text);
+			Assert.Equal("123456789012345", box.Value.ToString());
+		}
+
+		class Folders : FSFoldersExplorerBase
+		{
+			public TreeNode Computer, Home;
+			protected override TreeNode GetRootDirectories()
+			{
+				var desktop = new TreeNode("desktop");
+				desktop.Nodes.Add(Computer = new TreeNode("computer"));
+				Computer.Nodes.Add(new TreeNode("c") { Tag = "/c" });
+				desktop.Nodes.Add(Home = new TreeNode("home") { Tag = "/home" });
+				desktop.Nodes.Add(new TreeNode("pictures") { Tag = "/pictures" });
+				return desktop;
+			}
+			protected override void PopulateSubDirectory(TreeNode seln, int depth) { }
+		}
+
+		[Fact]
+		public void CheckedFoldersListTheDrivesOfTheComputerNode()
+		{
+			var folders = new Folders { CheckBoxes = true };
+			folders.Populate();
+			folders.Home.Checked = true;
+			folders.Computer.Checked = true;
+			Assert.Equal(new[] { "/home", "/c" }, folders.SelectedFolders);
+		}
+
+		[Fact]
 		public void ConsoleModeLinesCarryTheirColoursAndTabsFollowTheLayout()
 		{
 			Brush bg = null, fg = null;
