@@ -35,9 +35,9 @@ namespace DALDELIO.Mado
                 MadoCnx cnx = Connection(DefaultConnectionName);
                 if (cnx != null) return cnx;
 
-                foreach (MadoConnector mader in Connections.Values)
+                foreach (MadoConnector connector in Connections.Values)
                 {
-                    cnx = mader.Connect();
+                    cnx = connector.Connect();
                     if (cnx != null) return cnx;
                 }
                 return null;

@@ -38,17 +38,17 @@ namespace DALDELIO.Tools.Codes
         /// </summary>
         public BarcodePrinter CompressedPrinter()
         {
-            // Any code that is not UPC-A gives a type other than CheckDigitUPCA, and then c7d is
+            // Any code that is not UPC-A gives a type other than CheckDigitUPCA, and then upca is
             // null.
             try
             {
                 CheckDigit cd = CheckDigitEAN.GetCheckDigit(Code);
-                CheckDigitUPCA c7d = cd as CheckDigitUPCA;
-                if (c7d == null)
+                CheckDigitUPCA upca = cd as CheckDigitUPCA;
+                if (upca == null)
                     return this;
 
                 // Compress it
-                string pUPCE = c7d.Compress(Code);
+                string pUPCE = upca.Compress(Code);
 
                 // And wrap it up in a printer
                 return new BarcodePrinterUPCE(pUPCE);

@@ -69,7 +69,7 @@ namespace DALDELIO.Windows.Forms.Widgets
             if(path == null)
                 return null;
 
-            DALDELIO.IO.DirectoryScanner blc =
+            DALDELIO.IO.DirectoryScanner scanner =
                 new DALDELIO.IO.DirectoryScanner();
                 
             string recursiveStr = (recursive) ? ("**/*") : ("*");
@@ -80,10 +80,10 @@ namespace DALDELIO.Windows.Forms.Widgets
                     includes += ";";
                 includes += recursiveStr + suffix;
             }
-            blc.BaseDirectory = path;
-            blc.Includes.Add(includes);
+            scanner.BaseDirectory = path;
+            scanner.Includes.Add(includes);
 
-            return blc.FileNames;
+            return scanner.FileNames;
         }
         
         //--------------------------------------------------------------------
