@@ -178,8 +178,8 @@ namespace DALDELIO.Windows.Forms
 			// then finds the height already matching.
 			if (Height != PreferredHeight) Height = PreferredHeight;
 
-			int xBorderWidth = SystemInformation.Border3DSize.Width + 2;
-			int yBorderWidth = SystemInformation.Border3DSize.Height + 2;
+			int xBorderWidth = SystemInformation.Border3DSize.Width + INNER_MARGIN_X;
+			int yBorderWidth = SystemInformation.Border3DSize.Height + INNER_MARGIN_Y;
 
 			// take region within borders
 			Rectangle rc = ClientRectangle;
