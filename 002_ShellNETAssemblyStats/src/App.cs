@@ -137,7 +137,7 @@ namespace Shell.NET.AssemblyStats
 			// Exit code 2 means no file patterns were given.
 			if ( m_opttail == null || m_opttail.Length < 1 ) {
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 
 			Stats(m_opttail);

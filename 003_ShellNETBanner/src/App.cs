@@ -116,7 +116,7 @@ namespace Shell.NET.Banner
 			if (m_opttail == null || m_opttail.Length < 1)
 			{
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 
 			foreach (string text in m_opttail)

@@ -45,7 +45,7 @@ public class App : CmdLineApp {
 		if (m_opttail == null || m_opttail.Length < 1) {
 			Usage();
 			// Exit status 2 signals no numbers were given.
-			return 2;
+			return EXIT_INV_CMDLINE;
 		}
 
 		// convert them

@@ -60,7 +60,7 @@ namespace Shell.NET.Base64 {
 			if (m_opttail == null || m_opttail.Length < 1
 					|| m_opttail.Length > 2) {
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 			
 			if (m_opttail.Length == 2) {

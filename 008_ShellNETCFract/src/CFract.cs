@@ -29,7 +29,7 @@ namespace Shell.NET.CFract {
             // with code 2.
             if (m_opttail == null || m_opttail.Length != 2) {
                 Usage();
-                return 2;
+                return EXIT_INV_CMDLINE;
             }
 
             BigInteger p = BigInteger.Parse(m_opttail[0]);

@@ -44,7 +44,7 @@ namespace Shell.NET.ExtractIconImages {
             // No patterns given: print usage and exit with 2.
             if (m_opttail == null || m_opttail.Length < 1) {
                       Usage();
-                      return 2;  //EXIT when error out
+                      return EXIT_INV_CMDLINE;  //EXIT when error out
             }
             DirectoryScanner dscan = new DirectoryScanner();
             foreach (string s in this.m_opttail) {

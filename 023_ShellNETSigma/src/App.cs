@@ -24,7 +24,7 @@ namespace Shell.NET.Sigma {
             // With no numbers after the options, show usage and exit with 2.
             if (m_opttail == null || m_opttail.Length < 1) {
                 Usage();
-                return 2;
+                return EXIT_INV_CMDLINE;
             }
             foreach (string s in m_opttail) {
                 BigInteger n;

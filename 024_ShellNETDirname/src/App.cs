@@ -26,7 +26,7 @@ namespace Shell.NET.Dirname {
             // A null or empty path list gets the usage text and exit code 2.
             if( m_opttail==null || m_opttail.Length<1 ) {
                 Usage() ;
-                return 2 ;
+                return EXIT_INV_CMDLINE;
             }
             foreach( string s in m_opttail ) {
                 Dirname( s ) ;

@@ -25,7 +25,7 @@ namespace Shell.NET.HardLink {
 			// Exit code 2 means a wrong argument count, and 1 means the link failed.
 			if (m_opttail == null || m_opttail.Length < 1 || m_opttail.Length > 2) {
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 			
 			string source = m_opttail[0];
@@ -38,7 +38,7 @@ namespace Shell.NET.HardLink {
 			if (!DoHardLink(source, linkname)) {
 				StdErr.WriteLine("Error: hardlink {0} to {1} couldn't be created", 
 					linkname, source);
-				return 1;
+				return EXIT_ERROR;
 			} 
 			return 0;
 		}

@@ -34,7 +34,7 @@ namespace Shell.NET.Fract
 			)
 			{
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 			try
 			{

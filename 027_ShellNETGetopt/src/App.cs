@@ -79,7 +79,7 @@ namespace Shell.NET.Getopt
             if (m_opttail.Length < 1)
             {
                 Usage();
-                return 2;
+                return EXIT_INV_CMDLINE;
             }
             else
             {

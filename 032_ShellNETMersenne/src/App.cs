@@ -39,7 +39,7 @@ namespace Shell.NET.Mersenne
 			if(m_opttail == null || m_opttail.Length < 1)
 			{
 				Usage();
-				return 2;
+				return EXIT_INV_CMDLINE;
 			}
 			int n;
 			foreach(string s in m_opttail)
@@ -54,7 +54,7 @@ namespace Shell.NET.Mersenne
 					// the run at that argument with exit code 1; results already printed for
 					// earlier arguments remain.
 					StdErr.WriteLine("{0} is not a valid number!", s);
-					return 1;
+					return EXIT_ERROR;
 				}
 				PrintMersenne(n);
 			}

@@ -49,7 +49,7 @@ namespace Shell.NET.SquareRoot
             if (m_opttail == null || m_opttail.Length < 1)
             {
                 Usage();
-                return 2;
+                return EXIT_INV_CMDLINE;
             }
             try
             {

@@ -58,7 +58,7 @@ namespace Shell.NET.SysLogListenerW
             {
                 MsgBox.Error(x, "0_errAbortUnexpectedError");
                 // 1 marks an unexpected failure, and 0 a normal close of the window.
-                return 1;
+                return EXIT_ERROR;
             }
             return 0;
         }

@@ -42,7 +42,7 @@ namespace Shell.NET.Decompress {
                if (m_opttail == null || m_opttail.Length < 1)
                {
                     Usage();
-                    return 2;
+                    return EXIT_INV_CMDLINE;
                }
                
                foreach (string file in m_opttail)

@@ -58,7 +58,7 @@ namespace Shell.NET.EFract
       if (m_opttail == null || m_opttail.Length != 2)
       {
         Usage();
-        return 2;
+        return EXIT_INV_CMDLINE;
       }
 
       BigInteger numerator   = BigInteger.Parse(m_opttail[0]);
