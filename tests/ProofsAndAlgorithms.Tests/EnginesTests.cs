@@ -39,6 +39,8 @@ namespace ProofsAndAlgorithms.Tests
 			Run.Program("CopyFiles", out output, "N\nN\n", dir, "-v", "-b", "src", "*.txt", "out");
 			Assert.Contains("Copied  files: 0", output);
 			Assert.Equal("src/a.txt", File.ReadAllText(Path.Combine(dir, "out/a.txt")));
+			Assert.Equal(1, Run.Program("CopyFiles", out output, "", dir, "-b", "src", "*.txt", "out"));
+			Assert.Contains("No answer: end of input", output);
 			Run.Program("CopyFiles", out output, "N\nY\n", dir, "-c", "-b", "src", "*.txt", "out2");
 			Assert.Contains("Confirm copy [Yes/No/All/Stop] ?", output);
 			Assert.False(File.Exists(Path.Combine(dir, "out2/a.txt")));

@@ -26,6 +26,10 @@ namespace ProofsAndAlgorithms.Tests
 		public virtual int Mul(int a, int b) { return a * b; }
 	}
 
+	public interface IGreeter { string Greet(); }
+	public sealed class EnGreeter : IGreeter { public string Greet() { return "hello"; } }
+	public sealed class FrGreeter : IGreeter { public string Greet() { return "bonjour"; } }
+
 	public class LibraryTests
 	{
 		[Fact]
@@ -79,6 +83,15 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("Bob", row["name"]);
 			Assert.Equal(20, Convert.ToInt32(row["age"]));
 			Assert.Throws<MadoxNoDatastore>(() => mgr.Execute("none", "byCity"));
+		}
+
+		[Fact]
+		public void AopProxiesOfTwoSealedClassesCallEachTheirOwnMethod()
+		{
+			var en = (IGreeter)NAop.AopFactory.Create(typeof(EnGreeter), new NAop.AopAspectCollection());
+			var fr = (IGreeter)NAop.AopFactory.Create(typeof(FrGreeter), new NAop.AopAspectCollection());
+			Assert.Equal("hello", en.Greet());
+			Assert.Equal("bonjour", fr.Greet());
 		}
 
 		[Fact]

@@ -20,6 +20,8 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Contains("<Field index='1'>x\ty</Field>", xml);
 			Assert.Equal(0, Run.Program("Xml2Csv", out output, null, dir, "-o", "back.txt", "out.xml"));
 			Assert.Equal(rows, File.ReadAllText(Path.Combine(dir, "back.txt")));
+			Assert.Equal(0, Run.Program("Xml2Csv", out output, null, dir, "-o", "twice.txt", "out.xml", "out.xml"));
+			Assert.Equal(rows + rows, File.ReadAllText(Path.Combine(dir, "twice.txt")));
 			Run.Program("Xml2Csv", out output, null, dir, "-f", ";", "-q", "'", "-o", "semi.txt", "out.xml");
 			Assert.Equal("id;name\n1;a<b\n2;x\ty\n", File.ReadAllText(Path.Combine(dir, "semi.txt")));
 		}
