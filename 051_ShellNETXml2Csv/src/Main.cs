@@ -103,7 +103,7 @@ namespace Shell.NET.Xml2Csv
                         ProcessFile(fpattern);
                 } finally {
                     if (m_output != null)
-                        ((IDisposable)m_output).Dispose();
+                        m_output.Dispose();
                 }
             }
 
@@ -158,7 +158,7 @@ namespace Shell.NET.Xml2Csv
 
             } finally {
                 if (!shared)
-                    ((IDisposable)writer).Dispose();
+                    writer.Dispose();
             } // end of csv writer
         }
     }
