@@ -35,17 +35,15 @@ namespace NAop.AopBase
 		
         /// <summary>
         /// The cache is keyed by method name only; a cached method whose type the target is not
-        /// an instance of is looked up again by reflection, and overloads are not told apart.
+        /// an instance of is looked up again by reflection (the cache keeps the first one), and
+        /// overloads are not told apart.
         /// </summary>
         private MethodInfo GetInvokedMethod ( object target , string methodName )
         {
             MethodInfo method;
             //先试着在针对方法的对象映射中查找缓存的元数据
-            if ( ( method = MetaDataFactory.GetTargetMethod( methodName ) ) != null && !method.DeclaringType.IsInstanceOfType( target ) )
-            {
-                return target.GetType().GetMethod( methodName );
-            }
-            if ( method == null )
+            method = MetaDataFactory.GetTargetMethod( methodName );
+            if ( method == null || !method.DeclaringType.IsInstanceOfType( target ) )
             {
                 //无法在元数据映射中找到相应的元数据，则通过反射生成这一元数据
                 //获取被调用方法的方法对象
