@@ -82,6 +82,8 @@ namespace ProofsAndAlgorithms.Tests
 			var row = MadoLib.GetRow(mgr, "people", "byCity", "town", "Nice");
 			Assert.Equal("Bob", row["name"]);
 			Assert.Equal(20, Convert.ToInt32(row["age"]));
+			using (IDataReader r = mgr.Execute("people", "byCity", "town", "x' or 'a' = 'a"))
+				Assert.False(r.Read());
 			Assert.Throws<MadoxNoDatastore>(() => mgr.Execute("none", "byCity"));
 		}
 

@@ -48,7 +48,7 @@ namespace DALDELIO.Mado
         }
 
         // public interface
-        public void ExecuteSql(string sql)
+        public void ExecuteSql(string sql, params object[] values)
         {
             Tracer.Debug("MadoCnx.ExecuteSql: '{0}'", sql);
             IDbConnection cnx = Connect(false);
@@ -58,6 +58,7 @@ namespace DALDELIO.Mado
             stmt.Transaction = m_trx;
             stmt.CommandText = sql;
             stmt.CommandType = CommandType.Text;
+            AddParameters(stmt, values);
 
             stmt.ExecuteNonQuery();
 
@@ -65,7 +66,7 @@ namespace DALDELIO.Mado
             m_reader = null;
         }
 
-        public IDataReader FetchData(string sql, CommandType type)
+        public IDataReader FetchData(string sql, CommandType type, params object[] values)
         {
             Tracer.Debug("MadoCnx.FetchData: '{0}'", sql);
             IDbConnection cnx = Connect(false);
@@ -73,6 +74,7 @@ namespace DALDELIO.Mado
             stmt.Transaction = m_trx;
             stmt.CommandText = sql;
             stmt.CommandType = type;
+            AddParameters(stmt, values);
 
             // The reader is kept so IsAvailable reports the slot busy until the caller closes it.
             m_reader = stmt.ExecuteReader();
@@ -130,7 +132,24 @@ namespace DALDELIO.Mado
             return EndTransaction(false);
         }
 
+        // Marker of the n-th command parameter in the sql text; ODBC only knows positional ones
+        public string ParameterMarker(int n)
+        {
+            return (m_factory is MadoFactoryOdbc) ? "?" : "@p" + n;
+        }
+
         // private helper functions
+        private void AddParameters(IDbCommand stmt, object[] values)
+        {
+            for (int i=0; i<values.Length; ++i)
+            {
+                IDbDataParameter p = stmt.CreateParameter();
+                p.ParameterName = ParameterMarker(i);
+                p.Value = values[i];
+                stmt.Parameters.Add(p);
+            }
+        }
+
         private IDbConnection Connect(bool force)
         {
             // Force replaces the connection without closing the old object.

@@ -81,6 +81,7 @@ namespace DALDELIO.Mado.Config
 		public IDataReader Execute(MadoCnx cnx, params object[] parameters)
 		{
 			string code = "";
+			List<object> values = new List<object>();
 			int start = 0;
 			int curpos, endpos;
 
@@ -112,20 +113,25 @@ namespace DALDELIO.Mado.Config
 				if (value == null) {
 					throw new MadoxMissingParameter(name);
 				}
-				// Use value of parameter if it is found
-				code += value;
+				// Pass the value as a command parameter; quotes around the placeholder go with it
+				bool quoted = curpos > start && Sql[curpos - 1] == '\'' && endpos + 1 < Sql.Length && Sql[endpos + 1] == '\'';
+				if (quoted) {
+					code = code.Substring(0, code.Length - 1);
+				}
+				code += cnx.ParameterMarker(values.Count);
+				values.Add(value);
 				// Next search beyond end of parameter
-				start = endpos + 1;
+				start = quoted ? endpos + 2 : endpos + 1;
 			}
 
 			// Process sql according to type of sql
 			switch (Type) {
 				case MadoSqlTypes.Execute:
-					cnx.ExecuteSql(code);
+					cnx.ExecuteSql(code, values.ToArray());
 					return null;
 
 				case MadoSqlTypes.Select:
-					return cnx.FetchData(code, CommandType.Text);
+					return cnx.FetchData(code, CommandType.Text, values.ToArray());
 			}
 
 			return null;
