@@ -39,6 +39,17 @@ namespace ProofsAndAlgorithms.Tests
 			mydb.ExecInsert("items", "id", 3, "name", "c");
 			mydb.ExecUpdate("items", "id = 3", "name", "d");
 			Assert.Equal("d", mydb.GetData("select name from items where id = 3")[0]);
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+			try
+			{
+				Assert.Equal(1, mydb.ExecuteNonQuery("update items set name = 'e' where id < {0}", 3.5));
+				Assert.Equal("e", mydb.ExecuteScalar("select name from items where id < {0}", 3.5));
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
 			Assert.Equal(new[] { "items" }, mydb.GetTableNames());
 			mydb.Close();
 		}

@@ -201,7 +201,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual int ExecuteNonQuery(string sql, params object[] args)
 		{
-			sql = string.Format(sql, args);
+			sql = FormatSQL(sql, args);
 			IDbCommand cmd = CreateCommand(sql);
 			int rv = cmd.ExecuteNonQuery();
 			return rv;
@@ -221,7 +221,7 @@ namespace DALDELIO.Mado
 		//
 		public virtual object ExecuteScalar(string sql, params object[] args)
 		{
-			sql = string.Format(sql, args);
+			sql = FormatSQL(sql, args);
 			IDbCommand cmd = CreateCommand(sql);
 			object rv = cmd.ExecuteScalar();
 			return rv;
