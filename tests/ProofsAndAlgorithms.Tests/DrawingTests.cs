@@ -168,6 +168,7 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal(new[] { 255, 0, 128 }, new[] { rgb.R, rgb.G, rgb.B });
 			CMYK cmyk = (CMYK)ColorUtil.RGBToYUV(new RGB(255, 0, 0));
 			Assert.Equal(new double[] { 0, 1, 1, 0 }, new[] { cmyk.C, cmyk.M, cmyk.Y, cmyk.K });
+			Assert.Equal(0.299, ColorUtil.HSBToYUV(0, 1, 1).Y, 3);
 		}
 
 		[Fact]

@@ -520,16 +520,14 @@ namespace DALDELIO.Drawing
 			return RGBToCMYK(HSBToRGB(h, s, b));
                 }
 
-		public static CMYK HSBToYUV(HSB hsb)
+		public static YUV HSBToYUV(HSB hsb)
 		{
 			return HSBToYUV(hsb.H, hsb.S, hsb.B);
 		}
 
-		public static CMYK HSBToYUV(double h, double s, double b)
+		public static YUV HSBToYUV(double h, double s, double b)
 		{
-			// The value returned by RGBToYUV is cast to CMYK, so the result is only as meaningful
-			// as that conversion between the two shown types allows.
-			return (CMYK)RGBToYUV(HSBToRGB(h, s, b));
+			return RGBToYUV(HSBToRGB(h, s, b));
 		}
 
 		#endregion

@@ -195,17 +195,15 @@ namespace DALDELIO.Drawing
 		}
 
 		[System.Obsolete("Use ColorUtil instead")]
-		public static CMYK HSBToYUV(HSB hsb)
+		public static YUV HSBToYUV(HSB hsb)
 		{
 			return ColorUtil.HSBToYUV(hsb.H, hsb.S, hsb.B);
 		}
 
 		[System.Obsolete("Use ColorUtil instead")]
-		public static CMYK HSBToYUV(double h, double s, double b)
+		public static YUV HSBToYUV(double h, double s, double b)
 		{
-			// The YUV result is cast to CMYK. This relies on a conversion operator between the two
-			// types.
-			return (CMYK)ColorUtil.RGBToYUV(HSBToRGB(h, s, b));
+			return ColorUtil.RGBToYUV(HSBToRGB(h, s, b));
 		}
 
 		[System.Obsolete("Use ColorUtil instead")]
