@@ -136,7 +136,7 @@ namespace DALDELIO.Text.CC {
         }
         else if (Mode == ParseModes.LALR1) {
           bool modified = false;
-          foreach (var oldItem in state.Kernel) {
+          foreach (var oldItem in newstate.Kernel) {
             foreach (var newItem in kernel) {
               if ((oldItem.Dot == newItem.Dot) && (oldItem.Production == newItem.Production)) {
                 modified |= Merge(oldItem.LookAhead, newItem.LookAhead);
