@@ -68,6 +68,9 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal(0, rc);
 			Assert.Equal(new[] { "c", "b", "a" }, lines);
 			Assert.Equal("pipe", title);
+			Run.Enter("ConsoleW", f => (lines = Run.Find<ResultList>(f, "lstOutput").Lines).Length == 1,
+				"-a", "sh -c \"head -c 100000 /dev/zero >&2; echo done\"");
+			Assert.Equal(new[] { "done" }, lines);
 			Assert.Equal(2, Run.Enter("ConsoleW", f => f is Usage, "-?"));
 		}
 

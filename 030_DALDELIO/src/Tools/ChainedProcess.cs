@@ -103,6 +103,7 @@ namespace DALDELIO.Tools {
         // A program that can't be started (not found, not executable) throws; it is not started.
         try { b = m_process.Start(); } catch (System.ComponentModel.Win32Exception) { m_process = null; return false; }
         if (!b) return false;
+        m_process.BeginErrorReadLine();
         // Stdout is drained on a separate thread so a child that fills its output pipe does not
         // block the caller.
         ThreadUtil.CreateAndStartThread(ReadOutput);
@@ -134,7 +135,8 @@ namespace DALDELIO.Tools {
       m_process.StartInfo.UseShellExecute        = false;
       m_process.StartInfo.CreateNoWindow         = true;
       m_process.StartInfo.RedirectStandardInput  = true;
-      // Stderr is redirected but never read, so a child that writes a lot to it can block.
+      // Stderr is redirected and drained unread once started, so a child that writes a lot to it
+      // does not block.
       m_process.StartInfo.RedirectStandardError  = true;
       m_process.StartInfo.RedirectStandardOutput = true;
       m_process.EnableRaisingEvents              = true;
