@@ -54,7 +54,15 @@ namespace DALDELIO.Tools.Codes
             // A plain CheckDigitUPCA is used, because this class's own overrides would try to
             // expand the already expanded code a second time.
             CheckDigitUPCA cd = new CheckDigitUPCA();
-            return cd.IsValid(Expand(data));
+            try
+            {
+                return cd.IsValid(Expand(data));
+            }
+            catch(CheckDigitException)
+            {
+                // Expand itself refuses a wrong eighth digit.
+                return false;
+            }
         }
 
         /// <summary>
