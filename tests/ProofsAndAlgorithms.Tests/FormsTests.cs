@@ -124,6 +124,11 @@ namespace ProofsAndAlgorithms.Tests
 				f.Close();
 			}
 			Application.ThreadException -= record;
+			using (var media = new MediaControlsForm())
+			{
+				media.Show();
+				Assert.Equal("picPlay", media.GetChildAtPoint(new Point(200, 10), GetChildAtPointSkip.Invisible).Name);
+			}
 		}
 
 		[Fact]

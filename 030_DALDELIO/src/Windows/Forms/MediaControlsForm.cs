@@ -166,6 +166,7 @@ namespace DALDELIO.Windows.Forms
 			this.picPlayOff.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this.picPlayOff.TabIndex = 14;
 			this.picPlayOff.TabStop = false;
+			this.picPlayOff.Visible = false;
 			// 
 			// picPause
 			// 
