@@ -27,7 +27,7 @@ namespace ProofsAndAlgorithms.Tests
 	}
 
 	public interface IGreeter { string Greet(); }
-	public sealed class EnGreeter : IGreeter { public string Greet() { return "hello"; } }
+	public sealed class EnGreeter : IGreeter { string word = "hello"; public string Greet() { return word; } }
 	public sealed class FrGreeter : IGreeter { public string Greet() { return "bonjour"; } }
 
 	public class LibraryTests
@@ -94,6 +94,7 @@ namespace ProofsAndAlgorithms.Tests
 			var fr = (IGreeter)NAop.AopFactory.Create(typeof(FrGreeter), new NAop.AopAspectCollection());
 			Assert.Equal("hello", en.Greet());
 			Assert.Equal("bonjour", fr.Greet());
+			Assert.Equal("hello", ((IGreeter)NAop.AopFactory.CreateByHandle(typeof(EnGreeter), null)).Greet());
 		}
 
 		[Fact]

@@ -580,12 +580,14 @@ namespace NAop.AopBase
 
 		    methodIL.Emit(OpCodes.Ldarg_0);
 		    methodIL.Emit(OpCodes.Ldfld, handlerField);
-		    // A null handler calls the real method directly on this instance, bypassing
-		    // interception.
+		    // A null handler calls the real method directly on the target (the proxy itself for a
+		    // subclass proxy, the wrapped object for a sealed class), bypassing interception.
 		    methodIL.Emit(OpCodes.Brtrue_S, aopEnd);
 		    
 		    //invoke real method if handler is not exit
 		    methodIL.Emit(OpCodes.Ldarg_0);
+		    methodIL.Emit(OpCodes.Ldfld, targetField);
+		    methodIL.Emit(OpCodes.Castclass, methodInfo.DeclaringType);
 		    if (numOfParam>0)
 		    {		
 		    	for (int i=0; i<numOfParam; i++)
