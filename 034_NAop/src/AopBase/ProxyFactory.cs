@@ -81,33 +81,34 @@ namespace NAop.AopBase
 		{
 			// The cache is keyed by the type's hash code rather than the Type itself, so two types
 			// with an equal hash would share one proxy.
-			Type proxyType = (Type) typeMap[objType.GetHashCode()];
-			if (proxyType == null)
+			// The lock makes the check and the build one step, so a type is built only once.
+			lock (lockObj)
 			{
-				if (!objType.IsSealed)
+				Type proxyType = (Type) typeMap[objType.GetHashCode()];
+				if (proxyType == null)
 				{
-					proxyType = CreateType(objType);
-					// The check and the Add are not atomic; two threads building the same type can
-					// both get past the null check, and the second Add then throws on the
-					// duplicate key.
-					typeMap.Add(objType.GetHashCode(), proxyType);
-				}
-				else
-				{
-					// A sealed class cannot be subclassed, so it is proxied only through its
-					// interfaces and needs at least one.
-					if (objType.GetInterfaces().Length > 0)
+					if (!objType.IsSealed)
 					{
-						proxyType = CreateSealClass(objType);
+						proxyType = CreateType(objType);
 						typeMap.Add(objType.GetHashCode(), proxyType);
 					}
 					else
 					{
-						throw new Exception("Seal class can't have any interface");
+						// A sealed class cannot be subclassed, so it is proxied only through its
+						// interfaces and needs at least one.
+						if (objType.GetInterfaces().Length > 0)
+						{
+							proxyType = CreateSealClass(objType);
+							typeMap.Add(objType.GetHashCode(), proxyType);
+						}
+						else
+						{
+							throw new Exception("Seal class can't have any interface");
+						}
 					}
 				}
+				return proxyType;
 			}
-			return proxyType;
 		}
 		
 		public object Create(IAopInvoke handler, Type objType, object[] param)
