@@ -45,7 +45,7 @@ namespace ProofsAndAlgorithms.Tests
 			string dll = new Uri(typeof(Calc).Assembly.CodeBase).LocalPath;
 			File.WriteAllText(dll + ".xml", "<Aspects><AspectAssembly Name='" + typeof(BaseFilter).Assembly.Location
 				+ "'/><AspectClass Name='DALDELIO.Tools.AOP.BaseMethodCallsFilter'/><CrosscutClass Name='"
-				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/></CrosscutClass></Aspects>");
+				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/></CrosscutClass><CrosscutClass Name='Nowhere' Enable='false'><PointMethod Name='Mul'/></CrosscutClass></Aspects>");
 			string dir = Run.TempDir(), log = Path.Combine(dir, "2024-05-06 101112.log"), cfg = Path.Combine(dir, "a.config");
 			File.WriteAllText(cfg, "<configuration><lr><tracer trace='true'><listeners><listener type='DALDELIO.Tools.Tracing.TextFileListener'>"
 				+ "<options><option name='fname' value='" + log + "'/></options></listener></listeners></tracer></lr></configuration>");

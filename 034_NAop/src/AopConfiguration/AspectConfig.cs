@@ -48,17 +48,20 @@ namespace NAop.AopConfiguration
             if ( reader.LocalName == "CrosscutClass" )
             {
                 // A missing Enable attribute counts as enabled. When it is disabled, classname
-                // stays at the previous class, so the PointMethods that follow attach to that
-                // class.
+                // is cleared, so the PointMethods that follow are skipped.
                 if ( reader.GetAttribute ( "Enable" ) == null || reader.GetAttribute ( "Enable" ) == "true" )
                 {
                     classname = reader.GetAttribute ( "Name" );
+                }
+                else
+                {
+                    classname = null;
                 }
             }
 
             if ( reader.LocalName == "PointMethod" )
             {
-                if ( reader.GetAttribute ( "Enable" ) == null || reader.GetAttribute ( "Enable" ) == "true" )
+                if ( classname != null && ( reader.GetAttribute ( "Enable" ) == null || reader.GetAttribute ( "Enable" ) == "true" ) )
                 {
                     AddPointer ( reader.GetAttribute ( "Name" ) );
                 }
