@@ -43,9 +43,10 @@ namespace ProofsAndAlgorithms.Tests
 		public void AopXmlFactoryTracesTheMethodsNamedBesideTheAssembly()
 		{
 			string dll = new Uri(typeof(Calc).Assembly.CodeBase).LocalPath;
-			File.WriteAllText(dll + ".xml", "<Aspects><AspectAssembly Name='" + typeof(BaseFilter).Assembly.Location
+			string xml = "<Aspects><AspectAssembly Name='" + typeof(BaseFilter).Assembly.Location
 				+ "'/><AspectClass Name='DALDELIO.Tools.AOP.BaseMethodCallsFilter'/><CrosscutClass Name='"
-				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/></CrosscutClass><CrosscutClass Name='Nowhere' Enable='false'><PointMethod Name='Mul'/></CrosscutClass></Aspects>");
+				+ typeof(Calc).FullName + "'><PointMethod Name='Add'/>";
+			File.WriteAllText(dll + ".xml", xml + "</CrosscutClass><CrosscutClass Name='Nowhere' Enable='false'><PointMethod Name='Mul'/></CrosscutClass></Aspects>");
 			string dir = Run.TempDir(), log = Path.Combine(dir, "2024-05-06 101112.log"), cfg = Path.Combine(dir, "a.config");
 			File.WriteAllText(cfg, "<configuration><lr><tracer trace='true'><listeners><listener type='DALDELIO.Tools.Tracing.TextFileListener'>"
 				+ "<options><option name='fname' value='" + log + "'/></options></listener></listeners></tracer></lr></configuration>");
@@ -53,12 +54,19 @@ namespace ProofsAndAlgorithms.Tests
 			var calc = (Calc)AopXmlFactory.Create(typeof(Calc));
 			Assert.Equal(6, calc.Mul(2, 3));
 			Assert.Equal(5, calc.Add(2, 3));
+			File.WriteAllText(dll + ".xml", xml + "<PointMethod Name='Mul'/></CrosscutClass></Aspects>");
+			System.Threading.Thread.Sleep(1000);
+			for (int i = 0; i < 100 && NAop.AopConfiguration.AspectConfig.GetAspects(typeof(Calc).GetMethod("Mul")).Count == 0; i++)
+				System.Threading.Thread.Sleep(50);
+			Assert.Equal(3, calc.Add(1, 2));
 			File.WriteAllText(cfg, "<configuration><lr><tracer/></lr></configuration>");
 			Shared.Config.Update(cfg);
 			var lines = new LogFile(log) { ParseLines = true }.Lines.Where(l => l.Text.Contains("Calc.")).ToArray();
-			Assert.Equal(new[] { "TRACE", "TRACE" }, lines.Select(l => l.Type));
+			Assert.Equal(new[] { "TRACE", "TRACE", "TRACE", "TRACE" }, lines.Select(l => l.Type));
 			Assert.EndsWith("Enter ProofsAndAlgorithms.Tests.Calc.Add(2, 3)", lines[0].Text.Trim());
 			Assert.EndsWith("Leave ProofsAndAlgorithms.Tests.Calc.Add", lines[1].Text.Trim());
+			Assert.EndsWith("Enter ProofsAndAlgorithms.Tests.Calc.Add(1, 2)", lines[2].Text.Trim());
+			Assert.EndsWith("Leave ProofsAndAlgorithms.Tests.Calc.Add", lines[3].Text.Trim());
 		}
 
 		[Fact]

@@ -20,6 +20,8 @@ namespace NAop.AopConfiguration
         string classname;
         Assembly assembly;
         bool crosscuted;
+        //keys ("Class.Method") whose list this read has already started anew
+        Hashtable readkeys = new Hashtable();
         public AspectConfig()
         {
 
@@ -78,10 +80,12 @@ namespace NAop.AopConfiguration
             Type type;
             lock ( targetclassHT.SyncRoot )
             {
-                if ( !targetclassHT.ContainsKey ( pname ) )
+                // The first time a read reaches a key its list starts anew, so a reread of the
+                // file does not add the aspect types again to what the last read left.
+                if ( !readkeys.ContainsKey ( pname ) )
                 {
-                    targetclassHT.Add ( pname , new ArrayList ( ) );
-
+                    targetclassHT[pname] = new ArrayList ( );
+                    readkeys.Add ( pname , null );
                 }
                 types=(ArrayList)targetclassHT[pname];
             }
@@ -102,8 +106,8 @@ namespace NAop.AopConfiguration
                 //如果原来没有则说明加入后没有修改需要重新载入
                 lock ( targetclassHT.SyncRoot )
                 {
-                    // Only this one key is cleared before the reread, so keys for other classes
-                    // keep their entries and get aspect types added again.
+                    // This key is cleared in case the file no longer names it; the keys the file
+                    // names start anew as AddPointer reaches them.
                     targetclassHT.Remove ( classname );
                 }
 				
