@@ -58,7 +58,8 @@ namespace ProofsAndAlgorithms.Tests
 			System.Threading.Thread.Sleep(1000);
 			for (int i = 0; i < 100 && NAop.AopConfiguration.AspectConfig.GetAspects(typeof(Calc).GetMethod("Mul")).Count == 0; i++)
 				System.Threading.Thread.Sleep(50);
-			Assert.Equal(3, calc.Add(1, 2));
+			using (new FileStream(dll + ".xml", FileMode.Open, FileAccess.Read, FileShare.None))
+				Assert.Equal(3, calc.Add(1, 2));
 			File.WriteAllText(cfg, "<configuration><lr><tracer/></lr></configuration>");
 			Shared.Config.Update(cfg);
 			var lines = new LogFile(log) { ParseLines = true }.Lines.Where(l => l.Text.Contains("Calc.")).ToArray();

@@ -104,6 +104,8 @@ namespace NAop.AopConfiguration
             {
                 //如果相应classname有aspect的配置信息则他应该会被重新载入
                 //如果原来没有则说明加入后没有修改需要重新载入
+                if ( filesHT.ContainsKey ( key ) )
+                    ( (XmlFileInfo)filesHT[key] ).Modified = false;
                 lock ( targetclassHT.SyncRoot )
                 {
                     // This key is cleared in case the file no longer names it; the keys the file
