@@ -121,6 +121,8 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("-0.05", new BigDecimal("-0.05").ToString());
 			Assert.Equal("-12.005", new BigDecimal("-12.0050").ToString());
 			Assert.Equal("-1.5", new BigDecimal(-1.5).ToString());
+			Assert.Equal("-50", new BigDecimal("-0.05E3").ToString());
+			Assert.Equal("0.00005", new BigDecimal("0.05E-3").ToString());
 		}
 
 		[Fact]

@@ -28,6 +28,7 @@ namespace DALDELIO.Mathematics {
 			// fmt:
 			// [-]d*[.d*][(E|e)[+|-]d+]
 			integer = new BigInteger(); fraction = new BigInteger(); exponent = 0;
+			int expDigits = 0;
 			bool expNeg = false, neg = false, hasDot = false, hasE = false;
 			
 			foreach (char c in s) {
@@ -39,7 +40,7 @@ namespace DALDELIO.Mathematics {
 						if (hasE) { // en cours d'expo
 							// Only one minus is allowed in the exponent, and only before its
 							// digits.
-							if (exponent != 0 || expNeg) return false;
+							if (expDigits != 0 || expNeg) return false;
 							expNeg = true;
 						}
 						else if (hasDot) return false; // & pas expo
@@ -51,8 +52,8 @@ namespace DALDELIO.Mathematics {
 					case '5': case '6': case '7': case '8': case '9':
 						int digit = c - '0';
 
-						if (hasE) { // on est en exponente. exponent * 10 + d
-							exponent = 10 * exponent + digit;
+						if (hasE) { // on est en exponente. expDigits * 10 + d
+							expDigits = 10 * expDigits + digit;
 						}
 						else if (hasDot) {
                             // Leading zeros after the dot cannot be kept in fraction as an
@@ -75,7 +76,9 @@ namespace DALDELIO.Mathematics {
 				}
 			}
 
-			if (expNeg) exponent = -exponent;
+			if (expNeg) expDigits = -expDigits;
+			// The exponent part adds to what leading zeros after the dot already lowered.
+			exponent += expDigits;
 			if (neg) { 
 				// The sign goes to both parts, so "-1.5" gives -1 and -5.
 				integer = -integer;
