@@ -138,6 +138,11 @@ namespace ProofsAndAlgorithms.Tests
 		{
 			Assert.Equal(2.0, new Complex(8, 0).PowerInv(3).Re);
 			Assert.Equal(0.5, new Complex(4, 0).PowerInv(-2).Re);
+			Complex none = null;
+			Assert.False(new Complex(1, 0) < none);
+			Assert.Null(Complex.Min(new Complex(1, 0), none));
+			Assert.NotNull(Complex.Max(new Complex(1, 0), none));
+			Assert.Equal(1, new Complex(1, 0).CompareTo(none));
 		}
 	}
 }

@@ -211,7 +211,7 @@ namespace DALDELIO.Mathematics
             }
             else
             {
-                return r1.Norm < r2.Norm;
+                return (object)r2 != null && r1.Norm < r2.Norm;
             }
         }
 
