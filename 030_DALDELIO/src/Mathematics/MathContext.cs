@@ -56,11 +56,16 @@ namespace DALDELIO.Mathematics
 
 		public int MaxIterations { get; set; }
 
+		/// <summary>
+		/// Pi to 200 decimals, rounded by Pi to the context's precision.
+		/// </summary>
+		private const string PiDigits = "3.14159265358979323846264338327950288419716939937510582097494459230781640628620899862803482534211706798214808651328230664709384460955058223172535940812848111745028410270193852110555964462294895493038196";
+
 		public BigDecimal Pi
 		{
 			get
 			{
-				return (BigDecimal)Math.PI;
+				return new BigDecimal(PiDigits, this);
 			}
 		}
 
