@@ -132,6 +132,7 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("1.3", new BigDecimal("1.251", new MathContext(RoundingModes.HalfDown, 2)).ToString());
 			Assert.Equal("2.718281828", BigDecimal.Exp(new BigDecimal("1"), new MathContext(RoundingModes.HalfUp, 10)).ToString());
 			Assert.Equal("3.14159265358979323846264338328", new MathContext(RoundingModes.HalfUp, 30).Pi.ToString());
+			Assert.StartsWith("11.723646487", BigDecimal.Log(new BigDecimal("123456.789"), new MathContext(RoundingModes.HalfUp, 12)).ToString());
 		}
 
 		[Fact]

@@ -116,7 +116,11 @@ namespace DALDELIO.Mathematics.Algorithms
                 return 0.0;
             }
 
-            BigDecimal a = (BigDecimal)bi;
+            // A number of several digits is scaled into [1, 10), so that u below stays well under 1
+            // and the series ends in a few hundred terms; the scale comes back as n * ln 10. Ten
+            // itself is not scaled, as its series gives that ln 10.
+            int n = bi == (BigInteger)10 ? 0 : bi.GetNumberOfDigits10() - 1;
+            BigDecimal a = new BigDecimal(bi, -n);
             BigDecimal eps = new BigDecimal(1, -MathContext.Default.Precision);
 
             // Adds 5 extra digits for the intermediate terms and restores the default after the
@@ -158,8 +162,9 @@ namespace DALDELIO.Mathematics.Algorithms
             // The default is restored only on normal exit; an exception leaves it changed.
             MathContext.Default = mc_tmp;
 
-            // Multiplies the odd-power sum by 2u to give ln a.
-            return sum * result;
+            // Multiplies the odd-power sum by 2u to give ln a, then adds back the scale.
+            if (n == 0) return sum * result;
+            return sum * result + (BigDecimal)n * Ln((BigInteger)10, context);
         }
 
         /// <summary>
