@@ -826,12 +826,11 @@ namespace DALDELIO.Xml {
 
 			// Decodificando caracteres a partir de sus códigos
 			data = data.Replace(@"&lt;", @"<");
-			// "&amp;" is decoded after "&lt;" and "&gt;" so that "&amp;lt;" becomes "&lt;" and not
-			// "<".
+			// "&amp;" is decoded last, after every other entity, so that "&amp;lt;" becomes "&lt;"
+			// and not "<".
 			data = data.Replace(@"&gt;", @">");
 			// Decoding "&amp;" before the other entities would let text such as "&amp;quot;" turn
 			// into a literal quote.
-			data = data.Replace(@"&amp;", @"&");
 			data = data.Replace(@"&quot;", @"""");
 
 			// Control chars
@@ -861,6 +860,7 @@ namespace DALDELIO.Xml {
 				// Replace all name instances
 				data = data.Replace(ent.Name, ent.Code.ToString());
 			}
+			data = data.Replace(@"&amp;", @"&");
 
 			// Devolviendo resultado
 			return data;
