@@ -137,6 +137,11 @@ namespace Shell.NET.ExtractConsts
         {
             // Per the usage line, the first trailing argument is the assembly path and the second
             // is the type name.
+            if (m_opttail == null || m_opttail.Length < 2)
+            {
+                Usage();
+                return EXIT_INV_CMDLINE;
+            }
             GetStringsFrom(m_opttail[0], m_opttail[1]);
             return 0;
         }

@@ -107,6 +107,7 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Contains("public const string VerbFindInFolder = \"find\";\n", output);
 			Run.Program("ExtractConsts", out output, null, null, "-l", "vb6", "bin/DALDELIO.dll", "DALDELIO.Win32.Shell.SHExecute");
 			Assert.StartsWith("Public Const VerbOpenFile As String = \"open\"\n", output);
+			Assert.Equal(2, Run.Program("ExtractConsts", out output, null, null, "bin/DALDELIO.dll"));
 		}
 	}
 }
