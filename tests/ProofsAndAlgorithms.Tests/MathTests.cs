@@ -130,6 +130,8 @@ namespace ProofsAndAlgorithms.Tests
 		{
 			Assert.Equal("0.0033333", BigDecimal.Divide(new BigDecimal("1"), new BigDecimal("300"), new MathContext(RoundingModes.HalfUp, 5)).ToString());
 			Assert.Equal("1.3", new BigDecimal("1.251", new MathContext(RoundingModes.HalfDown, 2)).ToString());
+			Assert.Equal("1.3 1.3 -1.3", new BigDecimal("1.25", new MathContext(RoundingModes.Up, 2)) + " " + new BigDecimal("1.25", new MathContext(RoundingModes.Ceiling, 2))
+				+ " " + new BigDecimal("-1.25", new MathContext(RoundingModes.Floor, 2)));
 			Assert.Equal("2.718281828", BigDecimal.Exp(new BigDecimal("1"), new MathContext(RoundingModes.HalfUp, 10)).ToString());
 			Assert.Equal("3.14159265358979323846264338328", new MathContext(RoundingModes.HalfUp, 30).Pi.ToString());
 			Assert.StartsWith("11.723646487", BigDecimal.Log(new BigDecimal("123456.789"), new MathContext(RoundingModes.HalfUp, 12)).ToString());

@@ -409,10 +409,10 @@ namespace DALDELIO.Mathematics {
 			BigInteger bigkeep = new BigInteger(s.Substring( 0,  context.Precision));
 			towards = 0;
 			switch (context.RoundingMode) {
-				case RoundingModes.Ceiling: if (sign == Sign.Positive && !IsHalf(postFix)) towards = 1; break;
-				case RoundingModes.Floor: if (sign == Sign.Negative && !IsHalf(postFix)) towards = 1; break;
+				case RoundingModes.Ceiling: if (sign == Sign.Positive && postFix.Trim('0').Length > 0) towards = 1; break;
+				case RoundingModes.Floor: if (sign == Sign.Negative && postFix.Trim('0').Length > 0) towards = 1; break;
 				case RoundingModes.HalfDown: if (postFix[ 0 ] - '0' > 5 || (postFix[ 0 ] == '5' && !IsHalf(postFix))) towards = 1; break;
-				case RoundingModes.Up: if (!IsHalf(postFix)) towards = 1; break;
+				case RoundingModes.Up: if (postFix.Trim('0').Length > 0) towards = 1; break;
 				case RoundingModes.HalfEven: 
 					if (postFix[ 0 ] - '0' > 5) { towards = 1; break; }
 					if (postFix[ 0 ] != '5' || (IsHalf(postFix) && !bigkeep.IsOdd)) break;
