@@ -826,11 +826,7 @@ namespace DALDELIO.Xml {
 
 			// Decodificando caracteres a partir de sus códigos
 			data = data.Replace(@"&lt;", @"<");
-			// "&amp;" is decoded last, after every other entity, so that "&amp;lt;" becomes "&lt;"
-			// and not "<".
 			data = data.Replace(@"&gt;", @">");
-			// Decoding "&amp;" before the other entities would let text such as "&amp;quot;" turn
-			// into a literal quote.
 			data = data.Replace(@"&quot;", @"""");
 
 			// Control chars
@@ -860,6 +856,8 @@ namespace DALDELIO.Xml {
 				// Replace all name instances
 				data = data.Replace(ent.Name, ent.Code.ToString());
 			}
+			// "&amp;" is decoded last, after every other entity, so that "&amp;lt;" becomes "&lt;"
+			// and "&amp;quot;" becomes "&quot;", not "<" or a literal quote.
 			data = data.Replace(@"&amp;", @"&");
 
 			// Devolviendo resultado
