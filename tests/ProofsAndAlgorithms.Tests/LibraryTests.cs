@@ -24,6 +24,7 @@ namespace ProofsAndAlgorithms.Tests
 	{
 		public virtual int Add(int a, int b) { return a + b; }
 		public virtual int Mul(int a, int b) { return a * b; }
+		public virtual char Initial(string s) { return s[0]; }
 	}
 
 	public interface IGreeter { string Greet(); }
@@ -104,6 +105,7 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("hello", en.Greet());
 			Assert.Equal("bonjour", fr.Greet());
 			Assert.Equal("hello", ((IGreeter)NAop.AopFactory.CreateByHandle(typeof(EnGreeter), null)).Greet());
+			Assert.Equal('x', ((Calc)NAop.AopFactory.Create(typeof(Calc), new NAop.AopAspectCollection())).Initial("xy"));
 		}
 
 		[Fact]

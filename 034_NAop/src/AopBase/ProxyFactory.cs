@@ -29,6 +29,7 @@ namespace NAop.AopBase
 			opCodeTypeMapper.Add(typeof(float), OpCodes.Ldind_R4);
 			opCodeTypeMapper.Add(typeof(byte), OpCodes.Ldind_U1);
 			opCodeTypeMapper.Add(typeof(UInt16), OpCodes.Ldind_U2);
+			opCodeTypeMapper.Add(typeof(char), OpCodes.Ldind_U2);
 			opCodeTypeMapper.Add(typeof(UInt32), OpCodes.Ldind_U4);
 			opCodeTypeMapper.Add(typeof(UIntPtr), OpCodes.Ldind_I);
 			opCodeTypeMapper.Add(typeof(UInt64), OpCodes.Ldind_I8);
@@ -43,6 +44,7 @@ namespace NAop.AopBase
 			opCodeTypeSD.Add(typeof(float), OpCodes.Stind_R4);
 			opCodeTypeSD.Add(typeof(byte), OpCodes.Stind_I1);
 			opCodeTypeSD.Add(typeof(ushort), OpCodes.Stind_I2);
+			opCodeTypeSD.Add(typeof(char), OpCodes.Stind_I2);
 			opCodeTypeSD.Add(typeof(uint), OpCodes.Stind_I4);
 			opCodeTypeSD.Add(typeof(UIntPtr), OpCodes.Stind_I);
 			opCodeTypeSD.Add(typeof(ulong), OpCodes.Stind_I8);
@@ -687,8 +689,8 @@ namespace NAop.AopBase
 				    {
 				    	if (paramType.IsPrimitive)
 				    	{
-					    	// A primitive missing from the load table (char, for one) gets no load
-					    	// opcode, so the address itself would be boxed.
+					    	// A primitive missing from the load table would get no load opcode, so
+					    	// the address itself would be boxed.
 					    	if (opCodeTypeMapper.ContainsKey(paramType))
 					    	{
 					    		methodIL.Emit((OpCode)opCodeTypeMapper[paramType]);
