@@ -30,6 +30,7 @@ namespace ProofsAndAlgorithms.Tests
 	public interface IGreeter { string Greet(); }
 	public sealed class EnGreeter : IGreeter { string word = "hello"; public string Greet() { return word; } }
 	public sealed class FrGreeter : IGreeter { public string Greet() { return "bonjour"; } }
+	public sealed class DeGreeter : IGreeter { string IGreeter.Greet() { return "hallo"; } }
 
 	public class LibraryTests
 	{
@@ -105,6 +106,8 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("hello", en.Greet());
 			Assert.Equal("bonjour", fr.Greet());
 			Assert.Equal("hello", ((IGreeter)NAop.AopFactory.CreateByHandle(typeof(EnGreeter), null)).Greet());
+			Assert.Equal("hallo", ((IGreeter)NAop.AopFactory.CreateByHandle(typeof(DeGreeter), null)).Greet());
+			Assert.Equal("hallo", ((IGreeter)NAop.AopFactory.Create(typeof(DeGreeter), new NAop.AopAspectCollection())).Greet());
 			Assert.Equal('x', ((Calc)NAop.AopFactory.Create(typeof(Calc), new NAop.AopAspectCollection())).Initial("xy"));
 		}
 

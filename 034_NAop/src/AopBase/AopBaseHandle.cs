@@ -107,7 +107,9 @@ namespace NAop.AopBase
                     }
                     else
                     {
-                        returnValue = GetInvokedMethod(target,methodName ).Invoke ( target , context.Parameters );
+                        // A method the target implements explicitly has no public name to find,
+                        // so the interface method the proxy passed is invoked on the target.
+                        returnValue = ( GetInvokedMethod(target,methodName ) ?? (MethodInfo)method ).Invoke ( target , context.Parameters );
                     }
                 }
                 else if(context.InvokeType==InvokeTypes.Instead)

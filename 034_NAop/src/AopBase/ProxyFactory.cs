@@ -446,8 +446,9 @@ namespace NAop.AopBase
 				GetParameterTypes(parameterInfos, out methodParams);
 				
 				// The wrapped class's method is looked up by the interface method's name and
-				// parameter types; if none matches, objMethodInfo is null.
-				MethodInfo objMethodInfo = objType.GetMethod(methodInfo.Name, methodParams);
+				// parameter types; a method the class implements explicitly is not public, so the
+				// interface method itself is called then.
+				MethodInfo objMethodInfo = objType.GetMethod(methodInfo.Name, methodParams) ?? methodInfo;
 				// Methods already registered are skipped, so a method reached again through an
 				// inherited interface is emitted only once.
 				if (!MetaDataFactory.CheckMethod(objMethodInfo))
@@ -598,7 +599,7 @@ namespace NAop.AopBase
 			    	methodIL.Emit(OpCodes.Ldarg, i+1);
 			    }
 		    }
-			methodIL.Emit(OpCodes.Call, methodInfo);
+			methodIL.Emit(methodInfo.IsAbstract ? OpCodes.Callvirt : OpCodes.Call, methodInfo);
 		    methodIL.Emit(OpCodes.Ret);
 
 		    //Invoke method on interception
