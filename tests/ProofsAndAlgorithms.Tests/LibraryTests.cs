@@ -70,6 +70,18 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.EndsWith("Leave ProofsAndAlgorithms.Tests.Calc.Add", lines[1].Text.Trim());
 			Assert.EndsWith("Enter ProofsAndAlgorithms.Tests.Calc.Add(1, 2)", lines[2].Text.Trim());
 			Assert.EndsWith("Leave ProofsAndAlgorithms.Tests.Calc.Add", lines[3].Text.Trim());
+			// Threads that look up aspects while the file is reread each get the whole list.
+			File.WriteAllText(dll + ".xml", xml + string.Concat(Enumerable.Repeat("<PointMethod Name='Initial'/>", 300)) + "</CrosscutClass></Aspects>");
+			bool done = false;
+			var readers = Enumerable.Range(0, 6).Select(i => System.Threading.Tasks.Task.Run(() =>
+			{
+				while (!done)
+					Assert.Equal(300, NAop.AopConfiguration.AspectConfig.GetAspects(typeof(Calc).GetMethod("Initial")).Count);
+			})).ToArray();
+			for (int n = 0; n < 40; n++, System.Threading.Thread.Sleep(50))
+				File.SetLastWriteTime(dll + ".xml", DateTime.Now.AddSeconds(n));
+			done = true;
+			System.Threading.Tasks.Task.WaitAll(readers);
 		}
 
 		[Fact]

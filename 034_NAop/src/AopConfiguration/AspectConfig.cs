@@ -197,8 +197,13 @@ namespace NAop.AopConfiguration
                 classname=method.DeclaringType+"."+method.Name;
             }
             AspectConfig  config = new AspectConfig();
-            config.ProcessAspect(GetConfigFilePath(method),classname);
-            return GetRealAspects(classname);
+            // One lock over the read and the lookup, so two threads don't both read the file,
+            // and no thread enumerates a list that a read is still filling.
+            lock ( targetclassHT.SyncRoot )
+            {
+                config.ProcessAspect(GetConfigFilePath(method),classname);
+                return GetRealAspects(classname);
+            }
         }
 
         static void filemodify(object sender,FileSystemEventArgs e)
