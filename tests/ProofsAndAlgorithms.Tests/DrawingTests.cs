@@ -128,6 +128,7 @@ namespace ProofsAndAlgorithms.Tests
 			Assert.Equal("042100005264", CheckDigitUPCE.ToUPCA("04252614"));
 			Assert.True(new CheckDigitUPCE().IsValid("04252614"));
 			Assert.False(new CheckDigitUPCE().IsValid("04252615"));
+			Assert.Equal("4", new CheckDigitUPCE().Properties("0425261")["Checkdigit"]);
 			Assert.False(new CheckDigitEAN13().IsValid("40063813339A1"));
 			Assert.Throws<BadDataException>(() => CheckDigitUPCA.ToUPCE("036000291452"));
 			Assert.Null(BarcodePrinter.GetPrinter("12345"));

@@ -52,11 +52,12 @@ namespace DALDELIO.Tools.Codes
         public override bool IsValid(string data)
         {
             // A plain CheckDigitUPCA is used, because this class's own overrides would try to
-            // expand the already expanded code a second time.
+            // expand the already expanded code a second time. Only an eight-digit code carries
+            // its check digit; for a shorter one Expand computes it.
             CheckDigitUPCA cd = new CheckDigitUPCA();
             try
             {
-                return cd.IsValid(Expand(data));
+                return cd.IsValid(Expand(data)) && data.Length == 8;
             }
             catch(CheckDigitException)
             {
