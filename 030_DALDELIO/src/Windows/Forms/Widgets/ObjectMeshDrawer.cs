@@ -132,10 +132,28 @@ namespace DALDELIO.Windows.Forms.Widgets {
 
 		public Image CreateImage(ObjectMesh mesh) {
 			// The caller owns the returned bitmap, which has the control's current size and view.
+			// Another mesh is drawn through a cache and colours of its own; the control's are put
+			// back after.
 			Bitmap b = new Bitmap(Width, Height);
 			b.MakeTransparent();
-			using(Graphics g = Graphics.FromImage(b)) {
-				DoPaint(g, mesh);
+			ObjectMesh shown = _Mesh;
+			UserMesh cached = _CachedMesh;
+			CoordXYZ[] centers = _CacheCenters;
+			Color[] colors = _Colors;
+			if (mesh != shown) {
+				_Mesh = mesh;
+				ResetCache();
+				_Colors = null;
+			}
+			try {
+				using(Graphics g = Graphics.FromImage(b)) {
+					DoPaint(g, mesh);
+				}
+			} finally {
+				_Mesh = shown;
+				_CachedMesh = cached;
+				_CacheCenters = centers;
+				_Colors = colors;
 			}
 			return b;
 		}
