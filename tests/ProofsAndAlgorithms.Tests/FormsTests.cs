@@ -72,6 +72,7 @@ namespace ProofsAndAlgorithms.Tests
 				"-a", "sh -c \"head -c 100000 /dev/zero >&2; echo done\"");
 			Assert.Equal(new[] { "done" }, lines);
 			Assert.Equal(2, Run.Enter("ConsoleW", f => f is Usage, "-?"));
+			Assert.False(new DALDELIO.Tools.ChainedProcess("true").IsRunning);
 		}
 
 		[Fact]

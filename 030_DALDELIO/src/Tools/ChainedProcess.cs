@@ -47,8 +47,9 @@ namespace DALDELIO.Tools {
     #region Construction and properties
     private Process m_process;
 
-    public bool IsRunning { get { return  m_process != null &&
-        !m_process.HasExited; } }
+    // Before Start no process stands behind m_process, and HasExited throws.
+    public bool IsRunning { get { try { return  m_process != null &&
+        !m_process.HasExited; } catch (InvalidOperationException) { return false; } } }
 
     bool m_notifyOnExit = true;
     /// <summary>
